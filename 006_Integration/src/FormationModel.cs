@@ -1,0 +1,82 @@
+using System.Collections;
+using System.IO;
+using UnityEngine;
+
+public class FormationModel
+{
+	public string formationName;
+
+	public static ArrayList formationList { get; private set; }
+
+	public BoardView boardToCopy { get; private set; }
+
+	public FormationModel(BoardView board)
+	{
+		string text = board.m_BoardName;
+		text = text.Replace(" ", "");
+		formationName = text;
+		boardToCopy = board;
+	}
+
+	/// <summary>
+	/// Rebuilds the formation list from the bundled formations file, one entry per board it holds.
+	/// </summary>
+	public static void readFormationsFromFile()
+	{
+		ArrayList arrayList = new ArrayList();
+		FileOpenManager.OpenBoardFile(CopyBasicFormationsFile(), arrayList, null, loadThumbnails: true, out var _);
+		formationList = new ArrayList();
+		foreach (BoardView item in arrayList)
+		{
+			formationList.Add(new FormationModel(item));
+		}
+	}
+
+	/// <summary>
+	/// Removes the old directory if present, then makes sure the bundled file is written under the
+	/// current one. A copy whose size differs from the bundled asset is replaced; a same-size copy
+	/// is kept. Failed deletes are ignored.
+	/// </summary>
+	private static string CopyBasicFormationsFile()
+	{
+		string text3;
+		string text = ".HiddenProjects/";
+		string text2 = "HiddenProjects/";
+		text3 = FileManagerSettings.GetApplicationDefaultProjectsPath() + text;
+		string path = FileManagerSettings.GetApplicationDefaultProjectsPath() + text2;
+		try
+		{
+			if (Directory.Exists(path))
+			{
+				Directory.Delete(path, recursive: true);
+			}
+		}
+		catch
+		{
+		}
+		if (!Directory.Exists(text3))
+		{
+			Directory.CreateDirectory(text3);
+		}
+		string text4 = text3 + "hidden_p_1.pej2";
+		TextAsset textAsset = (TextAsset)Resources.Load("PreInstalledFiles/hidden_p_1");
+		if (File.Exists(text4) && new FileInfo(text4).Length != textAsset.bytes.Length)
+		{
+			try
+			{
+				LogUtils.Log("Formations file deleted", false);
+				File.Delete(text4);
+			}
+			catch
+			{
+			}
+		}
+		if (!File.Exists(text4))
+		{
+			FileStream fileStream = new FileStream(text4, FileMode.Create, FileAccess.Write);
+			fileStream.Write(textAsset.bytes, 0, textAsset.bytes.Length);
+			fileStream.Close();
+		}
+		return text4;
+	}
+}

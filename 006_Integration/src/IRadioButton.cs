@@ -1,0 +1,10 @@
+using System.Runtime.Hosting;
+using DataTypes;
+
+public interface IRadioButton {
+    bool Value { set; get; }
+    /// <summary>
+    /// Lowercase name matches UnityEngine.Object.name, so a MonoBehaviour already implements it.
+    /// </summary>
+    string name { set; get; }
+}
