@@ -12,6 +12,7 @@ using System.Windows.Media.Effects;
 using System.Windows.Media.Imaging;
 using System.Timers;
 using videoAnalysis;
+using static videoAnalysis.MultiLanguage;
 using projectLibraryNS;
 
 namespace BottomBookmarksNS

@@ -9,6 +9,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Windows.Media.Effects;
 using videoAnalysis;
+using static videoAnalysis.MultiLanguage;
 using videoStageNS;
 using projectLibraryNS;
 using SeekBarNS;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Effects;
+using System.Windows.Media.Effects;
 using System.Windows.Ink;
 using System.Windows.Markup;
 using System.Windows.Media;
@@ -356,7 +356,7 @@ namespace projectLibraryNS {
             int videoLength = Convert.ToInt16(args2[4]);
             //Add a thumbnail skeleton, until we have generated the actual thumbnail image
             this.Dispatcher.Invoke(DispatcherPriority.Background, new addThumbnailSkeletonDelegate(addThumbnailSkeleton), vName, vFolder, vFile);
-            if (Library.alsoAddToProject && Library.getInstance().chkAddToProject.Visibility == Visibility.Visible) {
+            if (Library.alsoAddToProject && (bool)this.Dispatcher.Invoke(new Func<bool>(() => Library.getInstance().chkAddToProject.Visibility == Visibility.Visible))) {
                 //update the video count of the project library
                 this.Dispatcher.Invoke(DispatcherPriority.Background, new setControlTextDelegate(setVideoCount), null);
                 //if we didn't know the video length (it comes as Parameter int sec)  get it!

@@ -10,12 +10,11 @@ using System.Linq;
 using System.Xml;
 using System.Windows.Input;
 using System.IO;
-using videoAnalysis.videoStageNS;
+using videoStageNS;
 using System.Windows.Ink;
-using animationStudio;
-using videoAnalysis.BottomPenToolsNS;
-using videoAnalysis.BottomBookmarksNS;
-using videoAnalysis.SeekBarNS;
+using BottomPenToolsNS;
+using BottomBookmarksNS;
+using SeekBarNS;
 #endregion
 
 namespace videoAnalysis

@@ -242,7 +242,7 @@ namespace videoAnalysis
 
             // Moves are ignored until a stylus-down has set stylusID and a stroke exists. stylusID
             // goes back to -1 on up, so later moves stop.
-            if (BottomPenTools.writingMode == BottomPenTools.WritingMode.Default && currentStroke != null && stylusID != -1)
+            if (BottomPenTools.writingMode == BottomPenTools.WritingMode.LaserPen && currentStroke != null && stylusID != -1)
             {
                 videoStageNS.videoStage.getInstance().Dispatcher.BeginInvoke(new addPointsDelegate(inkTarget.addPoints),
                 DispatcherPriority.Normal, 

@@ -32,7 +32,7 @@ namespace videoAnalysis.Utils
                 // width and height as the pointer moves.
                 this.currentCircle.Margin = new Thickness(x, y, 0.0, 0.0);
                 this.currentCircle.Visibility = Visibility.Visible;
-                this.currentCircle.StrokeThickness = BottomPenToolsNS.BottomPenTools.penThick;
+                this.currentCircle.StrokeThickness = (double)BottomPenToolsNS.BottomPenTools.penThick;
                 this.currentCircle.Stroke = new SolidColorBrush(color);
             }
             else if (shape == SHAPE.RECTANGLE)
@@ -40,7 +40,7 @@ namespace videoAnalysis.Utils
                 this.currentRec = new Rectangle();
                 this.currentRec.Margin = new Thickness(x, y, 0.0, 0.0);
                 this.currentRec.Visibility = Visibility.Visible;
-                this.currentRec.StrokeThickness = BottomPenToolsNS.BottomPenTools.penThick;
+                this.currentRec.StrokeThickness = (double)BottomPenToolsNS.BottomPenTools.penThick;
                 this.currentRec.Stroke = new SolidColorBrush(color);
             }
             this.tsStrokeBegin = tsStrokeBegin;
