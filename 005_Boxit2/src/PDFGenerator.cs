@@ -3,7 +3,6 @@ using System.Collections;
 using System.IO;
 using System.Collections.Generic;
 using System;
-using p31.dto;
 using sharpPDF;
 
 

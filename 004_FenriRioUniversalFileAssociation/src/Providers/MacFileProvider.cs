@@ -28,7 +28,13 @@ namespace FenriRio.UniversalFileAssociation.Providers {
         }
 
         public bool Initialize() {
-            UFALinker_RegisterCallback(OnCompletionCallback);
+            try {
+                UFALinker_RegisterCallback(OnCompletionCallback);
+            }
+            catch (TypeLoadException) {
+                // No native bridge in this player: links can only arrive through OnCompletionCallback.
+                return false;
+            }
             return true;
         }
 

@@ -1,0 +1,3 @@
+namespace FenriRio.UniversalFileAssociation.Data {
+    public delegate void UniversalFileAssociationCallback(string link);
+}
