@@ -54,6 +54,23 @@ public enum OBJECT_TYPE {
   RUGBY_BALL,
   TENNIS_BALL,
   VOLLEY_BALL,
+  CROSS,
+  REDGOAL,
+  GREENGOAL,
+  MARKER_CONE,
+  MARKER_CONE_CROSS,
+  MARKER_DOT,
+  MARKER_DOT_BORDER,
+  MARKER_GOAL,
+  MARKER_MANNEQUIN,
+  MARKER_PUCKET,
+  MARKER_STICK,
+  MARKET_CONE_HORIZONTAL,
+  BUTTON_SHIRT,
+  BUTTON_SHORT,
+  AMERICAN_FOOTBALL,
+  NONE,
+  VANISHED,
   /// <summary>
   /// Keep this last: its value equals the number of kinds before it, so new kinds go above it.
   /// </summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Color = UnityEngine.Color;
 using TaldeLin.Prancheta.TPInk;
 using System.Threading;
 using UnityEngine.UI;
@@ -107,7 +108,7 @@ public class AnimatedBoardView : BoardView {
     /// When not playing, free strokes go to the current frame. A stroke started over a movable
     /// object becomes that object's path. During play, every stroke goes to the discard list.
     /// </summary>
-    public override void StrokesAdded(List<StrokeGameObject> strokes, ObjectView a_OverPlayer)
+    public override void StrokesAdded(List<StrokeGameObject> strokes, ObjectView a_OverPlayer = null)
     {
         if (strokes == null)
             return;

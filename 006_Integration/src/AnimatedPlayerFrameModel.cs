@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using TaldeLin.Prancheta.TPInk;
 using UnityEngine;
+using Color = UnityEngine.Color;
 
 /// <summary>
 /// One player's state at a single animation frame: position, facing, field presence and the ink

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using FMSoccer;
 
 /// <summary>
 /// Tab for 3D animated plays; frame state lives in static fields on AnimatedBoard3DManager.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using FMSoccer;
-using ConfirmationDialog = InfoPopupController.ConfirmationDialog;
 
 /// <summary>
 /// Tab for 2D animated plays: adds, deletes, steps and plays frames, and locks other UI during

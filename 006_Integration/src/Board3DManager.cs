@@ -82,7 +82,9 @@ public class Board3DManager : MonoBehaviour
     {
         Free,
         Left,
-        Right
+        Right,
+        Front,
+        Back
     }
 
     private static Board3DManager _instance;

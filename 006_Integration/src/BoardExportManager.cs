@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using Integration.API;
-using Integration.API.InterfaceModels;
+using static Integration.API.InterfaceModels;
 using UnityEngine;
 using System.Text;
 using Newtonsoft.Json;
@@ -173,6 +173,7 @@ public class BoardExportManager
         None = -1,
         ExportAnimToCamera = 0,
         ExportAnimToMail = 1,
+        ASSETS = 2,
     }
     static ExportAnimDestEnum m_ExportAnimTo = ExportAnimDestEnum.ExportAnimToCamera;
     static bool avWriterEventsRegistered = false;

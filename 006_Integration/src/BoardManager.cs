@@ -23,6 +23,11 @@ public class BoardManager
 
     public static SPORTID m_CurrentSport = SPORTID.SOCCER;
 
+    public static class Sport
+    {
+        public const SPORTID Basketball = SPORTID.BASKETBALL;
+    }
+
     public enum APPLY_SCALE_TO
     {
         all = 0,
@@ -42,7 +47,9 @@ public class BoardManager
         CAMERA_NAVIGATION,
         LOADING,
         DIALOG,
-        TEXT_MODE
+        TEXT_MODE,
+        // The mode in which a press on an object drags it.
+        COLOR_MODE = MOVE_MODE
     };
 
     public delegate void BoardManagerModeChangedHandler(BoardManagerModeChangedArgs args);
@@ -1353,7 +1360,7 @@ public class BoardManager
         //Add player modelo to team.
         PlayerModel l_PlayerModel = a_PlayerModel;
         a_TeamModel.AddPlayerModel(l_PlayerModel);
-        TeamModelSort.AddPlayerToOrder(a_FirstTeam ? m_CurrentTeam1Model : m_CurrentTeam2Model);
+        TeamModelSort.AddPlayerToOrder(a_FirstTeam ? m_CurrentTeam1Model : m_CurrentTeam2Model, 1);
 
         //Add create board views for all regular views.
         for (int i = 0; i < m_BoardViewList.Count; i++)
@@ -2343,7 +2350,7 @@ public class BoardManager
                         {
                             if (m_DraggingObjectView is PlayerView)
                             {
-                                PopUpController.Instance.OpenPlayerDetailsPopUp((PlayerView)m_DraggingObjectView);
+                                PopUpController.Instance.OpenPlayerDetailsPopUp((PlayerView)m_DraggingObjectView, null);
                             } else
                             {
                                 ToolbarController.Instance.PressedOnObject(m_DraggingObjectView, true);
@@ -2989,7 +2996,7 @@ public class BoardManager
         file.Close();
     }
 
-    public static void ShowActivity(bool a_Show, bool a_AndroidNotNative = false)
+    public static void ShowActivity(bool a_Show = true, bool a_AndroidNotNative = false)
     {
         UIMaster.Instance.BlockActivity(a_Show);
         if (a_Show)

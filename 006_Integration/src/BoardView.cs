@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Firebase.Crashlytics;
 using TaldeLin.Prancheta.TPInk;
 using UnityEngine;
-using Vectrosity;
+using Color = UnityEngine.Color;
 
 /// <summary>
 /// Base for formation and animated boards: owns two team views, items, texts, connectors, trails,
@@ -163,7 +163,7 @@ public abstract class BoardView
             a_DestBoard.m_Godfingers.CopyGodfinger(this.m_Godfingers.godfingerList[i]);
     }
 
-    public virtual void StrokesAdded(List<StrokeGameObject> strokes, ObjectView a_OverPlayer)
+    public virtual void StrokesAdded(List<StrokeGameObject> strokes, ObjectView a_OverPlayer = null)
     {
 
     }
@@ -597,6 +597,7 @@ public abstract class BoardView
     {
         FORMATION,
         ANIMATION,
+        REGULAR = FORMATION,
     }
 
     //===============================================

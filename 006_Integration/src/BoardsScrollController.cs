@@ -165,7 +165,7 @@ public class BoardsScrollController : MonoBehaviour {
 		}
 	}
 
-	public void ItemSelected(int index, bool animation) {
+	public void ItemSelected(int index, bool animation = false) {
 		ToolbarController.Instance.CloseToolbars();
 		if (animation) {
             BoardManager.SelectAnimationBoard(index);

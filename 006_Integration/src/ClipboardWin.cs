@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using UltimateBoardEngine;
 using UnityEngine;
 
 /// <summary>
@@ -179,7 +178,7 @@ public class ClipboardWin
     {
         BoardManager.ShowActivity();
         yield return 0;
-        yield return BoardExportManager.StandaloneExportImage(ScreenshotCreated);
+        yield return BoardExportManager.StandaloneExportImage(ScreenshotCreated, true);
         BoardManager.ShowActivity(false);
     }
     public static void ScreenshotCreated(Texture2D texture)

@@ -83,7 +83,18 @@ public class ColorPickerPopUp : MonoBehaviour
 
         right_center,
         right_up,
-        right_down
+        right_down,
+
+        TOP = up_center,
+        Top = up_center,
+        TopLeft = up_left,
+        Arrow_Top_Left = up_left,
+        Arrow_Top_Right = up_right,
+        BOTTOM = down_center,
+        Bot = down_center,
+        BottomRight = down_right,
+        Arrow_Bottom_Left = down_left,
+        Arrow_Bottom_Right = down_right
     }
 
     private bool isNullColor;

@@ -10,7 +10,10 @@ public class ConfirmationDialog : DefaultDialogController {
 		yes,
 		no,
 		cancel,
-		ok
+		ok,
+		Yes = yes,
+		// The yes/no dialogs' callbacks that test Ok wait for the confirming answer.
+		Ok = yes
 	};
 
 	public enum DialogType {

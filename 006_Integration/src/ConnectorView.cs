@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Vectrosity;
 
 [System.Serializable]
 public class ConnectorView {

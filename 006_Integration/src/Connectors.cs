@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Vectrosity;
 
 public class Connectors {	
 	public List<ConnectorView> connectors;

@@ -1,5 +1,4 @@
 using Firebase;
-using UltimateBoardEngine;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Animations;
-using gImage;
 
 /// <summary>
 /// Creates a custom board item from a user image, scaled down to fit within 1024x768.

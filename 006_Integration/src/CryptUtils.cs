@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
-using UltimateBoardEngine;
 
 /// <summary>
 /// Writes and reads local JSON, either AES-encrypted with FileManagerSettings.Key/IV or as plain

@@ -1,6 +1,7 @@
 using TaldeLin.Prancheta.TPInk;
 using System.Collections.Generic;
 using UnityEngine;
+using Color = UnityEngine.Color;
 
 /// <summary>
 /// Draws each stored point array as spheres over the field collider. Normalised X/Y run right and

@@ -1,4 +1,3 @@
-using UltimateBoardEngine;
 using UnityEngine;
 
 public class Demo

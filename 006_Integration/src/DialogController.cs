@@ -321,7 +321,7 @@ public class DialogController : MonoBehaviour
     /// A second request while the confirmation is already shown is ignored entirely. Its text and
     /// callback are dropped and nothing is pushed.
     /// </summary>
-    public void OpenConfirmationDialog(ConfirmationDialog.DialogType dialogType, string text, ConfirmationDialog.ConfirmationDialogCallback callback)
+    public void OpenConfirmationDialog(ConfirmationDialog.DialogType dialogType, string text, ConfirmationDialog.ConfirmationDialogCallback callback = null)
     {
         if (!confirmationDialog.gameObject.activeSelf)
         {
@@ -351,7 +351,7 @@ public class DialogController : MonoBehaviour
     /// Unlike the confirmation dialog, this has no guard. Opening it while it is already on top
     /// does not push it again, but it does restart the dialog.
     /// </summary>
-    public void OpenTextInputDialog(string dialogMessage, string fieldString, bool isPlaceholder, TextInputDialog.TextInputDialogCallback callback, TextInputDialog.StringValidation stringValidation)
+    public void OpenTextInputDialog(string dialogMessage, string fieldString, bool isPlaceholder, TextInputDialog.TextInputDialogCallback callback, TextInputDialog.StringValidation stringValidation = null)
     {
         SaveBoardState(textInputDialog);
         textInputDialog.gameObject.SetActive(true);

@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
-using Fab.Gif;
 using System;
 using System.Linq;
 using System.Globalization;
 using System.Collections;
-using Assets.Scripts.Model;
 using System.Diagnostics;
 using Integration.API;
-using Assets.Scripts.Mac;
 using Boxit2;
 using Boxit2.Responses;
 using Boxit2.Requests;
@@ -291,7 +288,7 @@ public class DropboxManager : SyncManagerProvider {
             if (item.localModificationTime != DateTime.MinValue) {
                 clientModified = item.localModificationTime.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "Z";
             }
-            _cachedBoxitClient.Upload(item.localPath, item.remotePath, UploadModeEnum.Overwrite, "", false, clientModified, false, (long requestId, Metadata metadata) => {
+            _cachedBoxitClient.Upload(item.localPath, item.remotePath, UploadModeEnum.overwrite, "", false, clientModified, false, (long requestId, Metadata metadata) => {
                 RunNextDropboxAction();
                 operationsExecuted++;
             }, (long requestId, float progress) => {

@@ -68,7 +68,8 @@ public class DualButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
         //Video Analysis
         video_analysis = 43,
         //Velrotra
-        velrotra = 44
+        velrotra = 44,
+        button = 45
     }
 
 	public enum ButtonState

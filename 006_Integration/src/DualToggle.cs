@@ -42,7 +42,7 @@ public class DualToggle : DualButton
 			}
 
 			// OnClick fires only for the button type, after the state has already flipped.
-			if(buttonType == DualButton.ButtonType.button)
+			if(buttonType == DualButton.DualButtonTypes.button)
 			{
 				OnClick.Invoke();
 			}

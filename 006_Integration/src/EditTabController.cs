@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using FMSoccer;
-using ConfirmationDialog = InfoPopupController.ConfirmationDialog;
 
 /// <summary>
 /// Tab for drawing tools. Every handler changes the ink or board state and then calls

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
-using Elringus;
 /// <summary>
 /// Dialog for opening and saving project files. The same instance serves both modes, and
 /// StartDialog switches between them each time it opens. The folder and file rows are live scene
@@ -355,7 +354,7 @@ public class FileDialog : DefaultDialogController
                 if (failedMessage.StartsWith("400") || failedMessage.StartsWith("401"))
                 {
                     DialogController.Instance.OpenConfirmationDialog(ConfirmationDialog.DialogType.ok, DravatiaText.AUTHENTICATION_FAILED);
-                    currentSyncProvider.Logout();
+                    currentSyncProvider.Logout(null);
                 }
             }
             // The lists are rebuilt after every sync, whatever the outcome, so they show files the

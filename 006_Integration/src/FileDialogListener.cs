@@ -1,4 +1,3 @@
-using Assets.Scripts.Mac;
 using Integration.API;
 using System.Collections;
 using System.IO;

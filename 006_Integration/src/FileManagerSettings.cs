@@ -5,8 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
-using DravatiaPlay;
-using DravatiaText;
+using static DravatiaText;
 using UnityEngine;
 
 public class FileManagerSettings
@@ -17,7 +16,8 @@ public class FileManagerSettings
     {
         MSINK,
         TPINK,
-        TPINK_COMPRESSED
+        TPINK_COMPRESSED,
+        PXI
     }
 
     public enum PathType

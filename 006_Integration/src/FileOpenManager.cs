@@ -8,6 +8,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using TaldeLin.Prancheta.TPInk;
 using UnityEngine;
+using Color = UnityEngine.Color;
 
 /// <summary>
 /// Loads a saved tactics project from plain or encrypted XML. The parse state, team models, sport
@@ -768,20 +769,20 @@ public class FileOpenManager
         if (l_ReadResult)
         {
             a_TeamModel = new TeamModel();
-            a_TeamModel.Initialize(a_teamName: l_TeamName,
-                            a_tshirtPrimaryColor: colorArray[0],
-                            a_tshirtSecondaryColor: colorArray[1],
-                            a_tshirtTertiaryColor: colorArray[2],
-                            a_stripesStyle: (TeamModel.JERSEY_STYLE)l_JerseyStyleInt,
-                            a_appearance: (TeamModel.APPEARANCE)l_AppearanceInt);
+            a_TeamModel.Initialize(a_Name: l_TeamName,
+                            a_Color1: colorArray[0],
+                            a_Color2: colorArray[1],
+                            a_Color3: colorArray[2],
+                            a_JerseyStyle: (TeamModel.JERSEY_STYLE)l_JerseyStyleInt,
+                            a_Appearance: (TeamModel.APPEARANCE)l_AppearanceInt);
 
-            a_TeamModel.Initialize3dSettings(gkColor1: colorArray3D[0],
-                              gkColor2: colorArray3D[1],
-                              gkColor3: colorArray3D[2],
-                              a_stripesStyle: (TeamModel.JERSEY_STYLE)team_3dStyle_Int,
-                              a_use2dColors: useColorsIn3D,
-                              a_gkUseTeamArm: teamArmIn3D,
-                              a_3DmodelIndex: (TeamModel.PLAYER_3D_MODEL)team_3DPlayerModel);
+            a_TeamModel.Initialize3dSettings(color1: colorArray3D[0],
+                              color2: colorArray3D[1],
+                              color3: colorArray3D[2],
+                              style: (TeamModel.JERSEY_STYLE)team_3dStyle_Int,
+                              use2dColors: useColorsIn3D,
+                              animateGoalkeeper: teamArmIn3D,
+                              player3dModel: (TeamModel.PLAYER_3D_MODEL)team_3DPlayerModel);
 
             a_TeamModel.m_GKJerseyStyle = (TeamModel.JERSEY_STYLE)l_GKJerseyStyleInt;
 

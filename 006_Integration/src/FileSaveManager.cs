@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Color = UnityEngine.Color;
 using TaldeLin.Prancheta.TPInk;
 using System.Globalization;
 using System.Text;

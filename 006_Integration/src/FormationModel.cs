@@ -24,7 +24,7 @@ public class FormationModel
 	public static void readFormationsFromFile()
 	{
 		ArrayList arrayList = new ArrayList();
-		FileOpenManager.OpenBoardFile(CopyBasicFormationsFile(), arrayList, null, loadThumbnails: true, out var _);
+		FileOpenManager.OpenBoardFile(CopyBasicFormationsFile(), arrayList, null, toList: true, out var _);
 		formationList = new ArrayList();
 		foreach (BoardView item in arrayList)
 		{

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Vectrosity;
 
 [System.Serializable]
 public class GodfingerView

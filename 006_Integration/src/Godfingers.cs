@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Vectrosity;
 
 public class Godfingers {
 	public List<GodfingerView> godfingerList;

@@ -2,7 +2,6 @@ using Firebase.Analytics;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UltimateBoardEngine;
 using UnityEngine;
 
 /// <summary>

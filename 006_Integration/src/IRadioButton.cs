@@ -1,5 +1,4 @@
 using System.Runtime.Hosting;
-using DataTypes;
 
 public interface IRadioButton {
     bool Value { set; get; }

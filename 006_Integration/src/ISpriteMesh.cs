@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Unity.Linq;
 using Object = UnityEngine.Object;
 
 public interface ISpriteMesh

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataTypes;
 
 /// <summary>
 /// Children and subjects are managed through separate add and remove pairs.

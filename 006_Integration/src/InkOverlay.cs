@@ -22,6 +22,12 @@ public class InkOverlay
 
     public enum InkOverlayEditingMode { Ink, Delete, Select, None };
 
+    public static class InkInteractionMode
+    {
+        // Strokes drawn while an object is dragged are collected in the Ink mode.
+        public const InkOverlayEditingMode Highlight = InkOverlayEditingMode.Ink;
+    }
+
     private InkOverlayEditingMode m_EditingMode = InkOverlayEditingMode.None;
 
     public static float DEFAULT_Z;

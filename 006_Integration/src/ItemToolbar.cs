@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
 using System.Collections;
-using Vexe.Runtime.Extensions;
 using System.Linq;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using LudiqRuleUpdate;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Globalization;
-using EasyMobile;
 using Firebase;
 using Firebase.Crashlytics;
 using Newtonsoft.Json;
@@ -14,7 +13,6 @@ using CsvHelper;
 using Microsoft.Win32;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Elringus.UnityGoogleDrive;
 
 /// <summary>
 /// Sets up the main board screen: loads settings and teams, fits cameras and pitch to the screen,

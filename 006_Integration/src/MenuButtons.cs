@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using UnityEngine.Analytics; 
 
 #if UNITY_STANDALONE_WIN 
 #endif
@@ -179,7 +178,7 @@ public class MenuButtons : MonoBehaviour
     {
         if (string.IsNullOrEmpty(BoardManager.m_CurrentBoardFile))
         {
-            if (TPSettingsDialog.ShowConfirmationDialog(DravatiaText.Confirmation.SAVE_BEFORE_VIDEO_TEXT, "", ConfirmationDialog.DialogType.cancel))
+            if (TPSettingsDialog.ShowConfirmationDialog(DravatiaText.Confirmation.SAVE_BEFORE_VIDEO_TEXT, "", (int)ConfirmationDialog.DialogType.cancel))
             {
                 StartCoroutine(SaveAndRunVideoAnalysisCallback());
             }

@@ -429,7 +429,7 @@ public class ObjectGameObject : SelectableObjectBehaviour {
 
         if (m_CurrentObjectView != null) {
 
-            BoardManager.DropPlayer(0f, 0f,inField:false, objectView: m_CurrentObjectView);
+            BoardManager.DropPlayer(0f, 0f,a_InField:false, l_OverrideObjectView: m_CurrentObjectView);
 
         }
 

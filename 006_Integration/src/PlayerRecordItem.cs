@@ -1,4 +1,3 @@
-using LudiqRuleUpdate;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -219,7 +219,7 @@ public class PopUpController : MonoBehaviour
     }
 
     public void OpenBibColorPickerPopUp(PopUpCallback callback, ColorPickerPopUp.NullColorSelectedCallback colorCallback,
-        Color? initialColor, ColorPickerPopUp.ArrowPosition backPos, Vector3 position, Color[] teamColors, TeamModel.JERSEY_STYLE jersey, TeamModel.APPEARANCE appearance, ColorPickerPopUp.CloseCallback closeCallback)
+        Color? initialColor, ColorPickerPopUp.ArrowPosition backPos, Vector3 position, Color[] teamColors, TeamModel.JERSEY_STYLE jersey, TeamModel.APPEARANCE appearance, ColorPickerPopUp.CloseCallback closeCallback = null)
     {
         PopUpWasEnabled(colorPicker.gameObject, callback);
         colorPicker.OpenPopUp(colorCallback, initialColor, backPos, position, teamColors, jersey, appearance, closeCallback);
@@ -341,13 +341,13 @@ public class PopUpController : MonoBehaviour
         playerDetails.OpenPopUp(playerView);
     }
 
-    public void OpenPlayerDetailsPopUp(PlayerView playerView, Vector3 position, PopUpCallback callback)
+    public void OpenPlayerDetailsPopUp(PlayerView playerView, Vector3 position, PopUpCallback callback = null)
     {
         PopUpWasEnabled(playerDetails.gameObject, callback);
         playerDetails.OpenPopUp(playerView, position);
     }
 
-    public void OpenAerialPopUp(AnimatedObjectView objectView, bool editPreviousFrame, PopUpCallback callback)
+    public void OpenAerialPopUp(AnimatedObjectView objectView, bool editPreviousFrame, PopUpCallback callback = null)
     {
         PopUpWasEnabled(aerialPopUp.gameObject, callback);
         aerialPopUp.OpenPopUp(objectView, editPreviousFrame);

@@ -145,7 +145,7 @@ public class RegisterDialog : DefaultDialogController
 		Debug.Log(url);
 		UnityWebRequest www = UnityWebRequest.Get(url);
 		www.chunkedTransfer = false;
-		BoardManager.ShowActivity(set: true, DravatiaText.Activities.WAIT);
+		BoardManager.ShowActivity(a_Show: true, DravatiaText.Activities.WAIT);
 		yield return www.Send();
 		if (www.downloadHandler != null && www.downloadHandler.text != null)
 		{
@@ -199,7 +199,7 @@ public class RegisterDialog : DefaultDialogController
 		form.AddField("pwd", pwd);
 		UnityWebRequest www = UnityWebRequest.Post(url, form);
 		www.chunkedTransfer = false;
-		BoardManager.ShowActivity(set: true, DravatiaText.Activities.WAIT);
+		BoardManager.ShowActivity(a_Show: true, DravatiaText.Activities.WAIT);
 		yield return www.Send();
 		if (www.downloadHandler != null)
 		{
@@ -238,7 +238,7 @@ public class RegisterDialog : DefaultDialogController
 		form.AddField("locale_iso", locale);
 		UnityWebRequest www = UnityWebRequest.Post(url, form);
 		www.chunkedTransfer = false;
-		BoardManager.ShowActivity(set: true, DravatiaText.Activities.WAIT);
+		BoardManager.ShowActivity(a_Show: true, DravatiaText.Activities.WAIT);
 		yield return www.Send();
 		if (www.downloadHandler != null)
 		{

@@ -21,7 +21,7 @@ public class RepositoriesDialogController : DefaultDialogController
 
     public GameObject fromFileButton;
 
-    public enum MODE { GET, SHARE, SETTINGS };
+    public enum MODE { GET, SHARE, SETTINGS, DOWNLOAD = GET };
     MODE m_CurrentMode;
 
     public void Initialize()
@@ -124,7 +124,7 @@ public class RepositoriesDialogController : DefaultDialogController
                     RepositoryInstance profile = JsonConvert.DeserializeObject<RepositoryInstance>(jsonString);
                     if (profile != null)
                     {
-                        string UID = profile.uniqueId;
+                        string UID = profile.uniqueId.ToString();
                         AddRepositoryCallback(profile);
                     }
                 }

@@ -1,6 +1,4 @@
 using UnityEngine;
-using FirebaseWrapper;
-using ErrorManagementSystem;
 
 /// <summary>
 /// Dialog for 3D stadium display, custom stand colours, 8-bit mode and, on animated boards,

@@ -1,5 +1,6 @@
 using TaldeLin.Prancheta.TPInk;
 using UnityEngine;
+using Color = UnityEngine.Color;
 using System;
 
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using Integration.API;
-using Integration.Configuration;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -333,6 +332,10 @@ public class TPediaSettings {
 
         public string GetPostsCachePath() {
             return GetLocalPath() + "posts.json";
+        }
+
+        public IPostsRepository GetGeneralPostsRepository() {
+            return new TPediaPostsRepository(this);
         }
 
         public string GetName() {

@@ -37,6 +37,7 @@ public class TeamModel
         Shirt_X = 26,
         Shirt_O = 27,
         Shirt_Name_Number_Below = 28,
+        PERSONALIZE = 29,
     }
 
     public enum JERSEY_STYLE
@@ -67,6 +68,12 @@ public class TeamModel
         TRICOLOR = 22,
 
         MAX_JERSEY = 23,
+
+        PERSONALIZED = 24,
+        FANTASY = 25,
+        SOLID = PLAIN,
+        STRIPEDHORIZONTAL = HSTRIPED,
+        NAVYBLUE = BOCA,
     }
 
     public enum PLAYER_3D_MODEL

@@ -10,7 +10,9 @@ public class TextInputDialog : DefaultDialogController {
 
   public enum DialogResult{
     ok,
-    cancel
+    cancel,
+    Ok = ok,
+    yes = ok
   }
 
   public delegate bool StringValidation(string inputString);

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 
 using Random = UnityEngine.Random;
-using Vexe.Runtime.Extensions;
 
 /// <summary>
 /// Shows, hides and resizes the picture-in-picture overview, and saves and restores its container

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using TaldeLin.Prancheta.TPInk;
 using UnityEngine;
+using Color = UnityEngine.Color;
 
 public class TrainningItems
 {

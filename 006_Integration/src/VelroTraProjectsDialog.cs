@@ -1,10 +1,5 @@
-using PelmevelDataTypes;
 using Integration.API;
-using Integration.API.InterfaceModels;
-using Integration.API.Models;
-using Integration.Models.HUB;
-using Integration.Models.HUB.Taxonomies;
-using Integration.Models.Interfaces;
+using static Integration.API.InterfaceModels;
 using Newtonsoft.Json;
 using System;
 using System.Collections;

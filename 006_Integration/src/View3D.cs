@@ -1,5 +1,4 @@
 using UnityEngine;
-using GaltaRa.Core;
 using System.Collections.Generic;
 
 public class View3D : MonoBehaviour 

@@ -160,7 +160,7 @@ public class WindowsLicenseCheck : MonoBehaviour
 
     string URL = "";
     // Redirecting standard output requires UseShellExecute to be false.
-    ProcessStartInfo info = new ProcessStartInfo("\"" + fileName + "\"")
+    ProcessStartInfo info = new ProcessStartInfo(fileName)
     {
       CreateNoWindow = true,
       Arguments = "",

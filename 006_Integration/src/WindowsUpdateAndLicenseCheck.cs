@@ -287,7 +287,7 @@ public class WindowsUpdateAndLicenseCheck : MonoBehaviour
     int theSport = (int)BoardManager.m_CurrentSport;
     theSport += 100;
 
-    ProcessStartInfo info = new ProcessStartInfo("\"" + fileName + "\"")
+    ProcessStartInfo info = new ProcessStartInfo(fileName)
     {
       CreateNoWindow = true,
       Arguments = theSport.ToString(),

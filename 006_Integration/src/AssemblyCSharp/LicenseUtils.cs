@@ -17,7 +17,8 @@ namespace AssemblyCSharp
             EXPIRED,
             NO_LICENSE,
             WARNING,
-            DEMO_INVALIDREG
+            DEMO_INVALIDREG,
+            NOT_SUBSCRIBED
         };
 
 

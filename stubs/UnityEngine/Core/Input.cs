@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None,
         Tab,
         Return,
         Escape,
@@ -78,7 +77,6 @@ namespace UnityEngine
 
     public enum TouchScreenKeyboardType
     {
-        Default
     }
 
     public class TouchScreenKeyboard

@@ -14,7 +14,7 @@ namespace UnityEngine
         public virtual string name { get; set; }
 
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-        public override bool Equals(object other) { return this == other as Object; }
+        public override bool Equals(object other) { return (other == null || other is Object) && this == other as Object; }
         public override int GetHashCode() { return base.GetHashCode(); }
 
         static bool Alive(Object o) { return (object)o != null && !o.destroyed; }

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.AnimationCurve and UnityEngine.Keyframe: a curve through keys sorted by time,
-// evaluated as the engine does (cubic Hermite between keys, held flat before the first and after the last).
+// evaluated as the engine does: cubic Hermite between keys (a step where a tangent is infinite), held flat
+// before the first key and after the last.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -50,6 +51,8 @@ namespace UnityEngine
             if (i < 0)
                 return keyList[keyList.Count - 1].value;
             Keyframe a = keyList[i - 1], b = keyList[i];
+            if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent))
+                return a.value;
             float dt = b.time - a.time, t = (time - a.time) / dt, t2 = t * t, t3 = t2 * t;
             return (2f * t3 - 3f * t2 + 1f) * a.value + (t3 - 2f * t2 + t) * a.outTangent * dt
                 + (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * b.inTangent * dt;

@@ -18,8 +18,10 @@ namespace UnityEngine
         {
             lock (layers)
             {
+                if (string.IsNullOrEmpty(layerName))
+                    return -1;
                 int layer = layers.IndexOf(layerName);
-                if (layer >= 0 || string.IsNullOrEmpty(layerName))
+                if (layer >= 0)
                     return layer;
                 layer = layers.IndexOf(null, 8);
                 if (layer < 0 && layers.Count < 32)

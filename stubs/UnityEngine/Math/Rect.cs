@@ -15,14 +15,13 @@ namespace UnityEngine
             return new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
         }
 
-        public Vector2 min { get { return new Vector2(Mathf.Min(x, x + width), Mathf.Min(y, y + height)); } }
-        public Vector2 max { get { return new Vector2(Mathf.Max(x, x + width), Mathf.Max(y, y + height)); } }
+        public Vector2 min { get { return new Vector2(x, y); } }
+        public Vector2 max { get { return new Vector2(x + width, y + height); } }
 
         // Inclusive of the min edges, exclusive of the max edges, as in the engine.
         public bool Contains(Vector2 point)
         {
-            Vector2 lo = min, hi = max;
-            return point.x >= lo.x && point.x < hi.x && point.y >= lo.y && point.y < hi.y;
+            return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
         }
     }
 }

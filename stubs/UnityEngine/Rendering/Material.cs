@@ -1,6 +1,7 @@
 // Stand-ins for UnityEngine.Material, Shader, Mesh, the renderers and Graphics, and UnityEngine.Rendering's
 // CommandBuffer: they keep the values they are given and draw nothing.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Rendering;
 
 namespace UnityEngine
@@ -51,20 +52,20 @@ namespace UnityEngine
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public Color[] colors { get; set; } = new Color[0];
 
-        public Bounds bounds
+        public Bounds bounds { get { return Enclosing(vertices); } }
+
+        // The smallest axis-aligned box holding the points.
+        internal static Bounds Enclosing(Vector3[] points)
         {
-            get
+            if (points.Length == 0)
+                return new Bounds();
+            Vector3 min = points[0], max = points[0];
+            foreach (Vector3 p in points)
             {
-                if (vertices.Length == 0)
-                    return new Bounds();
-                Vector3 min = vertices[0], max = vertices[0];
-                foreach (Vector3 v in vertices)
-                {
-                    min = new Vector3(Mathf.Min(min.x, v.x), Mathf.Min(min.y, v.y), Mathf.Min(min.z, v.z));
-                    max = new Vector3(Mathf.Max(max.x, v.x), Mathf.Max(max.y, v.y), Mathf.Max(max.z, v.z));
-                }
-                return new Bounds((min + max) / 2f, max - min);
+                min = new Vector3(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y), Mathf.Min(min.z, p.z));
+                max = new Vector3(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y), Mathf.Max(max.z, p.z));
             }
+            return new Bounds((min + max) / 2f, max - min);
         }
 
         public void Clear()
@@ -82,14 +83,45 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
+        Material[] shared = { new Material() };
+        bool ownCopies;
+
         public bool enabled { get; set; } = true;
         public bool isVisible { get { return false; } }
         public bool receiveShadows { get; set; } = true;
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-        public Material[] materials { get; set; } = { new Material() };
-        public Material material { get { return materials[0]; } set { materials[0] = value; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+
+        // As in the engine, the first read gives this renderer its own copies of its shared materials.
+        public Material[] materials
+        {
+            get
+            {
+                if (!ownCopies)
+                    shared = shared.Select(m => m != null ? Instantiate(m) : null).ToArray();
+                ownCopies = true;
+                return shared;
+            }
+        }
+
+        public Material material { get { return materials[0]; } }
+
+        public Material sharedMaterial
+        {
+            get { return shared[0]; }
+            set
+            {
+                shared = new[] { value };
+                ownCopies = false;
+            }
+        }
+
+        internal override Component Clone()
+        {
+            Renderer r = (Renderer)base.Clone();
+            r.ownCopies = false;
+            return r;
+        }
     }
 
     public class MeshRenderer : Renderer { }

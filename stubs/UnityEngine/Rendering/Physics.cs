@@ -23,15 +23,10 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 min = Vector3.one * float.MaxValue, max = Vector3.one * float.MinValue;
+                var corners = new Vector3[8];
                 for (int i = 0; i < 8; i++)
-                {
-                    var corner = new Vector3((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
-                    Vector3 p = transform.TransformPoint(center + Vector3.Scale(corner, size));
-                    min = new Vector3(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y), Mathf.Min(min.z, p.z));
-                    max = new Vector3(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y), Mathf.Max(max.z, p.z));
-                }
-                return new Bounds((min + max) / 2f, max - min);
+                    corners[i] = transform.TransformPoint(center + Vector3.Scale(new Vector3((i & 1) - 0.5f, (i >> 1 & 1) - 0.5f, (i >> 2 & 1) - 0.5f), size));
+                return Mesh.Enclosing(corners);
             }
         }
     }

@@ -18,8 +18,8 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public virtual int width { get; protected set; }
-        public virtual int height { get; protected set; }
+        public int width { get; protected set; }
+        public int height { get; protected set; }
         public FilterMode filterMode { get; set; }
         public TextureWrapMode wrapMode { get; set; }
         public int anisoLevel { get; set; }
@@ -51,14 +51,16 @@ namespace UnityEngine
         }
 
         // For each byte of a pixel, the colour component it holds (0 r, 1 g, 2 b, 3 a).
+        static readonly int[] rgb = { 0, 1, 2 }, argb = { 3, 0, 1, 2 }, bgra = { 2, 1, 0, 3 }, rgba = { 0, 1, 2, 3 };
+
         static int[] Channels(TextureFormat f)
         {
             switch (f)
             {
-                case TextureFormat.RGB24: return new[] { 0, 1, 2 };
-                case TextureFormat.ARGB32: return new[] { 3, 0, 1, 2 };
-                case TextureFormat.BGRA32: return new[] { 2, 1, 0, 3 };
-                default: return new[] { 0, 1, 2, 3 };
+                case TextureFormat.RGB24: return rgb;
+                case TextureFormat.ARGB32: return argb;
+                case TextureFormat.BGRA32: return bgra;
+                default: return rgba;
             }
         }
 

@@ -113,7 +113,7 @@ namespace Integration.API
             callback(responseStatus);
        }
 
-       private System.Collections.IEnumerator RunHTTPRequest<T>(UnityWebRequest request, Action<InterfaceModels.ResponseStatus, T> callback)
+       internal static System.Collections.IEnumerator RunHTTPRequest<T>(UnityWebRequest request, Action<InterfaceModels.ResponseStatus, T> callback)
         {
             T result = default(T);
             InterfaceModels.ResponseStatus responseStatus = new InterfaceModels.ResponseStatus();

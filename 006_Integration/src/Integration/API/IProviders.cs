@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using InterfaceModels;
+using static Integration.API.InterfaceModels;
 using System.Collections.Generic;
 
 namespace Integration.API {
@@ -14,7 +14,9 @@ namespace Integration.API {
         DOWNLOAD_POST = 0x1,
         UPLOAD_POSTS = 0x2,
         PROJECT_HOST = 0x4,
-        TEAM_HOST = 0x8
+        TEAM_HOST = 0x8,
+        SHARE_POST = UPLOAD_POSTS,
+        ALL = DOWNLOAD_POST | UPLOAD_POSTS | PROJECT_HOST | TEAM_HOST
     }
 
     /// <summary>
@@ -22,7 +24,11 @@ namespace Integration.API {
     /// </summary>
     public enum PROVIDER_TYPE {
         VELROTRA = 0x0,
-        REST = 0x1
+        REST = 0x1,
+        // TPedia's profiles under the names the dialogs use for them.
+        TPEDIA = VELROTRA,
+        TPEDIA_SERVICE = VELROTRA,
+        SUPA = VELROTRA
     }
 
     public interface IRepositoryProvider : ITaxonomyProvider

@@ -1,7 +1,4 @@
-using Prancheta.App;
-using Prancheta.Controllers;
 using TaldeLin.Prancheta.TPInk;
-using SFB;
 using UnityEngine;
 using UnityEngine.UI;
 

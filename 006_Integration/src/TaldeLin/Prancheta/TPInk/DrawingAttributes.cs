@@ -1,9 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using Prancheta.App;
-using Prancheta.Controllers;
 using TaldeLin.Prancheta.TPInk;
-using SFB;
 using UnityEngine;
 using UnityEngine.UI;
 

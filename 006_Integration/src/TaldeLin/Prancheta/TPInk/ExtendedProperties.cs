@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using UnityEngine;
-using Prancheta.Controllers;
 
 
 namespace TaldeLin.Prancheta.TPInk
@@ -97,7 +96,7 @@ namespace TaldeLin.Prancheta.TPInk
             }
             m_Properties.Remove(id);
         }
-        public IEnumerator GetEnumerator()
+        public IEnumerator<ExtendedProperty> GetEnumerator()
         {
             return m_Properties.Values.GetEnumerator();
         }

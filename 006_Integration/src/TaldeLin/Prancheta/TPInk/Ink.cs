@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.UI;
-using Prancheta.Controllers;
 
 namespace TaldeLin.Prancheta.TPInk
 {

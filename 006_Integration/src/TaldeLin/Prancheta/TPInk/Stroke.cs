@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
-using SFB;
-using Prancheta.Controllers;
-using whiteboard;
 
 namespace TaldeLin.Prancheta.TPInk
 {

@@ -6,7 +6,6 @@ using System.Security.Permissions;
 using System.Linq;
 using System.Xml.Serialization;
 using UnityEngine;
-using Prancheta.Controllers;
 
 
 namespace TaldeLin.Prancheta.TPInk

@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using System.Linq;
 using System.Xml.Serialization;
 using UnityEngine;
-using Prancheta.Controllers;
 
 namespace TaldeLin.Prancheta.TPInk
 {

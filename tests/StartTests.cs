@@ -1,0 +1,46 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using AssemblyCSharp;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void TheStartStopsAtTheLicenceGateWithTheRefusal()
+    {
+        string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UnityPlayer.exe");
+        ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" 600")
+        {
+            UseShellExecute = false,
+            RedirectStandardOutput = true
+        };
+        info.EnvironmentVariables["MONO_IOMAP"] = "all";
+        using (Process p = Process.Start(info))
+        {
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+
+            Assert.Contains("License Status: NO_LICENSE", output);
+            Assert.DoesNotContain("Can't get license info", output);
+            Assert.DoesNotContain("Frames played: 600", output);
+        }
+    }
+
+    [Fact]
+    public void LicenseUtilsReadsTheRefusalThatTPLicenseWrites()
+    {
+        string license = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".license");
+
+        Assert.Equal(LicenseUtils.LICENSE_STATUS.NO_LICENSE, LicenseUtils.GetInfoFromEncryptedFile(CheckLicense.LicenseVerifier.GetEncryptedURL(license)).status);
+        File.WriteAllText(license, "a licence nothing here can verify");
+        try
+        {
+            Assert.Equal(LicenseUtils.LICENSE_STATUS.DEMO_INVALIDREG, LicenseUtils.GetInfoFromEncryptedFile(CheckLicense.LicenseVerifier.GetEncryptedURL(license)).status);
+        }
+        finally
+        {
+            File.Delete(license);
+        }
+    }
+}
