@@ -1,7 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using AssemblyCSharp;
+using FenriRio.UniversalFileAssociation.Providers;
+using UnityEngine;
 using Xunit;
 
 public class StartTests
@@ -42,5 +45,21 @@ public class StartTests
         {
             File.Delete(license);
         }
+    }
+
+    [Fact]
+    public void AFileThatTheFileAssociationReceivesBecomesMainsPendingFile()
+    {
+        string board = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + FileManagerSettings.SAVE_FILE_EXT);
+        File.WriteAllText(board, "");
+        // While the UI initializes, the pending file waits instead of opening.
+        new GameObject("UIMaster").AddComponent<UIMaster>().initializationCounter = 1;
+        Main main = new GameObject("Main").AddComponent<Main>();
+
+        typeof(MacFileProvider).GetMethod("OnCompletionCallback", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { "file://" + board });
+        typeof(Main).GetMethod("LateUpdate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, null);
+
+        Assert.Equal(board, Main.attachedFile);
+        File.Delete(board);
     }
 }

@@ -75,6 +75,7 @@ public class Main: MonoBehaviour{
 	void Awake ()
 	{
 		Instance = this;
+		new FenriRio.UniversalFileAssociation.FileAssociationProviderFactory().GetProvider(false).FileReceived += OnFileReceived;
  
 		SetCoachBlackTexture();
 		Application.runInBackground = true;
@@ -83,6 +84,15 @@ public class Main: MonoBehaviour{
 		FileManagerSettings.LoadKeys();
 		UserSettings.LoadSettingsFromFile();
 		TPediaSettings.Load();
+	}
+
+	/// <summary>
+	/// A file opened through the OS file association becomes the launch URL that LateUpdate checks.
+	/// </summary>
+	void OnFileReceived(FenriRio.UniversalFileAssociation.Data.FileInformation info)
+	{
+		info.Stream.Close();
+		appLaunchURL = "file://" + info.Path;
 	}
 
 	/// <summary>
