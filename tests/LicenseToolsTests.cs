@@ -7,9 +7,10 @@ using Xunit;
 
 public class LicenseToolsTests
 {
-    static string[] RunTPLicenseCheck(string a_args)
+    // Runs a program built beside the tests the way its user does, under Mono; returns its output.
+    internal static string RunUnderMono(string a_exe, string a_args)
     {
-        string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TPLicenseCheck.exe");
+        string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, a_exe);
         ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" " + a_args)
         {
             UseShellExecute = false,
@@ -21,8 +22,13 @@ public class LicenseToolsTests
             string output = p.StandardOutput.ReadToEnd();
             p.WaitForExit();
             Assert.Equal(0, p.ExitCode);
-            return output.Replace("\r", "").Split('\n');
+            return output;
         }
+    }
+
+    static string[] RunTPLicenseCheck(string a_args)
+    {
+        return RunUnderMono("TPLicenseCheck.exe", a_args).Replace("\r", "").Split('\n');
     }
 
     // Three decimal digits a byte, whole Rijndael blocks of 16 bytes, as LicenseUtils.StrToByteArray reads it.

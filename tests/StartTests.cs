@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using AssemblyCSharp;
@@ -12,22 +11,11 @@ public class StartTests
     [Fact]
     public void TheStartStopsAtTheLicenceGateWithTheRefusal()
     {
-        string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UnityPlayer.exe");
-        ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" 600")
-        {
-            UseShellExecute = false,
-            RedirectStandardOutput = true
-        };
-        info.EnvironmentVariables["MONO_IOMAP"] = "all";
-        using (Process p = Process.Start(info))
-        {
-            string output = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
+        string output = LicenseToolsTests.RunUnderMono("UnityPlayer.exe", "600");
 
-            Assert.Contains("License Status: NO_LICENSE", output);
-            Assert.DoesNotContain("Can't get license info", output);
-            Assert.DoesNotContain("Frames played: 600", output);
-        }
+        Assert.Contains("License Status: NO_LICENSE", output);
+        Assert.DoesNotContain("Can't get license info", output);
+        Assert.DoesNotContain("Frames played: 600", output);
     }
 
     [Fact]
