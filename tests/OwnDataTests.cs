@@ -19,7 +19,7 @@ public class OwnDataTests
         SportsPositions.LoadPositions();
     }
 
-    static PlayerModel NewPlayerOfATeam(string a_Number, string a_Name)
+    internal static PlayerModel NewPlayerOfATeam(string a_Number, string a_Name)
     {
         TeamModel team = new TeamModel();
         team.Initialize("Home", Color.red, Color.white, Color.blue, TeamModel.JERSEY_STYLE.PLAIN);

@@ -41,7 +41,8 @@ public class StartTests
         string board = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + FileManagerSettings.SAVE_FILE_EXT);
         File.WriteAllText(board, "");
         // While the UI initializes, the pending file waits instead of opening.
-        new GameObject("UIMaster").AddComponent<UIMaster>().initializationCounter = 1;
+        UIMaster ui = new GameObject("UIMaster").AddComponent<UIMaster>();
+        ui.initializationCounter = 1;
         Main main = new GameObject("Main").AddComponent<Main>();
 
         typeof(MacFileProvider).GetMethod("OnCompletionCallback", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { "file://" + board });
@@ -49,5 +50,7 @@ public class StartTests
 
         Assert.Equal(board, Main.attachedFile);
         File.Delete(board);
+        UnityEngine.Object.Destroy(main.gameObject);
+        UnityEngine.Object.Destroy(ui.gameObject);
     }
 }

@@ -1,0 +1,90 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using TaldeLin.Prancheta.TPInk;
+using UnityEngine;
+using Xunit;
+using InkPoint = TaldeLin.Prancheta.TPInk.Point;
+
+// A board in the program's own file format and the ink geometry it is drawn with (issue 8).
+public class BoardFileTests
+{
+    static void Place(ObjectView a_View, float a_X, float a_Y)
+    {
+        a_View.m_PositionX = a_X;
+        a_View.m_PositionY = a_Y;
+        a_View.m_InField = true;
+    }
+
+    // Items can't be read back here: FileOpenManager adds them through BoardManager.m_GameObjectManager,
+    // whose constructor needs Unity assets (Resources "Jerseys/Player Visual Data", "Models/*Prefab") the repo lacks.
+    [Fact]
+    public void BoardWithPlayersAndInkOpensBackFromItsFile()
+    {
+        // The scene objects the field model and the opener look up, and the collider bounds BoardManager's constructor takes from the field.
+        GameObject view = new GameObject("2dView"), field = new GameObject("Campo");
+        field.transform.parent = view.transform;
+        field.AddComponent<BoxCollider>();
+        field.AddComponent<MeshRenderer>();
+        new GameObject("SecondBG").transform.parent = field.transform;
+        new GameObject("BackGround").AddComponent<MeshRenderer>().transform.parent = view.transform;
+        BoardManager.m_ColliderX = -4f;
+        BoardManager.m_ColliderWidth = 8f;
+        BoardManager.m_ColliderY = 5f;
+        BoardManager.m_ColliderHeight = 10f;
+        GameObjectManager.m_ObjectModelToObject = new Hashtable();
+        // (OwnDataTests' set-up loads the texts and sport positions the boards use.)
+        TeamModel home = OwnDataTests.NewPlayerOfATeam("10", "Matt Smith").m_TeamModel;
+        TeamModel away = OwnDataTests.NewPlayerOfATeam("9", "Ana Lima").m_TeamModel;
+        TeamModelSort.ResetOrder(home);
+        TeamModelSort.ResetOrder(away);
+        BoardManager.m_BoardViewList = new List<BoardView>();
+        BoardManager.m_AnimationBoardViewList = new List<BoardView>();
+        BoardManager.AddBoardView(new RegularBoardView(home, away));
+        BoardView board = new RegularBoardView(home, away);
+        BoardManager.AddBoardView(board);
+        Place(board.m_TeamView1.m_PlayerViewList[0], 1f, 2f);
+        Place(board.m_TeamView2.m_PlayerViewList[0], -2f, -3f);
+        InkPoint[] points = { new InkPoint(0.1f, 0.2f), new InkPoint(0.5f, 0.6f), new InkPoint(0.7f, 0.3f) };
+        board.m_InkOverlay.Ink.CreateStroke(points).DrawingAttributes = new DrawingAttributes { Width = 30f };
+        string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".tpf");
+
+        Assert.True(FileSaveManager.SaveBoards(path));
+        ArrayList read = new ArrayList();
+        Assert.True(FileOpenManager.OpenBoardFile(path, read, null, true, out bool recovered));
+        Assert.DoesNotContain("Matt Smith", File.ReadAllText(path));
+        File.Delete(path);
+        UnityEngine.Object.DestroyImmediate(view);
+
+        Assert.False(recovered);
+        BoardView back = (BoardView)read.Cast<BoardView>().Single();
+        PlayerView player1 = back.m_TeamView1.m_PlayerViewList.Single(), player2 = back.m_TeamView2.m_PlayerViewList.Single();
+        Assert.NotSame(home, back.m_TeamView1.m_TeamModel);
+        Assert.Equal(new[] { "10", "Matt Smith", "9", "Ana Lima" }, new[] { player1, player2 }.Select(p => (PlayerModel)p.m_ObjectModel).SelectMany(m => new[] { m.m_Number, m.m_Name }));
+        Assert.True(player1.m_InField && player2.m_InField);
+        Assert.Equal(new[] { 1f, 2f, -2f, -3f }, new[] { player1.m_PositionX, player1.m_PositionY, player2.m_PositionX, player2.m_PositionY }.Select(v => (float)Math.Round(v, 4)));
+        InkPoint[] backPoints = back.m_InkOverlay.Ink.Strokes.Single().GetPoints();
+        Assert.Equal(points.Select(p => p.X).Concat(points.Select(p => p.Y)), backPoints.Select(p => p.X).Concat(backPoints.Select(p => p.Y)).Select(v => (float)Math.Round(v, 5)));
+    }
+
+    [Fact]
+    public void InkPointsMapOntoTheFieldFromItsTopLeftCorner()
+    {
+        GameObject field = new GameObject("InkField");
+        field.transform.position = new Vector3(1f, 2f, 0f);
+        field.AddComponent<BoxCollider>().size = new Vector3(10f, 6f, 2f);
+        InkOverlay overlay = new InkOverlay(field, new Ink(), null);
+        InkPoint[] points = { new InkPoint(0f, 0f), new InkPoint(0.5f, 0.25f), new InkPoint(1f, 1f) };
+        Stroke stroke = overlay.Ink.CreateStroke(points), dot = overlay.Ink.CreateStroke(points.Take(1).ToArray());
+        stroke.DrawingAttributes = dot.DrawingAttributes = new DrawingAttributes();
+
+        Vector3[] world = new StrokeGameObject(stroke, overlay).m_SpacePoints;
+
+        float z = -1f - InkOverlay.DEFAULT_Z;
+        Assert.Equal(new[] { new Vector3(-4f, 5f, z), new Vector3(1f, 3.5f, z), new Vector3(6f, -1f, z) }, world);
+        Assert.Null(new StrokeGameObject(dot, overlay).m_SpacePoints);
+        UnityEngine.Object.DestroyImmediate(field);
+    }
+}
