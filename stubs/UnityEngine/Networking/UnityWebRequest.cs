@@ -97,6 +97,8 @@ namespace UnityEngine.Networking
                 if (uploadHandler != null)
                     using (Stream s = request.GetRequestStream())
                         Copy(new MemoryStream(uploadHandler.data), s, uploadHandler.data.Length, true);
+                else if (method == "POST" || method == "PUT")
+                    request.ContentLength = 0;
                 uploadProgress = 1f;
                 if (aborted)
                     throw new WebException("Request aborted");
