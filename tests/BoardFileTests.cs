@@ -18,12 +18,9 @@ public class BoardFileTests
         a_View.m_InField = true;
     }
 
-    // Items can't be read back here: FileOpenManager adds them through BoardManager.m_GameObjectManager,
-    // whose constructor needs Unity assets (Resources "Jerseys/Player Visual Data", "Models/*Prefab") the repo lacks.
-    [Fact]
-    public void BoardWithPlayersAndInkOpensBackFromItsFile()
+    // The scene objects the field model and the opener look up, and the collider bounds BoardManager's constructor takes from the field.
+    static GameObject NewScene()
     {
-        // The scene objects the field model and the opener look up, and the collider bounds BoardManager's constructor takes from the field.
         GameObject view = new GameObject("2dView"), field = new GameObject("Campo");
         field.transform.parent = view.transform;
         field.AddComponent<BoxCollider>();
@@ -35,13 +32,22 @@ public class BoardFileTests
         BoardManager.m_ColliderY = 5f;
         BoardManager.m_ColliderHeight = 10f;
         GameObjectManager.m_ObjectModelToObject = new Hashtable();
+        BoardManager.m_BoardViewList = new List<BoardView>();
+        BoardManager.m_AnimationBoardViewList = new List<BoardView>();
+        return view;
+    }
+
+    // Items can't be read back here: FileOpenManager adds them through BoardManager.m_GameObjectManager,
+    // whose constructor needs Unity assets (Resources "Jerseys/Player Visual Data", "Models/*Prefab") the repo lacks.
+    [Fact]
+    public void BoardWithPlayersAndInkOpensBackFromItsFile()
+    {
+        GameObject view = NewScene();
         // (OwnDataTests' set-up loads the texts and sport positions the boards use.)
         TeamModel home = OwnDataTests.NewPlayerOfATeam("10", "Matt Smith").m_TeamModel;
         TeamModel away = OwnDataTests.NewPlayerOfATeam("9", "Ana Lima").m_TeamModel;
         TeamModelSort.ResetOrder(home);
         TeamModelSort.ResetOrder(away);
-        BoardManager.m_BoardViewList = new List<BoardView>();
-        BoardManager.m_AnimationBoardViewList = new List<BoardView>();
         BoardManager.AddBoardView(new RegularBoardView(home, away));
         BoardView board = new RegularBoardView(home, away);
         BoardManager.AddBoardView(board);
@@ -67,6 +73,30 @@ public class BoardFileTests
         Assert.Equal(new[] { 1f, 2f, -2f, -3f }, new[] { player1.m_PositionX, player1.m_PositionY, player2.m_PositionX, player2.m_PositionY }.Select(v => (float)Math.Round(v, 4)));
         InkPoint[] backPoints = back.m_InkOverlay.Ink.Strokes.Single().GetPoints();
         Assert.Equal(points.Select(p => p.X).Concat(points.Select(p => p.Y)), backPoints.Select(p => p.X).Concat(backPoints.Select(p => p.Y)).Select(v => (float)Math.Round(v, 5)));
+    }
+
+    // Board view 0 is not written, so the project's two boards are views 1 and 2.
+    [Fact]
+    public void BoardsWhoseTeamsHaveNoPlayersOpenBackFromTheirFile()
+    {
+        GameObject view = NewScene();
+        TeamModel home = OwnDataTests.NewPlayerOfATeam("10", "Matt Smith").m_TeamModel, away = OwnDataTests.NewPlayerOfATeam("9", "Ana Lima").m_TeamModel;
+        home.m_PlayerModelList.Clear();
+        away.m_PlayerModelList.Clear();
+        TeamModelSort.ResetOrder(home);
+        TeamModelSort.ResetOrder(away);
+        for (int i = 0; i < 3; i++)
+            BoardManager.AddBoardView(new RegularBoardView(home, away));
+        string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".tpf");
+
+        Assert.True(FileManagerSettings.m_Encrypt && FileSaveManager.SaveBoards(path));
+        ArrayList read = new ArrayList();
+        Assert.True(FileOpenManager.OpenBoardFile(path, read, null, true, out bool recovered));
+        File.Delete(path);
+        UnityEngine.Object.DestroyImmediate(view);
+
+        Assert.Equal(2, read.Count);
+        Assert.Empty(((BoardView)read[0]).m_TeamView1.m_TeamModel.m_PlayerModelList);
     }
 
     [Fact]

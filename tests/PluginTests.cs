@@ -90,25 +90,38 @@ public class PluginTests : IDisposable
         string remoteName = "sync-" + Guid.NewGuid().ToString("N") + ".tpb";
         File.WriteAllText(local, "first");
         SyncResultEnum? result = null;
-        Action sync = () =>
+        Metadata synced = null;
+        Action<string, string> sync = (a_Local, a_Remote) =>
         {
             result = null;
-            m_Client.Sync(local, "/" + remoteName, () => { }, () => { }, (id, metadata, r) => result = r, null, (id, error) => Assert.Fail(error));
+            m_Client.Sync(a_Local, a_Remote, () => { }, () => { }, (id, metadata, r) => { synced = metadata; result = r; }, null, (id, error) => Assert.Fail(error));
             RunUntil(() => result != null);
         };
 
-        sync();
+        sync(local, "/" + remoteName);
         Assert.Equal(SyncResultEnum.BackedUp, result);
         Assert.Equal("first", File.ReadAllText(Remote(remoteName)));
 
-        sync();
+        sync(local, "/" + remoteName);
         Assert.Equal(SyncResultEnum.None, result);
 
         File.WriteAllText(Remote(remoteName), "second");
         File.SetLastWriteTime(local, DateTime.Now.AddDays(-1));
-        sync();
+        sync(local, "/" + remoteName);
         Assert.Equal(SyncResultEnum.Restored, result);
         Assert.Equal("second", File.ReadAllText(local));
+
+        // Dropbox ignores case, so a file uploaded with capitals comes back by its path_lower,
+        // the path DropboxManager downloads by.
+        string pressing = Path.Combine(m_Local, "Pressing.pej2");
+        File.WriteAllText(pressing, "pressing");
+        sync(pressing, "/Club/Pressing.pej2");
+        Assert.Equal(SyncResultEnum.BackedUp, result);
+        File.Delete(pressing);
+        sync(pressing, synced.path_lower);
+        Assert.Equal(SyncResultEnum.Restored, result);
+        Assert.Equal("/Club/Pressing.pej2", synced.path_display);
+        Assert.Equal("pressing", File.ReadAllText(pressing));
     }
 
     [Fact]

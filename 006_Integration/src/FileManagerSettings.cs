@@ -595,9 +595,8 @@ public class FileManagerSettings
     }
 
     /// <summary>
-    /// A stored project path gets a trailing "/", but the default Data folder is returned without
-    /// one. Callers that append a file name straight onto the result get different joins in the two
-    /// cases.
+    /// A stored project path and the default Data folder are both returned with a trailing "/", so
+    /// callers can append a file name straight onto the result.
     /// </summary>
     public static string GetApplicationProjectsPath()
     {
@@ -621,7 +620,7 @@ public class FileManagerSettings
                 System.IO.Directory.CreateDirectory(dataPath);
             }                
             
-            return dataPath;
+            return dataPath + "/";
         }                
     }
 

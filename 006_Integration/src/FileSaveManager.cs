@@ -331,7 +331,7 @@ public class FileSaveManager{
             WritePlayerModel(xmlTW, am);
             xmlTW.WriteWhitespace("\r\n");
         }
-        xmlTW.WriteEndElement();
+        xmlTW.WriteFullEndElement();
 
         xmlTW.WriteStartElement(FileManagerSettings.TEAM_MODEL_ORDER_TAG);
         string stringOrder = TeamModelSort.GetStringOrder(a_TeamModel);

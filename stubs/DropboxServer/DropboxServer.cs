@@ -1,8 +1,9 @@
 // Stands in for the Dropbox service that BoxitClient calls (www.dropbox.com/oauth2/authorize,
 // api.dropboxapi.com/oauth2/token and /2/files/get_metadata, list_folder(/continue), create_folder,
 // delete, content.dropboxapi.com/2/files/upload and download): a small HTTP server on 127.0.0.1
-// keeping the files in a folder. Codes come from /oauth2/authorize, tokens from trading a code once.
-// The program reaches it through the engine stand-in's UNITY_WEB_HOSTS map (see Hosts).
+// keeping the files in a folder. Like Dropbox it matches paths without regard to case and shows each
+// name in the case it was stored with. Codes come from /oauth2/authorize, tokens from trading a code
+// once. The program reaches it through the engine stand-in's UNITY_WEB_HOSTS map (see Hosts).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -182,7 +183,10 @@ namespace DropboxServer
         {
             if (path != "" && !path.StartsWith("/") || path.Split('/').Contains(".."))
                 throw new ApiError(400, "Error in call to API function: 'path' does not match pattern");
-            return Path.Combine(root, path.TrimStart('/'));
+            string local = root;
+            foreach (string name in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                local = (Directory.Exists(local) ? Directory.GetFileSystemEntries(local).FirstOrDefault(e => string.Equals(Path.GetFileName(e), name, StringComparison.OrdinalIgnoreCase)) : null) ?? Path.Combine(local, name);
+            return local;
         }
 
         static string Existing(string file, string field)

@@ -39,8 +39,8 @@ namespace UnityEngine
         internal static string loadedScene = "";
 
         public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
-        // The first version the program's own version checks name.
-        public static string version { get { return "5.5"; } }
+        // The first version that the program's own version checks name (VersionUtils compares three parts).
+        public static string version { get { return "5.5.0"; } }
         public static string dataPath { get { return folder + "/" + product + "_Data"; } }
         public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
         public static string loadedLevelName { get { return loadedScene; } }
