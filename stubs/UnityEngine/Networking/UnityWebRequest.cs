@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Networking.UnityWebRequest: real HTTP (and file://) on a worker thread,
-// polled by coroutines. UNITY_WEB_HOSTS ("host=http://127.0.0.1:port;host2=...") sends a remote host
-// to a local replacement server; a request to any other remote host fails without leaving the machine.
+// polled by coroutines, which see it done from the frame after it ends, as in the engine.
+// UNITY_WEB_HOSTS ("host=http://127.0.0.1:port;host2=...") sends a remote host to a local replacement
+// server; a request to any other remote host fails without leaving the machine.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,6 +17,7 @@ namespace UnityEngine.Networking
         internal readonly Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
         WebRequest request;
         volatile bool done;
+        int doneFrame;
         volatile bool aborted;
 
         public UnityWebRequest(string url, string method)
@@ -29,7 +31,7 @@ namespace UnityEngine.Networking
         public bool chunkedTransfer { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
-        public bool isDone { get { return done; } }
+        public bool isDone { get { return done && Time.frameCount > doneFrame; } }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get { return responseCode >= 400; } }
         public string error { get; private set; }
@@ -133,6 +135,7 @@ namespace UnityEngine.Networking
                 isNetworkError = true;
                 error = aborted ? "Request aborted" : e.Message;
             }
+            doneFrame = Time.frameCount;
             done = true;
         }
 
