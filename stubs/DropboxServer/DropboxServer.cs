@@ -1,6 +1,6 @@
 // Stands in for the Dropbox service that BoxitClient calls (www.dropbox.com/oauth2/authorize,
-// api.dropboxapi.com/oauth2/token and /2/files/get_metadata, list_folder(/continue), create_folder,
-// delete, content.dropboxapi.com/2/files/upload and download): a small HTTP server on 127.0.0.1
+// api.dropboxapi.com/oauth2/token and /2/files/get_metadata, list_folder(/continue),
+// content.dropboxapi.com/2/files/upload and download): a small HTTP server on 127.0.0.1
 // keeping the files in a folder. Like Dropbox it matches paths without regard to case and shows each
 // name in the case it was stored with. Codes come from /oauth2/authorize, tokens from trading a code
 // once. The program reaches it through the engine stand-in's UNITY_WEB_HOSTS map (see Hosts).
@@ -140,38 +140,14 @@ namespace DropboxServer
                         ["has_more"] = more
                     }.ToString(Formatting.None));
                     break;
-                case "/2/files/create_folder":
-                    if (File.Exists(file) || Directory.Exists(file))
-                        throw new ApiError(409, "path/conflict/folder/");
-                    Directory.CreateDirectory(file);
-                    Reply(response, 200, Metadata(file).ToString(Formatting.None));
-                    break;
-                case "/2/files/delete":
-                    JObject deleted = Metadata(Existing(file, "path_lookup"));
-                    if (Directory.Exists(file))
-                        Directory.Delete(file, true);
-                    else
-                        File.Delete(file);
-                    clientModified.Remove(file);
-                    Reply(response, 200, deleted.ToString(Formatting.None));
-                    break;
                 case "/2/files/upload":
-                    JToken mode = arg["mode"] ?? "add";
-                    string tag = mode.Type == JTokenType.Object ? (string)mode[".tag"] : (string)mode;
-                    if (tag != "add" && tag != "overwrite" && tag != "update")
-                        throw new ApiError(400, "Error in call to API function \"files/upload\": unknown tag \"" + tag + "\" for union \"WriteMode\"");
-                    if (File.Exists(file) && (tag == "add" || tag == "update" && (string)mode["update"] != (string)Metadata(file)["rev"]))
-                        throw new ApiError(409, "path/conflict/file/");
                     Directory.CreateDirectory(Path.GetDirectoryName(file));
                     File.WriteAllBytes(file, body);
                     clientModified[file] = string.IsNullOrEmpty((string)arg["client_modified"]) ? null : (string)arg["client_modified"];
                     Reply(response, 200, Metadata(file).ToString(Formatting.None));
                     break;
                 case "/2/files/download":
-                    response.Headers["Dropbox-API-Result"] = Metadata(Existing(file, "path")).ToString(Formatting.None);
-                    if (!File.Exists(file))
-                        throw new ApiError(409, "path/not_file/");
-                    response.ContentType = "application/octet-stream";
+                    Existing(file, "path");
                     Send(response, 200, File.ReadAllBytes(file));
                     break;
                 default:
@@ -207,7 +183,6 @@ namespace DropboxServer
                 string client;
                 m["client_modified"] = clientModified.TryGetValue(file, out client) && client != null ? client : serverModified;
                 m["server_modified"] = serverModified;
-                m["rev"] = info.LastWriteTimeUtc.Ticks.ToString("x");
                 m["size"] = info.Length;
             }
             return m;

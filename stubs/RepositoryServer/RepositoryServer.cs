@@ -22,7 +22,7 @@ namespace RepositoryServer
         readonly string root;
         readonly string basePath;
         readonly string token;
-        readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        readonly HttpListener listener = new HttpListener();
         readonly Dictionary<string, Upload> uploads = new Dictionary<string, Upload>();
 
         /// <summary>
@@ -34,82 +34,46 @@ namespace RepositoryServer
             this.basePath = "/" + basePath.Trim('/');
             this.token = token;
             Directory.CreateDirectory(Path.Combine(this.root, "posts"));
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            listener.Prefixes.Add(Url + "/");
             listener.Start();
-            Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
             new Thread(Serve) { IsBackground = true }.Start();
         }
 
         public string Url { get; private set; }
 
-        public static void Main(string[] args)
-        {
-            if (args.Length < 1)
-            {
-                Console.WriteLine("usage: RepositoryServer.exe <folder> [base path] [token]");
-                return;
-            }
-            using (RepositoryServer server = new RepositoryServer(args[0], args.Length > 1 ? args[1] : "/", args.Length > 2 ? args[2] : null))
-            {
-                Console.WriteLine(server.Url);
-                Console.ReadLine();
-            }
-        }
-
         public void Dispose()
         {
-            listener.Stop();
+            listener.Close();
         }
 
         void Serve()
         {
             while (true)
             {
-                TcpClient client;
+                HttpListenerContext context;
                 try
                 {
-                    client = listener.AcceptTcpClient();
+                    context = listener.GetContext();
                 }
                 catch (Exception)
                 {
                     return;
                 }
-                ThreadPool.QueueUserWorkItem(_ => Serve(client));
-            }
-        }
-
-        /// <summary>
-        /// One HTTP/1.1 request per connection; a POST without a body (no Content-Length) is empty.
-        /// </summary>
-        void Serve(TcpClient client)
-        {
-            using (client)
-            using (NetworkStream stream = client.GetStream())
-            {
-                List<byte> head = new List<byte>();
-                while (head.Count < 4 || Encoding.ASCII.GetString(head.Skip(head.Count - 4).ToArray()) != "\r\n\r\n")
+                byte[] body;
+                using (MemoryStream m = new MemoryStream())
                 {
-                    int b = stream.ReadByte();
-                    if (b < 0)
-                        return;
-                    head.Add((byte)b);
+                    context.Request.InputStream.CopyTo(m);
+                    body = m.ToArray();
                 }
-                string[] lines = Encoding.UTF8.GetString(head.ToArray()).Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
-                string[] requestLine = lines[0].Split(' ');
-                Dictionary<string, string> headers = lines.Skip(1).Select(l => l.Split(new[] { ':' }, 2)).Where(h => h.Length == 2)
-                    .ToDictionary(h => h[0].Trim(), h => h[1].Trim(), StringComparer.OrdinalIgnoreCase);
-                string value;
-                if (headers.TryGetValue("Expect", out value) && value.Equals("100-continue", StringComparison.OrdinalIgnoreCase))
-                    stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n"), 0, 25);
-                byte[] body = new byte[headers.TryGetValue("Content-Length", out value) ? int.Parse(value) : 0];
-                for (int read = 0, n; read < body.Length; read += n)
-                    if ((n = stream.Read(body, read, body.Length - read)) <= 0)
-                        return;
-
                 int status = 200;
                 byte[] reply;
                 try
                 {
-                    reply = Handle(requestLine[0], new Uri("http://localhost" + requestLine[1]), headers, body);
+                    reply = Handle(context.Request.HttpMethod, context.Request.Url, context.Request.Headers["Authorization"], body);
                 }
                 catch (ApiError e)
                 {
@@ -121,19 +85,18 @@ namespace RepositoryServer
                     status = 400;
                     reply = Json(new JObject { ["details"] = e.Message });
                 }
-                byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + " " + (status == 200 ? "OK" : "Error") + "\r\nContent-Length: " + reply.Length + "\r\nConnection: close\r\n\r\n");
-                stream.Write(answer, 0, answer.Length);
-                stream.Write(reply, 0, reply.Length);
+                context.Response.StatusCode = status;
+                context.Response.ContentLength64 = reply.Length;
+                context.Response.OutputStream.Write(reply, 0, reply.Length);
+                context.Response.Close();
             }
         }
 
-        byte[] Handle(string method, Uri url, Dictionary<string, string> headers, byte[] body)
+        byte[] Handle(string method, Uri url, string auth, byte[] body)
         {
             string path = url.AbsolutePath;
             if (!path.StartsWith(basePath == "/" ? "/" : basePath + "/", StringComparison.Ordinal))
                 throw new ApiError(404, "Not found");
-            string auth;
-            headers.TryGetValue("Authorization", out auth);
             if (token != null && auth != "Basic " + token && auth != "Bearer " + token)
                 throw new ApiError(401, "Authentication failed");
             string[] s = path.Substring(basePath.Length).Trim('/').Split('/').Select(Uri.UnescapeDataString).ToArray();
@@ -141,20 +104,17 @@ namespace RepositoryServer
                 .ToDictionary(q => Uri.UnescapeDataString(q[0]), q => q.Length > 1 ? Uri.UnescapeDataString(q[1].Replace('+', ' ')) : "");
             string subRepository, perPage, page;
             query.TryGetValue("sub_repository_id", out subRepository);
-            lock (uploads)
-            {
-                if (method == "GET" && s.Length == 1 && s[0] == "filters")
-                    return Json(ReadArray("filters.json"));
-                if (method == "GET" && s.Length == 1 && s[0] == "posts")
-                    return Json(ListPosts(subRepository, int.Parse(query.TryGetValue("per_page", out perPage) ? perPage : "10"), int.Parse(query.TryGetValue("page", out page) ? page : "1")));
-                if (method == "GET" && s.Length == 3 && s[0] == "posts" && s[2] == "download_project")
-                    return File.ReadAllBytes(ProjectFile(s[1], subRepository));
-                if (method == "POST" && s.Length == 1 && s[0] == "posts")
-                    return Json(new JObject { ["post_upload_id"] = BeginUpload(JObject.Parse(Encoding.UTF8.GetString(body))) });
-                if (method == "POST" && s.Length >= 4 && s[0] == "posts" && s[1] == "upload")
-                    return Json(UploadStep(FindUpload(s[2]), s.Skip(3).ToArray(), body));
-                throw new ApiError(404, "Not found");
-            }
+            if (method == "GET" && s.Length == 1 && s[0] == "filters")
+                return Json(ReadArray("filters.json"));
+            if (method == "GET" && s.Length == 1 && s[0] == "posts")
+                return Json(ListPosts(subRepository, int.Parse(query.TryGetValue("per_page", out perPage) ? perPage : "10"), int.Parse(query.TryGetValue("page", out page) ? page : "1")));
+            if (method == "GET" && s.Length == 3 && s[0] == "posts" && s[2] == "download_project")
+                return File.ReadAllBytes(ProjectFile(s[1], subRepository));
+            if (method == "POST" && s.Length == 1 && s[0] == "posts")
+                return Json(new JObject { ["post_upload_id"] = BeginUpload(JObject.Parse(Encoding.UTF8.GetString(body))) });
+            if (method == "POST" && s.Length >= 4 && s[0] == "posts" && s[1] == "upload")
+                return Json(UploadStep(FindUpload(s[2]), s.Skip(3).ToArray(), body));
+            throw new ApiError(404, "Not found");
         }
 
         JArray ReadArray(string name)

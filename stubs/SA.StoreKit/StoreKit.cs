@@ -1,17 +1,11 @@
 // Stands in for Stan's Assets IOS Native StoreKit results: there is no store here, nothing is
-// purchased; only a caller's own result says otherwise.
+// purchased.
 namespace SA.Common.Models
 {
     public class Error
     {
         public int Code { get; private set; }
         public string Message { get; private set; }
-
-        public Error(int code, string message)
-        {
-            Code = code;
-            Message = message;
-        }
     }
 
     public class Result
@@ -21,11 +15,6 @@ namespace SA.Common.Models
         public bool IsSucceeded
         {
             get { return Error == null; }
-        }
-
-        public Result(Error error)
-        {
-            Error = error;
         }
     }
 }
@@ -46,11 +35,5 @@ namespace SA.IOSNative.StoreKit
     {
         public string ProductIdentifier { get; private set; }
         public PurchaseState State { get; private set; }
-
-        public PurchaseResult(string productIdentifier, PurchaseState state, Error error) : base(error)
-        {
-            ProductIdentifier = productIdentifier;
-            State = state;
-        }
     }
 }

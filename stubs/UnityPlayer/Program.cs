@@ -12,7 +12,6 @@ class Program
         int frameLimit = args.Length > 0 ? int.Parse(args[0]) : 600;
         new GameObject("WindowsUpdateAndLicenseCheck").AddComponent<WindowsUpdateAndLicenseCheck>();
         Debug.Log("Frames played: " + PlayerLoop.Run(frameLimit));
-        LogUtils.Flush();
         Console.Write(File.ReadAllText(FileManagerSettings.GetApplicationSettingsPath() + "/log.txt"));
     }
 }

@@ -16,7 +16,6 @@ public enum Joins
 public class VectorLine
 {
     private Vector3[] points;
-    private bool releaseAfterDraw;
 
     public bool applyInflateOnCollider;
     public float applyInflateWidth;
@@ -44,7 +43,6 @@ public class VectorLine
 
     public void ReleaseResourcesAfterDrawIfLineIsStatic(bool release)
     {
-        releaseAfterDraw = release;
     }
 
     public void ReleaseResources()
@@ -57,8 +55,6 @@ public class VectorLine
         mesh.vertices = (Vector3[])points.Clone();
         if (applyInflateOnCollider)
             (colliderMesh = colliderMesh ?? new Mesh()).vertices = mesh.vertices;
-        if (releaseAfterDraw)
-            ReleaseResources();
     }
 }
 

@@ -4,8 +4,3 @@ void *GetActiveWindow(void)
 {
     return 0;
 }
-
-int SetWindowText(void *window, const void *text)
-{
-    return 0;
-}

@@ -19,18 +19,10 @@ namespace UnityEngine.EventSystems
     {
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
-        public static EventFunction<IBeginDragHandler> beginDragHandler { get { return (h, e) => h.OnBeginDrag(Pointer(e)); } }
-        public static EventFunction<IDragHandler> dragHandler { get { return (h, e) => h.OnDrag(Pointer(e)); } }
-        public static EventFunction<IEndDragHandler> endDragHandler { get { return (h, e) => h.OnEndDrag(Pointer(e)); } }
-        public static EventFunction<IScrollHandler> scrollHandler { get { return (h, e) => h.OnScroll(Pointer(e)); } }
-
-        private static PointerEventData Pointer(BaseEventData data)
-        {
-            PointerEventData pointer = data as PointerEventData;
-            if (pointer == null)
-                throw new ArgumentException(string.Format("Invalid type: {0} passed to event expecting {1}", data != null ? data.GetType() : null, typeof(PointerEventData)));
-            return pointer;
-        }
+        public static EventFunction<IBeginDragHandler> beginDragHandler { get { return (h, e) => h.OnBeginDrag((PointerEventData)e); } }
+        public static EventFunction<IDragHandler> dragHandler { get { return (h, e) => h.OnDrag((PointerEventData)e); } }
+        public static EventFunction<IEndDragHandler> endDragHandler { get { return (h, e) => h.OnEndDrag((PointerEventData)e); } }
+        public static EventFunction<IScrollHandler> scrollHandler { get { return (h, e) => h.OnScroll((PointerEventData)e); } }
 
         // True when some component handled it; a handler's exception is logged, not thrown.
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler

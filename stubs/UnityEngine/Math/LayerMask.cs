@@ -16,23 +16,20 @@ namespace UnityEngine
 
         public static int NameToLayer(string layerName)
         {
-            lock (layers)
-            {
-                if (string.IsNullOrEmpty(layerName))
-                    return -1;
-                int layer = layers.IndexOf(layerName);
-                if (layer >= 0)
-                    return layer;
-                layer = layers.IndexOf(null, 8);
-                if (layer < 0 && layers.Count < 32)
-                {
-                    layer = layers.Count;
-                    layers.Add(null);
-                }
-                if (layer >= 0)
-                    layers[layer] = layerName;
+            if (string.IsNullOrEmpty(layerName))
+                return -1;
+            int layer = layers.IndexOf(layerName);
+            if (layer >= 0)
                 return layer;
+            layer = layers.IndexOf(null, 8);
+            if (layer < 0 && layers.Count < 32)
+            {
+                layer = layers.Count;
+                layers.Add(null);
             }
+            if (layer >= 0)
+                layers[layer] = layerName;
+            return layer;
         }
 
         public static int GetMask(params string[] layerNames)

@@ -130,8 +130,6 @@ namespace UnityEngine
 
         public void LoadRawTextureData(byte[] bytes)
         {
-            if (bytes.Length < data.Length)
-                throw new ArgumentException("LoadRawTextureData: not enough data provided (will result in overread).");
             Array.Copy(bytes, data, data.Length);
         }
 

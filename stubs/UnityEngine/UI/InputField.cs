@@ -24,7 +24,7 @@ namespace UnityEngine.UI
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public OnValidateInput onValidateInput { get; set; }
 
-        // Cut to characterLimit when one is set; the label shows the text.
+        // Cut to characterLimit when one is set.
         public string text
         {
             get { return textValue; }
@@ -38,8 +38,6 @@ namespace UnityEngine.UI
                 textValue = v;
                 anchor = Clamp(anchor);
                 focus = Clamp(focus);
-                if (textComponent != null)
-                    textComponent.text = v;
                 onValueChanged.Invoke(v);
             }
         }

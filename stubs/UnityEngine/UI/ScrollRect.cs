@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.UI.ScrollRect: keeps its settings and normalized positions. A drag or scroll wheel
-// event moves the content by its delta along the enabled axes; nothing moves on by inertia.
+// Stand-in for UnityEngine.UI.ScrollRect: keeps its settings and normalized positions; drag and scroll wheel
+// events move nothing, since no scene gives it content.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -9,7 +9,6 @@ namespace UnityEngine.UI
     {
         public RectTransform content { get; set; }
         public bool horizontal { get; set; } = true;
-        public bool vertical { get; set; } = true;
         public float elasticity { get; set; } = 0.1f;
         public float scrollSensitivity { get; set; } = 1f;
         public float horizontalNormalizedPosition { get; set; }
@@ -21,13 +20,7 @@ namespace UnityEngine.UI
 
         public void OnBeginDrag(PointerEventData eventData) { }
         public void OnEndDrag(PointerEventData eventData) { }
-        public void OnDrag(PointerEventData eventData) { Move(eventData.delta); }
-        public void OnScroll(PointerEventData eventData) { Move(eventData.scrollDelta * scrollSensitivity); }
-
-        private void Move(Vector2 delta)
-        {
-            if (content != null && IsActive())
-                content.anchoredPosition += new Vector2(horizontal ? delta.x : 0f, vertical ? delta.y : 0f);
-        }
+        public void OnDrag(PointerEventData eventData) { }
+        public void OnScroll(PointerEventData eventData) { }
     }
 }

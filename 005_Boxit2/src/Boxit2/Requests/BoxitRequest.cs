@@ -15,14 +15,12 @@ namespace Boxit2.Requests {
 	/// </summary>
 	public class BoxitRequest {
 		static long _lastId;
-		readonly Action<BoxitRequest> _remove;
 		UnityWebRequest _www;
 
 		public long RequestId { get; private set; }
 
 		public BoxitRequest(Action<BoxitRequest> remove) {
 			RequestId = Interlocked.Increment(ref _lastId);
-			_remove = remove;
 		}
 
 		public IEnumerator Post<T>(string url, ParameterCollection parameters, string body, Action<long, T> success, Action<long, string> failure, Action<string> log, Action<BoxitRequest> remove) {
@@ -174,7 +172,7 @@ namespace Boxit2.Requests {
 		}
 
 		void _End(Action<BoxitRequest> remove) {
-			(remove ?? _remove)(this);
+			remove(this);
 		}
 	}
 }
