@@ -47,7 +47,8 @@ public class PluginTests : IDisposable
         Directory.Delete(m_Local, true);
     }
 
-    static void RunUntil(Func<bool> a_Done)
+    // Plays the engine's frames until a_Done holds, for 20 s at most (the service tests share it).
+    internal static void RunUntil(Func<bool> a_Done)
     {
         DateTime end = DateTime.Now.AddSeconds(20);
         while (!a_Done() && DateTime.Now < end)

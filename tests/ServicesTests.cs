@@ -35,10 +35,7 @@ public class ServicesTests : IDisposable
     {
         bool done = false;
         m_Object.AddComponent<CoroutineHost>().StartCoroutine(Then(a_Routine, () => done = true));
-        DateTime end = DateTime.Now.AddSeconds(20);
-        while (!done && DateTime.Now < end)
-            PlayerLoop.Run(1);
-        Assert.True(done, "timed out");
+        PluginTests.RunUntil(() => done);
     }
 
     static IEnumerator Then(IEnumerator a_Routine, Action a_Done)

@@ -108,7 +108,7 @@ public class AnimatedBoardView : BoardView {
     /// When not playing, free strokes go to the current frame. A stroke started over a movable
     /// object becomes that object's path. During play, every stroke goes to the discard list.
     /// </summary>
-    public override void StrokesAdded(List<StrokeGameObject> strokes, ObjectView a_OverPlayer = null)
+    public override void StrokesAdded(List<StrokeGameObject> strokes, ObjectView a_OverPlayer)
     {
         if (strokes == null)
             return;

@@ -4,15 +4,13 @@ using System.IO;
 
 /// <summary>
 /// An ffmpeg process that encodes the frames written to its standard input into a video file.
-/// The program is ffmpeg.exe beside the app when it is there, otherwise the system's ffmpeg.
+/// The program is ffmpeg.exe beside the app.
 /// </summary>
 public class FFmpegPipe
 {
     public enum Codec
     {
-        ProRes,
         H264,
-        VP8,
     }
 
     public bool success;
@@ -29,10 +27,9 @@ public class FFmpegPipe
         m_Path = path;
         string ffmpeg = FileManagerSettings.GetApplicationPath() + "/ffmpeg.exe";
         string input = raw ? "-f rawvideo -pixel_format rgb24 -video_size " + width + "x" + height : "-f image2pipe -codec mjpeg";
-        string output = codec == Codec.ProRes ? "-c:v prores_ks -pix_fmt yuva444p10le"
-            : codec == Codec.VP8 ? "-c:v libvpx -pix_fmt yuv420p" : "-c:v libx264 -preset veryfast -crf 23 -pix_fmt yuv420p";
+        string output = "-c:v libx264 -preset veryfast -crf 23 -pix_fmt yuv420p";
 
-        ProcessStartInfo startInfo = new ProcessStartInfo(File.Exists(ffmpeg) ? ffmpeg : "ffmpeg");
+        ProcessStartInfo startInfo = new ProcessStartInfo(ffmpeg);
         startInfo.Arguments = "-y -loglevel warning " + input + " -framerate " + framerate + " -i - " + output + (raw ? " -vf vflip" : "") + " -an \"" + path + "\"";
         startInfo.UseShellExecute = false;
         startInfo.CreateNoWindow = true;

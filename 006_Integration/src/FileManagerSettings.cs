@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
-using static DravatiaText;
 using UnityEngine;
 
 public class FileManagerSettings

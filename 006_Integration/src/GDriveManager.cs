@@ -9,7 +9,6 @@ using UnityEngine.UI;
 using System;
 using System.Diagnostics;
 using System.Linq;
-using static DravatiaText;
 using System.Text;
 using UnityGoogleDrive;
 using UnityGoogleDrive.Data;

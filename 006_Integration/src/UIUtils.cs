@@ -109,6 +109,6 @@ public static class UIUtils
 
     public static void SetFullscreen(bool fullscreen)
     {
-        Screen.SetResolution(Screen.width, Screen.height, fullscreen ? FullScreenMode.MaximizedWindow : FullScreenMode.Windowed);
+        ResolutionSetter.SetResolution(Screen.width, Screen.height, fullscreen ? FullScreenMode.MaximizedWindow : FullScreenMode.Windowed);
     }
 }

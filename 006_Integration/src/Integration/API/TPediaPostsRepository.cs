@@ -23,8 +23,6 @@ namespace Integration.API
             Action<InterfaceModels.ResponseStatus, List<SolneVanPost>, List<PostCategoryDefinition>> result)
         {
             string url = profile.GetProjectsURL(community) + "?per_page=" + perPage + "&page=" + page;
-            if (!string.IsNullOrEmpty(search))
-                url += "&search=" + WWW.EscapeURL(search);
 
             yield return HTTPImpl.RunHTTPRequest<List<SolneVanPost>>(UnityWebRequest.Get(url), (status, posts) => result(status, posts, null));
         }
