@@ -3,7 +3,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The projects folder a new install uses before any path is stored (issue 13).
+// The projects folder a new install uses before any path is stored (issue 13), and the tutorial the help dialog
+// copies back into it (issue 16).
 public class ProjectsFolderTests
 {
     static ProjectsFolderTests()
@@ -28,5 +29,26 @@ public class ProjectsFolderTests
             if (stored != null)
                 PlayerPrefs.SetString(key, stored);
         }
+    }
+
+    [Fact]
+    public void TheHelpDialogsNoAnswerCopiesADeletedTutorialBackBeforeOpeningIt()
+    {
+        // Main runs the open call's coroutine; its Start is the program's start, not this job.
+        Main main = new GameObject("Main").AddComponent<Main>();
+        main.enabled = false;
+        DialogController dialogs = new GameObject("DialogController").AddComponent<DialogController>();
+        dialogs.smokescreen = new GameObject("Smokescreen");
+        HelpDialog help = new GameObject("HelpDialog").AddComponent<HelpDialog>();
+        help.transform.parent = dialogs.transform;
+        typeof(DialogController).GetProperty("helpDialog").SetValue(dialogs, help);
+        File.Delete(FileManagerSettings.GetTutorialProjectPath());
+
+        help.OpenProjectCallback(ConfirmationDialog.DialogResult.no);
+
+        bool copied = File.Exists(FileManagerSettings.GetTutorialProjectPath());
+        foreach (GameObject o in new[] { main.gameObject, dialogs.gameObject, dialogs.smokescreen, help.gameObject })
+            UnityEngine.Object.DestroyImmediate(o);
+        Assert.True(copied);
     }
 }

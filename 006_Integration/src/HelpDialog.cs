@@ -113,7 +113,7 @@ public class HelpDialog : DefaultDialogController
 			// project is missing, so the open call below finds the file.
 			if (!File.Exists(tutorialProjectPath))
 			{
-				FileManagerSettings.CreateSamplesFolder();
+				StartCoroutine(FileManagerSettings.CreateSamplesFolder());
 			}
 			BoardManager.OpenBoardFile(tutorialProjectPath);
 			EndDialog();
