@@ -115,7 +115,7 @@ public class HelpDialog : DefaultDialogController
 			{
 				StartCoroutine(FileManagerSettings.CreateSamplesFolder());
 			}
-			BoardManager.OpenBoardFile(tutorialProjectPath);
+			BoardManager.OpenBoardFile(FileManagerSettings.GetTutorialProjectPath());
 			EndDialog();
 		}
 	}
