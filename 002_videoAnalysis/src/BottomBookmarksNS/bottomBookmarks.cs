@@ -43,6 +43,7 @@ namespace BottomBookmarksNS
         public Bookmark currentBookmark = null;
         Storyboard myStoryboard;
         Storyboard myStoryboard2;
+        private bool playAfterInfo = false;
 
         public BottomBookmarks()
         {
@@ -315,7 +316,8 @@ namespace BottomBookmarksNS
                         if (currentBookmark.comment.Length > 0)
                         {
                             // Playback pauses while the overlay is up. myStoryboard_Completed
-                            // resumes it.
+                            // resumes it if play was requested or playback was running.
+                            playAfterInfo = play || BottomControlsNS.BottomControls.getInstance().btnPlay_isChecked;
                             BottomControlsNS.BottomControls.getInstance().pause();
 
                             Canvas.SetLeft(videoStageNS.videoStage.getInstance().cvOSDBookmarkText, 0);
@@ -333,8 +335,8 @@ namespace BottomBookmarksNS
                             // ms, then fades out.
                             DoubleAnimation myDoubleAnimation = new DoubleAnimation(2, 0, new Duration(TimeSpan.FromMilliseconds(showInfoDuration)));
                             myStoryboard = new Storyboard();
-                            // This handler hides the overlay and restarts playback when the fade
-                            // ends.
+                            // This handler hides the overlay and restarts playback, if requested,
+                            // when the fade ends.
                             myStoryboard.Completed += new EventHandler(this.myStoryboard_Completed); // to be able to do stuff at the end of the duration
                             myStoryboard.Children.Add(myDoubleAnimation);
                             Storyboard.SetTargetName(myDoubleAnimation, videoStageNS.videoStage.getInstance().cvOSDBookmarkText.Name);
@@ -503,12 +505,15 @@ namespace BottomBookmarksNS
         }
 
         /// <summary>
-        /// Called when the on-screen fade ends. It always resumes playback, because
-        /// changeToBookmark paused it to show the comment.
+        /// Called when the on-screen fade ends. It resumes playback if play was requested or
+        /// playback was running, because changeToBookmark paused it to show the comment.
         /// </summary>
         private void myStoryboard_Completed(object sender, EventArgs e)
         {
-            BottomControlsNS.BottomControls.getInstance().play();
+            if (playAfterInfo)
+            {
+                BottomControlsNS.BottomControls.getInstance().play();
+            }
             videoStageNS.videoStage.getInstance().cvOSDBookmarkText.Visibility = Visibility.Hidden;
         }
 
