@@ -769,6 +769,7 @@ namespace BottomPenToolsNS
             btnArrow_Uncheck();
             btnStraight_Uncheck();
             btnEraser_Uncheck();
+            btnTextMode_Uncheck();
 
             btnPen_released.Visibility = Visibility.Visible;
             btnPen_down.Visibility = Visibility.Hidden;
@@ -917,6 +918,7 @@ namespace BottomPenToolsNS
                 btnArrow_Uncheck();
                 btnEraser_Uncheck();
                 btnRectUncheck(true);
+                btnTextMode_Uncheck();
 
                 btnPen_released.Visibility = Visibility.Visible;
                 btnPen_down.Visibility = Visibility.Hidden;
@@ -971,6 +973,7 @@ namespace BottomPenToolsNS
                 btnRectUncheck(true);
                 btnStraight_Uncheck();
                 btnEraser_Uncheck();
+                btnTextMode_Uncheck();
 
                 btnPen_released.Visibility = Visibility.Visible;
                 btnPen_down.Visibility = Visibility.Hidden;
@@ -1012,6 +1015,7 @@ namespace BottomPenToolsNS
                 btnArrow_Uncheck();
                 btnEllipseUncheck(true);
                 btnRectUncheck(true);
+                btnTextMode_Uncheck();
 
                 // The flag is set only after the other tools are reset. None of those resets call
                 // btnEraser_Uncheck while it is still set, but changePen can, because it ends the
