@@ -503,9 +503,9 @@ namespace SeekBarNS
                 }
                 else
                 {
-                    // Exact equality with 1: the playlist advances at the true end of the video
-                    // only when the position lands exactly on the duration.
-                    if (currentPlayback == 1)
+                    // The playlist advances once the position is within one update interval of the
+                    // duration or past it.
+                    if (currentTimeInMilliSec >= totalTime.TotalMilliseconds - timer_updateVideoSeekBar.Interval.TotalMilliseconds)
                     {
                         // On the last playlist item, playback stops before playNextOnList is
                         // called.
@@ -1071,7 +1071,7 @@ namespace SeekBarNS
                             if (pos.TotalMilliseconds >= videoStage.getInstance().currentVideo.NaturalDuration.TimeSpan.TotalMilliseconds - 1000)
                             {
                                 maxBound = true;
-                                if (videoStage.getInstance().mediaHasAudioFile)
+                                if (videoStage.getInstance().mediaHasAudioFile && videoStage.getInstance().currentAudio.NaturalDuration.HasTimeSpan)
                                 {
                                     if (videoStage.getInstance().currentVideo.NaturalDuration.TimeSpan.TotalMilliseconds < videoStage.getInstance().currentAudio.NaturalDuration.TimeSpan.TotalMilliseconds)
                                     {
