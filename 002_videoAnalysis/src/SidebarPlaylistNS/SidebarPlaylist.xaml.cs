@@ -838,8 +838,8 @@ namespace SidebarPlaylistNS
                     }
                     // If playlist bookmark is within old and new indexes of sorted bookmark, should update the playlist to fit
                     // the shift of indexes caused by the sort.
-                    else if (playlistBkIndex > Math.Min(oldBkmIndex, newBkIndex)
-                        && playlistBkIndex < Math.Max(oldBkmIndex, newBkIndex))
+                    else if (playlistBkIndex >= Math.Min(oldBkmIndex, newBkIndex)
+                        && playlistBkIndex <= Math.Max(oldBkmIndex, newBkIndex))
                     {
                         if (oldBkmIndex < newBkIndex)
                         {
