@@ -14,6 +14,7 @@ using System.Windows.Media.Imaging;
 using projectLibraryNS;
 using System.Windows.Media.Animation;
 using Microsoft.Win32;
+using System.Runtime.InteropServices;
 
 namespace videoAnalysis
 {
@@ -218,7 +219,7 @@ namespace videoAnalysis
                 {
                     // Only title-set VOBs are used. The VTS_xx_0.VOB files hold menus, so they are
                     // excluded.
-                    if (i.Name.Contains("VTS") && !i.Name.Contains("_0.VOB"))
+                    if (i.Name.Contains("VTS") && !i.Name.Contains("_0.VOB") && Regex.IsMatch(i.Name, @"^[\w\-\.]+$"))
                     {
                         cmd += dvdPath + @"VIDEO_TS\" + i.Name + ' ';
                         totalVOBSize += i.Length;
@@ -344,7 +345,18 @@ namespace videoAnalysis
                 // on the UI thread.
                 this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, (System.Windows.Threading.DispatcherOperationCallback)delegate
                 {
-                    AfterEncoding();
+                    if (!userCanceled && ffmpegReturn == 0)
+                    {
+                        AfterEncoding();
+                    }
+                    else
+                    {
+                        if (!userCanceled)
+                        {
+                            MessageBox.Show(MultiLanguage.getInstance().getText(75), "SolneVan", MessageBoxButton.OK, MessageBoxImage.Warning);
+                        }
+                        Close();
+                    }
                     return null;
                 }, null);
 
@@ -589,6 +601,20 @@ namespace videoAnalysis
             }
         }
 
+        [DllImport("ntdll.dll")]
+        private static extern int NtQueryInformationProcess(IntPtr processHandle, int processInformationClass, IntPtr[] processInformation, int processInformationLength, out int returnLength);
+
+        private static int GetParentProcessId(Process process)
+        {
+            IntPtr[] info = new IntPtr[6];
+            int returnLength;
+            if (NtQueryInformationProcess(process.Handle, 0, info, IntPtr.Size * 6, out returnLength) != 0)
+            {
+                return -1;
+            }
+            return info[5].ToInt32();
+        }
+
         private void btnCancelFFMPEGConversion_Click(object sender, RoutedEventArgs e)
         {
             userCanceled = true;
@@ -600,13 +626,17 @@ namespace videoAnalysis
                     Process[] allCMD = Process.GetProcessesByName("cmd");
                     foreach (Process processCMD in allCMD)
                     {
-                        // Kills every cmd process that started after this handle's process,
-                        // because the "type" pipeline's children are not tracked directly. This
-                        // can also hit unrelated cmd windows opened after it.
-                        if (processCMD.Id != ffmpegProcessHandler.Id && processCMD.StartTime.CompareTo(ffmpegProcessHandler.StartTime) > 0)
+                        // Kills the cmd processes started by this handle's process, because the
+                        // "type" pipeline's children are not tracked directly. Processes that
+                        // cannot be queried are skipped.
+                        try
                         {
-                            processCMD.Kill();
+                            if (processCMD.Id != ffmpegProcessHandler.Id && GetParentProcessId(processCMD) == ffmpegProcessHandler.Id && processCMD.StartTime.CompareTo(ffmpegProcessHandler.StartTime) > 0)
+                            {
+                                processCMD.Kill();
+                            }
                         }
+                        catch (Exception) { }
                     }
                     // kill ffmpeg process
                     ffmpegProcessHandler.Kill();
