@@ -429,8 +429,8 @@ namespace videoAnalysis
             {
                 int count = ProjectLibrary.getInstance().stkpanelProjectLibrary.Children.Count;
                 // projectPath is concatenated directly with projectFile, so it must already end in
-                // a separator; setProjectPath does not add one. Any exception below is swallowed,
-                // so a failed save leaves no trace and the writer is not closed.
+                // a separator; setProjectPath does not add one. Any exception below is logged,
+                // and the writer is not closed.
                 XmlTextWriter writer = new XmlTextWriter(projectPath + projectFile, null);
                 writer.Formatting = Formatting.Indented;
                 writer.Indentation = 2;
@@ -548,8 +548,9 @@ namespace videoAnalysis
 
                 writer.Close();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Log("Failed to save project file: " + projectPath + projectFile + "\n" + ex.Message);
                 return;
             }
         }
@@ -683,8 +684,9 @@ namespace videoAnalysis
 
                 writer.Close();
             }
-            catch
+            catch (Exception ex)
             {
+                Log("Failed to save library file: " + libraryPath + "videos.xml\n" + ex.Message);
                 return;
             }
         }
