@@ -147,8 +147,11 @@ namespace videoAnalysis.Utils
 					mStartPoint = mEndPoint;
 				}
 
-				// Only completed dashes were added to mDashPointCollection; a final dash shorter
-				// than DASH_LENGTH is never emitted.
+				// A final dash shorter than DASH_LENGTH is still open in mDash, so it is added here.
+				if (mDash.Count > 0)
+				{
+					mDashPointCollection.Add(mDash);
+				}
 				foreach (List<Point> mDashSet in mDashPointCollection)
 				{
 					System.Drawing.Point[] pts = new System.Drawing.Point[mDashSet.Count];
