@@ -22,6 +22,7 @@ using SidebarPlaylistNS;
 using Microsoft.Win32;
 using projectLibraryNS;
 using System.Windows.Threading;
+using System.Runtime.InteropServices;
 
 namespace videoAnalysis
 {
@@ -259,8 +260,8 @@ namespace videoAnalysis
                     double playListEnd = playlistItem.bookmarkNumber == -1 ? thumbnail.videoLength : thumbnail.videoBookmarkList[playlistItem.bookmarkNumber].endTime;
 
                     // When the stored length or size is zero, the media is opened with MediaPlayer
-                    // to read its natural size. It is polled up to 12 times at 100 ms each, about
-                    // 1.2 s.
+                    // to read its natural size and length. It is polled up to 12 times at 100 ms
+                    // each, about 1.2 s.
                     if (playlistItem.bookmarkNumber == -1 && playListEnd == 0 || thumbnail.videoWidth == 0 || thumbnail.videoHeight == 0)
                     {
                         try
@@ -285,6 +286,18 @@ namespace videoAnalysis
                                     cancelAction("Error: Is not possible open the media.");
                                     break;
                                 }
+                            }
+
+                            if (playlistItem.bookmarkNumber == -1 && playListEnd == 0)
+                            {
+                                i2 = 0;
+                                while (!mp.NaturalDuration.HasTimeSpan && i2 < 12)
+                                {
+                                    i2++;
+                                    Thread.Sleep(100);
+                                }
+                                if (mp.NaturalDuration.HasTimeSpan)
+                                    playListEnd = mp.NaturalDuration.TimeSpan.TotalMilliseconds;
                             }
 
                         }
@@ -434,9 +447,9 @@ namespace videoAnalysis
                 ffmpegProcessHandler = null;
             }
 
-            // If the process is still running here, cmd processes started after it are treated as
-            // its children and killed first, then the process itself. Killing only the parent cmd
-            // would leave the piped FFmpeg running.
+            // If the process is still running here, the cmd processes it started are killed
+            // first, then the process itself. Killing only the parent cmd would leave the piped
+            // FFmpeg running.
             if(ffmpegProcessHandler != null)
             {
                 if (!ffmpegProcessHandler.HasExited)
@@ -446,7 +459,7 @@ namespace videoAnalysis
                     foreach(Process procHandler in p2)
                     {
                         if (procHandler.Id == ffmpegProcessHandler.Id) continue;
-                        if (procHandler.StartTime.CompareTo(ffmpegProcessHandler.StartTime) > 0) procHandler.Kill();
+                        if (getParentProcessId(procHandler) == ffmpegProcessHandler.Id) procHandler.Kill();
                     }
                     ffmpegProcessHandler.Kill();
                 }
@@ -907,9 +920,8 @@ namespace videoAnalysis
                 i++;
             }
 
-            // The name is split at its first '.', so a base name containing a dot would lose text
-            // here.
-            string outputDVDName = "\"" + outputVideo.Split('.')[0] + suffix +"."+ outputVideo.Split('.')[1] + "\"";
+            // The suffix is inserted before the file's extension.
+            string outputDVDName = "\"" + System.IO.Path.GetFileNameWithoutExtension(outputVideo) + suffix + System.IO.Path.GetExtension(outputVideo) + "\"";
                                     
             string codecAudio = " -c:v mpeg2video -c:a ac3 -f dvd -r 25 -pix_fmt yuv420p -g 15 -b:v 6000000 -maxrate:v 9000000 -minrate:v 0 -bufsize:v 1835008 -packetsize 2048 -muxrate 10080000 -b:a 448000 -ar 48000 ";
             string filterString;
@@ -1001,8 +1013,8 @@ namespace videoAnalysis
 
 
                 string outputPauseName = 
-                    videoName.Split('.')[0] + "_"+i1+"_pause." +
-                    videoName.Split('.')[1];
+                    videoName.Substring(0, videoName.LastIndexOf('.')) + "_"+i1+"_pause" +
+                    videoName.Substring(videoName.LastIndexOf('.'));
 
                 string codecAudio = " -c:v mpeg2video -c:a ac3 -f dvd -r 25 -pix_fmt yuv420p -g 15 -b:v 6000000 -maxrate:v 9000000 -minrate:v 0 -bufsize:v 1835008 -packetsize 2048 -muxrate 10080000 -b:a 448000 -ar 48000 ";
 
@@ -1076,7 +1088,7 @@ namespace videoAnalysis
                 tempFileName = "";
                 if (st != 0)
                 {
-                    tempFileName = videoName.Split('.')[0] + "_" + c + "." + videoName.Split('.')[1];
+                    tempFileName = videoName.Substring(0, videoName.LastIndexOf('.')) + "_" + c + videoName.Substring(videoName.LastIndexOf('.'));
 
                     string arguments ="";
                     if (asMp4)
@@ -1115,7 +1127,7 @@ namespace videoAnalysis
             {
                 double duration = Math.Abs(Math.Truncate( (videoDuration - endTime) * 1000) / 1000);
 
-                tempFileName = videoName.Split('.')[0] + "_" + c + "." + videoName.Split('.')[1];
+                tempFileName = videoName.Substring(0, videoName.LastIndexOf('.')) + "_" + c + videoName.Substring(videoName.LastIndexOf('.'));
                 string arguments ="";
                 if (asMp4)
                 {
@@ -1567,9 +1579,10 @@ namespace videoAnalysis
             if (MainWindow.FFMPEGDir == null) MainWindow.FFMPEGDir = AppDomain.CurrentDomain.BaseDirectory;
             ProcessStartInfo myPSI = new ProcessStartInfo('"' + MainWindow.FFMPEGDir + "ffmpeg.exe\"");
 
-            // This probe has no Arguments, so FFmpeg runs without input. It exits at once, and its
-            // stderr still passes through ffmpegAR_ErrorDataReceived.
+            // This probe only reads the input's stream information, and its stderr passes
+            // through ffmpegAR_ErrorDataReceived.
             myPSI = new ProcessStartInfo('"' + MainWindow.FFMPEGDir + "ffmpeg.exe\"");
+            myPSI.Arguments = "-i \"" + a_InputFile + '"';
             myPSI.CreateNoWindow = true;
             myPSI.UseShellExecute = false;
             myPSI.RedirectStandardError = true;
@@ -1829,7 +1842,7 @@ namespace videoAnalysis
 
         #region EventHandlers
         /// <summary>
-        /// Kills any running FFmpeg and the cmd processes started after it. Then it deletes the
+        /// Kills any running FFmpeg and the cmd processes started by it. Then it deletes the
         /// partial output and the newest Export_NN folder, and closes the window. The 3 s pauses
         /// let the killed processes release their file handles.
         /// </summary>
@@ -1844,7 +1857,7 @@ namespace videoAnalysis
                     foreach (Process procHandler in p2)
                     {
                         if (procHandler.Id == ffmpegProcessHandler.Id) continue;
-                        if (procHandler.StartTime.CompareTo(ffmpegProcessHandler.StartTime) > 0) procHandler.Kill();
+                        if (getParentProcessId(procHandler) == ffmpegProcessHandler.Id) procHandler.Kill();
                     }
 
                     ffmpegProcessHandler.Kill();
@@ -1921,7 +1934,7 @@ namespace videoAnalysis
                     foreach (Process procHandler in p2)
                     {
                         if (procHandler.Id == ffmpegProcessHandler.Id) continue;
-                        if (procHandler.StartTime.CompareTo(ffmpegProcessHandler.StartTime) > 0) procHandler.Kill();
+                        if (getParentProcessId(procHandler) == ffmpegProcessHandler.Id) procHandler.Kill();
                     }
 
                     ffmpegProcessHandler.Kill();
@@ -2034,6 +2047,36 @@ namespace videoAnalysis
         private string GetSilentAudioInputNew()
         {
             return "  -f lavfi -i anullsrc=channel_layout=stereo:sample_rate=44100 ";
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct ProcessBasicInformation
+        {
+            public IntPtr ExitStatus;
+            public IntPtr PebBaseAddress;
+            public IntPtr AffinityMask;
+            public IntPtr BasePriority;
+            public IntPtr UniqueProcessId;
+            public IntPtr InheritedFromUniqueProcessId;
+        }
+
+        [DllImport("ntdll.dll")]
+        private static extern int NtQueryInformationProcess(IntPtr processHandle, int processInformationClass, ref ProcessBasicInformation processInformation, int processInformationLength, out int returnLength);
+
+        private static int getParentProcessId(Process process)
+        {
+            try
+            {
+                ProcessBasicInformation pbi = new ProcessBasicInformation();
+                int returnLength;
+                if (NtQueryInformationProcess(process.Handle, 0, ref pbi, Marshal.SizeOf(pbi), out returnLength) != 0)
+                    return -1;
+                return pbi.InheritedFromUniqueProcessId.ToInt32();
+            }
+            catch
+            {
+                return -1;
+            }
         }
 
     }
