@@ -71,12 +71,12 @@ namespace videoAnalysis
         /// </summary>
         public void removeStrokeListByStartTime(Stroke s) 
         {
-            if (s.GetPropertyData(inkList.GUID_sameLine) != null)
+            if (s.ContainsPropertyData(inkList.GUID_sameLine))
             {
                 List<Stroke> toRemove = new List<Stroke>();
                 // The group is collected first, so removeStrokeFromList runs over a separate list
                 // and never touches the list being searched.
-                toRemove = m_strokesList.FindAll(delegate(Stroke i) { return (string)i.GetPropertyData(inkList.GUID_sameLine) == (string)s.GetPropertyData(GUID_sameLine); });
+                toRemove = m_strokesList.FindAll(delegate(Stroke i) { return i.ContainsPropertyData(inkList.GUID_sameLine) && (string)i.GetPropertyData(inkList.GUID_sameLine) == (string)s.GetPropertyData(GUID_sameLine); });
                 foreach (Stroke stroke in toRemove) {
                     removeStrokeFromList(stroke);
                 }
@@ -245,14 +245,13 @@ namespace videoAnalysis
 
         public void updateStartIndexSync(long currentVideoPosition) 
         {
-            // This uses TimeSpan.Milliseconds, only the 0 to 999 part. Example: 2.5 s gives 500,
-            // not 2500.
-            int currentVideoPosition_milisec = TimeSpan.FromTicks(currentVideoPosition).Milliseconds;
+            // This uses TimeSpan.TotalMilliseconds, the whole position. Example: 2.5 s gives 2500.
+            long currentVideoPosition_milisec = (long)TimeSpan.FromTicks(currentVideoPosition).TotalMilliseconds;
             for (int i = m_sIndex; i < m_strokesList.Count; i++)
             {
-                int startTime = TimeSpan.FromTicks((long)m_strokesList[i].GetPropertyData(GUID_startTime)).Milliseconds;
-                int endTime = TimeSpan.FromTicks((long)m_strokesList[i].GetPropertyData(GUID_endTime)).Milliseconds;
-                int eraseTime = TimeSpan.FromTicks((long)m_strokesList[i].GetPropertyData(GUID_eraseTime)).Milliseconds;
+                long startTime = (long)TimeSpan.FromTicks((long)m_strokesList[i].GetPropertyData(GUID_startTime)).TotalMilliseconds;
+                long endTime = (long)TimeSpan.FromTicks((long)m_strokesList[i].GetPropertyData(GUID_endTime)).TotalMilliseconds;
+                long eraseTime = (long)m_strokesList[i].GetPropertyData(GUID_eraseTime) == long.MaxValue ? long.MaxValue : (long)TimeSpan.FromTicks((long)m_strokesList[i].GetPropertyData(GUID_eraseTime)).TotalMilliseconds;
                 if (((eraseTime == long.MaxValue) && (endTime < currentVideoPosition_milisec) && ((bool)m_strokesList[i].GetPropertyData(GUID_strokeInCanvas)))
                     || (eraseTime < long.MaxValue) && (Math.Max(endTime, eraseTime) < currentVideoPosition_milisec) && !((bool)m_strokesList[i].GetPropertyData(GUID_strokeInCanvas)))
                     m_sIndex++;
@@ -289,10 +288,10 @@ namespace videoAnalysis
 
         public void updateEndIndexSync(long currentVideoPosition) 
         {
-            int currentVideoPosition_milisec = TimeSpan.FromTicks(currentVideoPosition).Milliseconds;
+            long currentVideoPosition_milisec = (long)TimeSpan.FromTicks(currentVideoPosition).TotalMilliseconds;
             for (int i = m_eIndex; i < m_strokesList.Count; i++)
             {
-                int startTime = TimeSpan.FromTicks((long)m_strokesList[i].GetPropertyData(GUID_startTime)).Milliseconds;
+                long startTime = (long)TimeSpan.FromTicks((long)m_strokesList[i].GetPropertyData(GUID_startTime)).TotalMilliseconds;
                 if (startTime <= currentVideoPosition_milisec)
                     m_eIndex = Math.Min(m_eIndex + 1, m_strokesList.Count);
                 else break;
