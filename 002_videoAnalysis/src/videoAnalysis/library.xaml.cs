@@ -573,8 +573,6 @@ namespace videoAnalysis
                 // numStrokes ends as the highest stored stroke id plus one. For example, ids 0, 3
                 // and 1 give 4.
                 numStrokes = Math.Max(numStrokes, (int)s.GetPropertyData(inkList.GUID_strokeId) + 1);
-
-                listStrokes.Add(s);
             }
 
             return listStrokes;            
