@@ -217,10 +217,12 @@ namespace videoStageNS
                 {
                     // The second argument false leaves stylus tip sizes unscaled.
                     inkCanvasOverlay.Strokes.Transform(new Matrix(mainVideoDisplay.Width / previousVideoWidth, 0, 0, 1, 0, 0), false);
+                    secondaryVideoInkCanvasOverlay.Strokes.Transform(new Matrix(mainVideoDisplay.Width / previousVideoWidth, 0, 0, 1, 0, 0), false);
                 }
                 if (previousVideoHeight != -1 && previousVideoHeight != mainVideoDisplay.Height)
                 {
                     inkCanvasOverlay.Strokes.Transform(new Matrix(1, 0, 0, mainVideoDisplay.Height / previousVideoHeight, 0, 0), false);
+                    secondaryVideoInkCanvasOverlay.Strokes.Transform(new Matrix(1, 0, 0, mainVideoDisplay.Height / previousVideoHeight, 0, 0), false);
                 }
 
                 previousVideoWidth = mainVideoDisplay.Width;
@@ -474,6 +476,7 @@ namespace videoStageNS
             else
             {
                 setMediaVolume(lastVolume);
+                setMediaMuted(false);
             }
 
             // Assumes currentVideoID indexes a videoThumbnail in the library panel.
@@ -576,12 +579,12 @@ namespace videoStageNS
         }
 
         /// <summary>
-        /// A non-null audio player wins over the video's own track. currentAudio is normally never
-        /// null, so this usually returns the audio player's volume.
+        /// A separate audio file wins over the video's own track. Without any audio (also before
+        /// the first video opens), the audio player's volume is returned.
         /// </summary>
         public double getMediaVolume()
         {
-            if (currentAudio != null)
+            if (mediaHasAudioFile)
             {
                 return currentAudio.Volume;
             }
@@ -589,12 +592,12 @@ namespace videoStageNS
             {
                 return currentVideo.Volume;
             }
-            return 0;
+            return currentAudio.Volume;
         }
 
         public void setMediaVolume(double v)
         {
-            if (currentAudio != null)
+            if (mediaHasAudioFile)
             {
                 currentAudio.Volume = v;
             }
@@ -606,7 +609,7 @@ namespace videoStageNS
 
         public void setMediaMuted(bool m)
         {
-            if (currentAudio != null)
+            if (mediaHasAudioFile)
             {
                 currentAudio.IsMuted = m;
             }
@@ -887,8 +890,8 @@ namespace videoStageNS
         }
 
         /// <summary>
-        /// Only the millisecond part (0 to 999) of each time is compared, within ±2 ms. Example:
-        /// 1.503 s matches 7.502 s.
+        /// Each full time is compared in milliseconds, within ±2 ms. Example:
+        /// 7.503 s matches 7.502 s.
         /// </summary>
         public bool checkForStrokeAndTextPause()
         {
@@ -898,8 +901,8 @@ namespace videoStageNS
             {
                 for (int i = 0; i < inkList.getInstance().m_strokesList.Count; i++)
                 {
-                    int ms1 = TimeSpan.FromTicks((long)inkList.getInstance().m_strokesList[i].GetPropertyData(inkList.GUID_startTime)).Milliseconds;
-                    int ms2 = TimeSpan.FromTicks(currentTime).Milliseconds;
+                    double ms1 = TimeSpan.FromTicks((long)inkList.getInstance().m_strokesList[i].GetPropertyData(inkList.GUID_startTime)).TotalMilliseconds;
+                    double ms2 = TimeSpan.FromTicks(currentTime).TotalMilliseconds;
                     if (ms2 <= ms1 + 2 && ms2 >= ms1 - 2)
                     {
                         found = true;
@@ -913,8 +916,8 @@ namespace videoStageNS
                 {
                     for (int i = 0; i < m_tbManager.m_tbList.Count; i++)
                     {
-                        int ms1 = TimeSpan.FromTicks(m_tbManager.m_tbList[i].m_startTime).Milliseconds;
-                        int ms2 = TimeSpan.FromTicks(currentTime).Milliseconds;
+                        double ms1 = TimeSpan.FromTicks(m_tbManager.m_tbList[i].m_startTime).TotalMilliseconds;
+                        double ms2 = TimeSpan.FromTicks(currentTime).TotalMilliseconds;
                         if (ms2 <= ms1 + 2 && ms2 >= ms1 - 2)
                         {
                             found = true;
@@ -1196,7 +1199,7 @@ namespace videoStageNS
         void currentVideo_MediaFailed(object sender, ExceptionEventArgs e)
         {
 
-            if (e.ErrorException != null && e.ErrorException.InnerException != null && e.ErrorException.InnerException.Message.Equals("Exceção de HRESULT: 0xC00D0FEA"))
+            if (e.ErrorException != null && e.ErrorException.InnerException != null && e.ErrorException.InnerException.Message.Contains("0xC00D0FEA"))
             {
                 videoIsLoaded = false;
                 System.Windows.MessageBox.Show(MultiLanguage.getInstance().getText(75), "SolneVan", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -1236,6 +1239,9 @@ namespace videoStageNS
                                 this.currentAudio = null;
                                 this.currentVideo = new MediaPlayer();
                                 this.currentAudio = new MediaPlayer();
+                                this.currentVideo.MediaFailed += new EventHandler<ExceptionEventArgs>(currentVideo_MediaFailed);
+                                this.currentVideo.MediaOpened += new EventHandler(currentVideo_MediaOpened);
+                                this.currentVideo.ScrubbingEnabled = true;
                                 ProjectLibrary.getInstance().changeToVideo(i, true, true, true);
                                 Thread.Sleep(500);
                                 if (projectLibraryNS.ProjectLibrary.getInstance().currentVideoID != -1)
@@ -1258,10 +1264,10 @@ namespace videoStageNS
                             System.Windows.MessageBox.Show(MultiLanguage.getInstance().getText(87), "SolneVan", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                         }
                     }
-                    else if (e.ErrorException != null && e.ErrorException.Message.Contains("Windows Media Player"))
-                    {
-                        System.Windows.MessageBox.Show(MultiLanguage.getInstance().getText(74), "SolneVan", MessageBoxButton.OK, MessageBoxImage.Hand);
-                    }
+                }
+                else if (e.ErrorException != null && e.ErrorException.Message.Contains("Windows Media Player"))
+                {
+                    System.Windows.MessageBox.Show(MultiLanguage.getInstance().getText(74), "SolneVan", MessageBoxButton.OK, MessageBoxImage.Hand);
                 }
             }
             MainWindow.Log("Media Failed: " + e.ErrorException.Message);
