@@ -207,6 +207,7 @@ namespace videoThumbnailNS
                 return null;
             }
 
+            createThumbnailImageProcess.StandardError.ReadToEnd();
             createThumbnailImageProcess.WaitForExit();
             return imagePath;
         }
