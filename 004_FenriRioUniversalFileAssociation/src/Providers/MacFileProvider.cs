@@ -64,7 +64,7 @@ namespace FenriRio.UniversalFileAssociation.Providers {
             var handler = _fileReceived;
             if (handler != null) {
                 if (!string.IsNullOrEmpty(lastLink) || _isSteamBuild && string.IsNullOrEmpty(lastLink)) {
-                    if (lastLink.Contains("file://")) {
+                    if (lastLink != null && lastLink.Contains("file://")) {
                         lastLink = lastLink.Replace("file://", string.Empty);
                     }
                     try {
