@@ -382,13 +382,17 @@ namespace Boxit2 {
 			}
 		}
 		/// <summary>
-		/// A path/not_found error means the remote file is missing and starts an upload; any other
-		/// error ends the sync through failure.
+		/// A path/not_found error means the remote file is missing and starts an upload if the local
+		/// file exists, else finishes with None; any other error ends the sync through failure.
 		/// </summary>
 		void _SyncGetMetadataFailure(long requestId, string message) {
 			var syncMap = _GetSyncMapByGetMetadataRequestId(requestId);
 			if (syncMap != null) {
-				if (message.Contains("path/not_found")) {
+				if (message.Contains("path/not_found") && !File.Exists(syncMap.localPath)) {
+					_Log("Sync: Local file is missing and so is the remote file. No Sync performed.");
+					syncMap.success(requestId, null, SyncResultEnum.None);
+					_RemoveSyncMap(syncMap);
+				} else if (message.Contains("path/not_found")) {
 					_Log("Sync: Remote file is missing. Uploading...");
 					syncMap.aboutToUpload();
 					syncMap.syncRequestId = Upload(syncMap.localPath, syncMap.remotePath, UploadModeEnum.overwrite, "", false, "", false, _SyncUploadSuccess, syncMap.progress, syncMap.failure);
