@@ -69,7 +69,7 @@ public class MyHighlightEffect : MonoBehaviour {
                 previousRefMaterial = referenceHighlightMaterial;
                 previousAlphaCut = alphaCutOff;
                 previousOutlineColor = outlineColor;
-                highlightMaterials.Clear();
+                ClearMaterials();
                 if(targetRenderers == null || targetRenderers.Count == 0) {
                         // An empty list falls back to every child renderer, including inactive
                         // ones.
@@ -97,7 +97,7 @@ public class MyHighlightEffect : MonoBehaviour {
 
         void SetupMaterials() {
                 ClearMaterials();
-                if(targetRenderers != null) {
+                if(targetRenderers != null && referenceHighlightMaterial != null) {
                         foreach(Renderer rend in targetRenderers) {
                                 Material highlightMat = Instantiate(referenceHighlightMaterial);
                                 highlightMaterials.Add(highlightMat);
