@@ -61,7 +61,9 @@ public class AVWriterWindows : MonoBehaviour
 
         m_VideoPath = a_VideoPath;
         // The .mpg gets a fresh temp-file name, kept apart from the final output path.
-        m_TempPath = Path.ChangeExtension(Path.GetTempFileName(), ".mpg");
+        String tempFile = Path.GetTempFileName();
+        m_TempPath = Path.ChangeExtension(tempFile, ".mpg");
+        File.Delete(tempFile);
         CreateVideoWriter(m_TempPath, width, height, fps);
 
 
@@ -94,6 +96,10 @@ public class AVWriterWindows : MonoBehaviour
             }
 
             var isFfmpegSuccess = FFMPEGMpegToMp4(m_TempPath, m_VideoPath);
+            if (File.Exists(m_TempPath))
+            {
+                File.Delete(m_TempPath);
+            }
             // Clearing the paths means a repeated call without a new start reports failure.
             m_VideoPath = "";
             m_TempPath = "";
