@@ -483,7 +483,7 @@ public class Animated3DBall : Animated3DObject
 		};
 
 		float totalTime;
-		if (Board3DManager.instance.inEightBitMode && currentAction.ActionFrameSetup.ballAntecipationTime != -1)
+		if (Board3DManager.instance.inEightBitMode && currentAction.ActionFrameSetup.ballAntecipationTime8bit != -1)
 		{
 			totalTime = currentAction.ActionFrameSetup.ballAntecipationTime8bit;
 		}
@@ -1178,7 +1178,7 @@ public class Animated3DBall : Animated3DObject
 
 		if (animationAction != null && animationAction.actionHeight != null && animationAction.actionHeight.Length > 0)
 		{
-			var playerModel = possessingPlayerOnBeginningOfFrame[frameIndex + 1].GetPlayerModel();
+			var playerModel = (possessingPlayerOnBeginningOfFrame[frameIndex + 1] != null ? possessingPlayerOnBeginningOfFrame[frameIndex + 1] : misserPlayerOnFrame[frameIndex + 1]).GetPlayerModel();
 
 			foreach (var height in animationAction.actionHeight)
 			{
