@@ -221,9 +221,8 @@ public class Animated3DObject : MonoBehaviour
 
             if (i > 0)
             {
-                    // Reads the last element of frames rather than frame i - 1, so it expects
-                    // frames to hold exactly numberOfFrames entries.
-                    Frame lastFrame = frames[frames.Count - 1];
+                    // Reads frame i - 1, which this loop has already refreshed.
+                    Frame lastFrame = frames[i - 1];
                     if (lastFrame.GetLastPoint() != raisedPosition && lastFrame.isInField)
                     {
                         raisedPosition = lastFrame.GetLastPoint();
