@@ -222,6 +222,11 @@ public class Animated3DPlayer : Animated3DObject
                     {
                         this.animator.SetFloat(FORWARD_SPEED_ID, -speed.x);
                         this.animator.SetFloat(SIDEWAYS_SPEED_ID, isMovingRight ? -speed.y : speed.y);
+                        if (eightBitAnimator != null)
+                        {
+                            eightBitAnimator.SetFloat(FORWARD_SPEED_ID, -speed.x);
+                            eightBitAnimator.SetFloat(SIDEWAYS_SPEED_ID, isMovingRight ? -speed.y : speed.y);
+                        }
                     }
                     break;
                 // Front (Default)
@@ -537,7 +542,7 @@ public class Animated3DPlayer : Animated3DObject
 
     public override void SetupFrame(int frameIndex, bool firstOfPlay = false)
     {
-        base.SetupFrame(frameIndex);
+        base.SetupFrame(frameIndex, firstOfPlay);
         // Must follow base.SetupFrame so the frame data is already in place when possession and
         // orientation are read.
         currentPossessedBall = possessedBallOnBeginningOfFrame[frameIndex];
@@ -1334,9 +1339,9 @@ public class Animated3DPlayer : Animated3DObject
                 transform.rotation = Quaternion.Slerp(transform.rotation, quaternion, 1);
             }
         }
-        else if (GKBlocksOnFrame(frameIndex) && frameIndex != frames.Count - 1)
+        else if (GKBlocksOnFrame(frameIndex) && frameIndex != frames.Count - 1 && missedBallOnBeginningOfFrame[frameIndex + 1] != null)
         {
-            // Reads a missed ball for the next frame; a block without one would dereference null.
+            // Reads a missed ball for the next frame; a block without one falls through.
             Quaternion quaternion = Quaternion.LookRotation(missedBallOnBeginningOfFrame[frameIndex + 1].frames[frameIndex].path[0] - transform.position);
 
             staticPlayerWhereToLook = quaternion;
