@@ -758,10 +758,9 @@ public class AnimatedBoard3DManager : MonoBehaviour
             while (BoardExportManager.ExportAnim_AppendFrameLocked())
                 yield return null;
             lastFrameTime = totalTime;
-            // Dividing by the integer-cast factor truncates it, e.g. a factor of 2.7 divides by 2,
-            // while playback was slowed by the full 2.7; factors below 1 would divide by zero, but
-            // the stored factor is clamped to [1, 3] below.
-            totalTime = stopwatch.ElapsedMilliseconds / (int)VIDEO_QUALITY_FACTOR;
+            // Dividing by the full factor matches the playback slowdown, e.g. a factor of 2.7
+            // divides by 2.7; the stored factor is clamped to [1, 3] below.
+            totalTime = (long)(stopwatch.ElapsedMilliseconds / VIDEO_QUALITY_FACTOR);
             BoardExportManager.ExportAnim_AddCurrentFrame(totalTime + additionalTime,
                                                             lastFrameTime + additionalTime,
                                                             vWidth, vHeight, currentFrame++);
@@ -807,6 +806,7 @@ public class AnimatedBoard3DManager : MonoBehaviour
 
         if (potentionalCorrectionFactor >= 1f && potentionalCorrectionFactor <= 3f)
         {
+            Animated3DObject.playbackSpeed *= VIDEO_QUALITY_FACTOR / potentionalCorrectionFactor;
             VIDEO_QUALITY_FACTOR = potentionalCorrectionFactor;
             LogUtils.Log("New export correction factor: " + VIDEO_QUALITY_FACTOR);
             PlayerPrefs.SetFloat("QUALITY_FACTOR", VIDEO_QUALITY_FACTOR);
