@@ -2099,7 +2099,7 @@ public class AnimatedBoardView : BoardView {
                 {
                     CustomTrail trail = GameObjectManager.GetGameObjectFromPlayerModel(ball.m_ObjectModel).transform.GetComponentInChildren<CustomTrail>(true);
                     trail.enabled = trailView.isVisible;
-                    trail.SetColor(trailView.color, ball.m_FrameList[m_CurrentFrame].m_IsFlying ? 0.5f : 1f);
+                    trail.SetColor(trailView.color, m_CurrentFrame < ball.m_FrameList.Count && ball.m_FrameList[m_CurrentFrame].m_IsFlying ? 0.5f : 1f);
                     trail.widths = new float[] { 0.2F, 0.0F };
                     trail.lifeTime = trailView.GetDurationValue() * GetSpeedFactor();
                     trail.disableTrail = false;
