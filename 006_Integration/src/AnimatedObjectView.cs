@@ -156,9 +156,9 @@ public class AnimatedObjectView : ObjectView
 
     public void DeleteFrame(int a_FrameIndex)
     {
-        // Deleting the last frame only drops the previous frame's outgoing stroke. This assumes at
-        // least two frames, because index 0 as the last frame would read index -1.
-        if (a_FrameIndex == (m_FrameList.Count - 1))
+        // Deleting the last frame only drops the previous frame's outgoing stroke. A lone frame 0
+        // is handled by the index 0 branch below.
+        if (a_FrameIndex > 0 && a_FrameIndex == (m_FrameList.Count - 1))
         {
             m_FrameList[a_FrameIndex - 1].AssociatedStroke = null;
             m_FrameList[a_FrameIndex - 1].AssociatedStrokeEndSymbol = null;
