@@ -1446,11 +1446,11 @@ public class Board3DManager : MonoBehaviour
         foreach (AnimatedObjectView c in boardItems)
         {
             ItemView o = c as ItemView;
-            // An `as` cast failure leaves o null while c is not null. o.objectPrefab3D then
-            // throws; it is not reported.
-            if (c == null || o.objectPrefab3D == null)
+            // An `as` cast failure leaves o null while c is not null. Such entries are logged
+            // and skipped.
+            if (c == null || o == null || o.objectPrefab3D == null)
             {
-                Debug.Log("Erro, " + c.m_ObjectModel.type + " nao eh um item ou nao possui modelo 3D");
+                Debug.Log("Erro, " + (c != null ? c.m_ObjectModel.type.ToString() : "null") + " nao eh um item ou nao possui modelo 3D");
             }
             else
             {
