@@ -892,19 +892,24 @@ public class BoardExportManager
         }
         yield return 0;
 
+        bool pdfWritten = true;
         try
         {
-            // A failure to write the PDF is ignored, and the success dialog is still shown.
+            // A failure to write the PDF is logged, and the success dialog is shown only when the PDF was written.
             fullPdf.createPDF(path);
         }catch(Exception e)
         {
-
+            pdfWritten = false;
+            LogUtils.Log(e.Message, false);
         }
 
         BoardManager.ShowActivity(false);
 
         yield return new WaitForEndOfFrame();
-        DialogController.Instance.OpenConfirmationDialog(ConfirmationDialog.DialogType.ok, DravatiaText.Export.DOCUMENT_SUCCESS_TEXT, null);
+        if (pdfWritten)
+        {
+            DialogController.Instance.OpenConfirmationDialog(ConfirmationDialog.DialogType.ok, DravatiaText.Export.DOCUMENT_SUCCESS_TEXT, null);
+        }
     }
 
     public static void SpecialExportToRepository(IRepositoryProvider rep, string folder, string title, string date, string dateFormat, bool sendToFtp = true, bool deleteFiles = true, RepositoryPostInputDialog.POST_TYPE postType = RepositoryPostInputDialog.POST_TYPE.POST, bool attachProject = true)
@@ -1076,6 +1081,8 @@ public class BoardExportManager
                                     responseStatus = aResponseStatus;
                                 }));
 
+                            success = responseStatus.result == MethodResult.OK;
+
                             // Waiting one frame before closing lets the confirmation dialog opened
                             // by the document export appear first, so the close call actually has
                             // a dialog to remove.
@@ -1178,6 +1185,7 @@ public class BoardExportManager
                                     filesToDelete.Add(path);
                                     yield return Main.Instance.StartCoroutine(
                                         repository.repositoryMethods.UploadPostPartContent(postUploadId, partId, path, aResponseStatus => { responseStatus = aResponseStatus; }));
+                                    success = responseStatus.result == MethodResult.OK;
                                 }
 
                                 DialogController.Instance.CloseConfirmationDialog();
@@ -1994,11 +2002,12 @@ public class BoardExportManager
         width = (int)(aspect * height);
         l_camera[0].aspect = aspect;
         Texture2D texture;
+        PixelPerfectCamera pixelPerfect = null;
         // In 8-bit mode the pixel-perfect component is disabled and its reference resolution is
         // used instead, with the width rounded down to a multiple of 16 (426 becomes 416).
         if (!MainButtons.is2DView && Board3DManager.instance.inEightBitMode)
         {
-            PixelPerfectCamera pixelPerfect = Board3DManager.CurrentCameraGameObject.GetComponent<Camera>().GetComponent<PixelPerfectCamera>();
+            pixelPerfect = Board3DManager.CurrentCameraGameObject.GetComponent<Camera>().GetComponent<PixelPerfectCamera>();
             GoogleAnalyticsHelper.LogEvent("ExportImage8b");
             if (pixelPerfect != null)
             {
@@ -2011,6 +2020,10 @@ public class BoardExportManager
         }
 
         texture = GenerateScreenshotOfSpecificSize(l_camera, width, height, false);
+        if (pixelPerfect != null)
+        {
+            pixelPerfect.enabled = true;
+        }
 
         // A non-null path takes priority over the callback, so the callback is only used when no
         // path is given.
@@ -2064,9 +2077,10 @@ public class BoardExportManager
         BoardManager.ShowActivity(true, DravatiaText.Activities.EXPORTING.DravatiaAppend("..."));
         yield return 0;
         Texture2D texture;
+        PixelPerfectCamera pixelPerfect = null;
         if (!MainButtons.is2DView && Board3DManager.instance.inEightBitMode)
         {
-            PixelPerfectCamera pixelPerfect = Board3DManager.CurrentCameraGameObject.GetComponent<Camera>().GetComponent<PixelPerfectCamera>();
+            pixelPerfect = Board3DManager.CurrentCameraGameObject.GetComponent<Camera>().GetComponent<PixelPerfectCamera>();
             GoogleAnalyticsHelper.LogEvent("ExportImage3608b");
             if (pixelPerfect != null)
             {
@@ -2085,6 +2099,10 @@ public class BoardExportManager
         Debug.Log("Initia Width: " + width + " -> Final widht: " + NearestSuperiorPowerOf2(width));
 
         texture = GenerateScreenshot360(l_camera);
+        if (pixelPerfect != null)
+        {
+            pixelPerfect.enabled = true;
+        }
         if (a_Path != null && texture != null)
         {
             //Writing texture header of pano
@@ -2096,6 +2114,10 @@ public class BoardExportManager
             fs.Write(itemsCampoBytes.bytes, 0, itemsCampoBytes.bytes.Length);
             fs.Write(bytes, 2, bytes.Length - 2);
             fs.Close();
+        }
+        else if (callback != null && texture != null)
+        {
+            callback(texture);
         }
 
         BoardManager.ShowActivity(false);
@@ -2118,9 +2140,10 @@ public class BoardExportManager
         Main.Instance.TemporarySave();
 
         string l_FullPath;
+        PixelPerfectCamera pixelPerfect = null;
         if (!MainButtons.is2DView && Board3DManager.instance.inEightBitMode)
         {
-            PixelPerfectCamera pixelPerfect = Board3DManager.CurrentCameraGameObject.GetComponent<Camera>().GetComponent<PixelPerfectCamera>();
+            pixelPerfect = Board3DManager.CurrentCameraGameObject.GetComponent<Camera>().GetComponent<PixelPerfectCamera>();
             GoogleAnalyticsHelper.LogEvent("ExportImage3608b");
             if (pixelPerfect != null)
             {
@@ -2140,6 +2163,10 @@ public class BoardExportManager
 
         string boardName = BoardManager.m_CurrentBoardView.m_BoardName != null ? BoardManager.m_CurrentBoardView.m_BoardName.Replace('/', '-') : null;
         StoreScreenshot(GenerateScreenshot360(l_camera), BoardManager.m_CurrentBoardView.m_BoardName != null ? BestNameForFile(boardName) + "_360" : "Board360", out l_FullPath, true, true);
+        if (pixelPerfect != null)
+        {
+            pixelPerfect.enabled = true;
+        }
 
         BoardManager.ShowActivity(false);
 
