@@ -18,6 +18,8 @@ public class BoardHorizontalDocumentExport : MonoBehaviour
 	private RectTransform awayGrid;
 	private VerticalDocumentPlayerRoster homeRoster;
 	private VerticalDocumentPlayerRoster awayRoster;
+	private Coroutine homeRosterRoutine;
+	private Coroutine awayRosterRoutine;
 
 	/// <summary>
 	/// Children are looked up by path once and cached. The title and the roster badge flags are
@@ -75,6 +77,8 @@ public class BoardHorizontalDocumentExport : MonoBehaviour
 		Initialize ();
 
 		MakeDocument(boardView, homeTeamModel, awayTeamModel, fieldScreenshot);
+		yield return homeRosterRoutine;
+		yield return awayRosterRoutine;
 		yield return new WaitForEndOfFrame();
 
 		DocumentExportManager.documentCamera = exportCamera;
@@ -92,10 +96,10 @@ public class BoardHorizontalDocumentExport : MonoBehaviour
 		logo = boardView.m_TeamView2.m_TeamModel.m_TeamLogoImage;
 		awayLogo.sprite = Sprite.Create (logo, new Rect (0.0f, 0.0f, logo.width, logo.height), new Vector2 (0.5f, 0.5f));
 		
-		// The rosters fill in their own coroutines on Main.Instance, so they may still be running
-		// when isAdjusting turns false.
-		Main.Instance.StartCoroutine (homeRoster.MakeRoster(homeTeamModel));
-		Main.Instance.StartCoroutine (awayRoster.MakeRoster(awayTeamModel));
+		// The rosters fill in their own coroutines on Main.Instance; Export waits for both
+		// before isAdjusting turns false.
+		homeRosterRoutine = Main.Instance.StartCoroutine (homeRoster.MakeRoster(homeTeamModel));
+		awayRosterRoutine = Main.Instance.StartCoroutine (awayRoster.MakeRoster(awayTeamModel));
 	}
 	
 	/// <summary>
