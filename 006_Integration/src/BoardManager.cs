@@ -2838,6 +2838,7 @@ public class BoardManager
         //Generate the icons.
         RenderTexture.active = m_ThumbnailRenderTexture;
         m_ThumCamera.targetTexture = m_ThumbnailRenderTexture;
+        m_ThumCamera.Render();
         l_Texture.ReadPixels(new Rect(0, 0, curThumbWidth, curThumbHeight), 0, 0);
         l_Texture.Apply();
 
