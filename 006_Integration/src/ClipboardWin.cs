@@ -54,26 +54,32 @@ public class ClipboardWin
     }
 
     /// <summary>
-    /// Reads the raw CF_DIB (format 8) block. It returns null when no DIB is present. On that path
-    /// the clipboard stays open.
+    /// Reads the raw CF_DIB (format 8) block. It returns null when no DIB is present. The clipboard
+    /// is closed again on every path.
     /// </summary>
     public static byte[] GetDIBFromClipboard()
     {
         OpenClipboard(IntPtr.Zero);
-        // Format 8 is CF_DIB, a BITMAPINFOHEADER followed by the pixel rows.
-        IntPtr hMem = GetClipboardData(8);
-        if (hMem != IntPtr.Zero)
+        try
         {
-            UIntPtr siz = GlobalSize(hMem);
-            IntPtr ptr = GlobalLock(hMem);
-            byte[] d = new byte[(ulong)siz];
-            // Copies the whole global block, header included, so the pixel data starts after the
-            // header.
-            Marshal.Copy(ptr, d, 0, (int)(ulong)siz);
-            CloseClipboard();
-            return d;
+            // Format 8 is CF_DIB, a BITMAPINFOHEADER followed by the pixel rows.
+            IntPtr hMem = GetClipboardData(8);
+            if (hMem != IntPtr.Zero)
+            {
+                UIntPtr siz = GlobalSize(hMem);
+                IntPtr ptr = GlobalLock(hMem);
+                byte[] d = new byte[(ulong)siz];
+                // Copies the whole global block, header included, so the pixel data starts after the
+                // header.
+                Marshal.Copy(ptr, d, 0, (int)(ulong)siz);
+                return d;
+            }
+            return null;
         }
-        return null;
+        finally
+        {
+            CloseClipboard();
+        }
     }
 
     /// <summary>
