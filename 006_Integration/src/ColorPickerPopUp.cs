@@ -368,6 +368,7 @@ public class ColorPickerPopUp : MonoBehaviour
         position.z = 9.9f;
         callback = colorCallback;
         nullColorCallback = null;
+        hasPlayerPreview = false;
         nullColorButton.SetActive(false);
         // The initial colour is shown without calling back, so opening does not count as a choice.
         ColorSelected(initialColor, ignoreCallback:true);
