@@ -158,9 +158,9 @@ public class ConnectorObject : MonoBehaviour
 
         for (int i = 0; i < transforms.Length; i++)
         {
-            bool inField = IsSegmentInFieldForAnimation(i, frame);
+            bool inField = IsSegmentInFieldForAnimation(i, frame) && transforms[i] != null && (i >= transforms.Length - 1 || transforms[i + 1] != null);
                         
-            if (!MainButtons.is2DView)
+            if (!MainButtons.is2DView && transforms[i] != null)
             {
                 // Unlike the parameterless overload, the disk is first snapped to the player's
                 // current position and then reparented.
@@ -225,6 +225,7 @@ public class ConnectorObject : MonoBehaviour
                 .Select(guid => ((GameObject) Board3DManager.playerHash[guid]).transform).ToArray();
 
             players3D = transforms.Select(obj => obj.GetComponent<Animated3DPlayer>()).ToArray();
+            players = playersViews.Where((playerView, idx) => Board3DManager.playerHash.ContainsKey(playerIds[idx])).ToArray();
         }
         
         // Create disks
@@ -275,7 +276,7 @@ public class ConnectorObject : MonoBehaviour
     public void RemovePlayer(PlayerView player)
     {
         // Only the first matching entry is cleared; an unknown player leaves everything unchanged.
-        int toRemove = Array.FindIndex(players, (p => p.Equals(player)));
+        int toRemove = Array.FindIndex(players, (p => p != null && p.Equals(player)));
         if (toRemove < 0)
         {
             return;
