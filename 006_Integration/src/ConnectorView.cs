@@ -30,13 +30,13 @@ public class ConnectorView {
 
 	public void SwitchPlayer(Guid oldValue, Guid newValue){
 		int i = 0;	
-		// Replaces every occurrence, not only the first; searching resumes at the replaced
-		// position, which now holds the new value, so it moves on.
+		// Replaces every occurrence, not only the first; searching resumes just after the
+		// replaced position, so it moves on.
 		i = playerList.IndexOf(oldValue, i);
 	    while (i != -1)
 	    {
 			playerList[i] = newValue;
-	        i = playerList.IndexOf(oldValue, i);
+	        i = playerList.IndexOf(oldValue, i + 1);
 	    }
 	}	
 	
