@@ -15,6 +15,7 @@ public class ConnectorViewer : MonoBehaviour
     public ConnectorObject connectorObjectPrefab;
 
     private ConnectorObject[] connectorObjects;
+    private int[] connectorIndices;
 
     /// <summary>
     /// Updates the connectors for the animated/2D board
@@ -50,6 +51,7 @@ public class ConnectorViewer : MonoBehaviour
         // Leaves showConnectors false even though the new objects start active.
         this.showConnectors = false;
         List<ConnectorObject> l = new List<ConnectorObject>();
+        List<int> indices = new List<int>();
         // Objects are appended in order, skipping invisible connectors and those with fewer than
         // two players.
         for (int i = 0; i < connectors.connectors.Count; i++)
@@ -67,10 +69,12 @@ public class ConnectorViewer : MonoBehaviour
                 ConnectorObject co = InstantiateConnectorObject();
                 co.CreateConnector(playerViews, con.color, con.startIndex, con.endIndex);
                 l.Add(co);
+                indices.Add(i);
             }
         }
 
         connectorObjects = l.ToArray();
+        connectorIndices = indices.ToArray();
     }
 
     /// <summary>
@@ -174,22 +178,24 @@ public class ConnectorViewer : MonoBehaviour
             // A player can appear several times in one list, so each occurrence switches its
             // neighbouring segments.
             int idx = connV.playerList.IndexOf(player);
+            int o = connectorIndices == null ? -1 : Array.IndexOf(connectorIndices, i);
             
             while (idx != -1)
             {
-                if (connectorObjects == null || i >= connectorObjects.Length)
+                if (connectorObjects == null || o < 0 || o >= connectorObjects.Length)
                 {
                     break;
                 }
                 
                 // On an animated board, enabling turns into disabling when the current frame is
                 // outside the connector's window.
+                bool segActive = active;
                 if (BoardManager.IsCurrentBoardAnimated() & active)
                 {
-                    active = connectorObjects[i].IsSegmentOnForThisFrame(BoardManager.GetCurrentBoardAsAnimated().CurrentFrame);
+                    segActive = connectorObjects[o].IsSegmentOnForThisFrame(BoardManager.GetCurrentBoardAsAnimated().CurrentFrame);
                 }
                                 
-                connectorObjects[i].SetSegmentsActive(idx, active);
+                connectorObjects[o].SetSegmentsActive(idx, segActive);
                 
                 // At the last position no later occurrence is possible, so the search stops.
                 if (idx >= connV.playerList.Count - 1)
