@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class Connectors {	
@@ -108,8 +109,8 @@ public class Connectors {
 	}
 			
 	private string FormatColorToString(Color color){
-		// Uses ToString with the current culture, so a comma decimal separator would clash with
+		// Uses ToString with the invariant culture, so the decimal separator never clashes with
 		// the "," between channels.
-		return color.r.ToString() + "," + color.g.ToString() + "," + color.b.ToString() + "," + color.a.ToString();
+		return color.r.ToString(CultureInfo.InvariantCulture) + "," + color.g.ToString(CultureInfo.InvariantCulture) + "," + color.b.ToString(CultureInfo.InvariantCulture) + "," + color.a.ToString(CultureInfo.InvariantCulture);
 	}	
 }
