@@ -103,10 +103,13 @@ public class CreateItemDialog : DefaultDialogController
         itemTexture.Apply(true);
         Destroy(pickedTexture);
         pickedTexture = null;
-        itemImage.sprite = Sprite.Create(pickedTexture, new Rect(0, 0, itemTexture.width, itemTexture.height), new Vector2(0.5f, 0.5f));
-        // The item is placed as soon as an image is picked. OK places it again while itemTexture
-        // is still set.
-        MakeItem();
+        itemImage.sprite = Sprite.Create(itemTexture, new Rect(0, 0, itemTexture.width, itemTexture.height), new Vector2(0.5f, 0.5f));
+        // The item is placed as soon as an image is picked (the item popup and paste come here
+        // with the dialog closed). With the dialog open, OK places it.
+        if (!gameObject.activeInHierarchy)
+        {
+            MakeItem();
+        }
     }
 
     /// <summary>
