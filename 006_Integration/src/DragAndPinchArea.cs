@@ -90,7 +90,12 @@ public class DragAndPinchArea : MonoBehaviour, IPointerDownHandler, IPointerUpHa
         fingers[finger].lastFramePosition = fingers[finger].currentPosition;
         fingers[finger].currentPosition = eventData.position;
 
-        ProcessFingerMove(eventData);
+        if (IsBothFingersDown()) {
+            ProcessFingerPinch();
+        }
+        else {
+            ProcessFingerMove(eventData);
+        }
     }
 
     private void ProcessFingerMove(PointerEventData eventData) {
