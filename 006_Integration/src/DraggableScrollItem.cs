@@ -134,13 +134,14 @@ public class DraggableScrollItem : MonoBehaviour, IBeginDragHandler, IEventSyste
 		if (state == ItemState.inScroll) {
 			// Any drag cancels the long-press timer even within the threshold.
 			isCountingTime = false;
-			SetIfOutOfThreshold(eventData.position);
 			
 			// The first drag event after crossing into threshold state begins the parent drag;
 			// later ones continue it.
 			if (!isOutOfThreshold) {
-				isOutOfThreshold = true;
-				ExecuteEvents.Execute<IBeginDragHandler>(parentScrollRect.gameObject, eventData, ExecuteEvents.beginDragHandler);
+				SetIfOutOfThreshold(eventData.position);
+				if (isOutOfThreshold) {
+					ExecuteEvents.Execute<IBeginDragHandler>(parentScrollRect.gameObject, eventData, ExecuteEvents.beginDragHandler);
+				}
 			}
 			else {
 				ExecuteEvents.Execute<IDragHandler>(parentScrollRect.gameObject, eventData, ExecuteEvents.dragHandler);
