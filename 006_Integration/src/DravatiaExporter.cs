@@ -97,7 +97,7 @@ public class DravatiaExporter
 			return null;
 		}
 
-		var csvData = File.ReadAllLines(path, Encoding.UTF8);
+		var csvData = ReadCsvRecords(path);
 		if (csvData == null || csvData.Length == 0)
 		{
 			Debug.LogError("[Dravatia Editor] The import file is empty");
@@ -182,15 +182,13 @@ public class DravatiaExporter
 			{
 				var entryKey = SplitOnComma(ref line);
 				var localizedStrings = new string[languagesCount];
-				// Every doubled quote is collapsed before the fields are split, so ParseQuoted
-				// only ever sees single quote characters.
-				line = line.Replace("\"\"", "\"");
+				// Doubled quotes are collapsed in each field after the fields are split.
 				for (int l = 0; l < languagesCount; ++l)
 				{
 					// A missing trailing field becomes a single space, so there are never empty
 					// strings.
 					string entryString = String.IsNullOrEmpty(line) ? " " : line.StartsWith("\"") ? ParseQuoted(ref line) : SplitOnComma(ref line);
-					localizedStrings[l] = entryString;
+					localizedStrings[l] = entryString != null ? entryString.Replace("\"\"", "\"") : null;
 				}
 				DravatiaJsonEntry entry = new DravatiaJsonEntry();
 				entry.key = entryKey;
@@ -259,6 +257,12 @@ public class DravatiaExporter
 
 				isEnd = true;
 			}
+			else if (line[possibleEndString + 1].Equals('"'))
+			{
+				parsedString += line.Substring(0, possibleEndString + 2);
+				line = line.Substring(possibleEndString + 2);
+				isEnd = false;
+			}
 			else if (line[possibleEndString + 1].Equals(','))
 			{
 				parsedString += line.Substring(0, possibleEndString);
@@ -274,6 +278,26 @@ public class DravatiaExporter
 			}
 		}
 		return parsedString != "" ? parsedString : null;
+	}
+
+	private static string[] ReadCsvRecords(string path)
+	{
+		var records = new List<string>();
+		string pending = null;
+		foreach (var rawLine in File.ReadAllLines(path, Encoding.UTF8))
+		{
+			pending = pending == null ? rawLine : pending + "\n" + rawLine;
+			if (pending.Count(c => c == '"') % 2 == 0)
+			{
+				records.Add(pending);
+				pending = null;
+			}
+		}
+		if (pending != null)
+		{
+			records.Add(pending);
+		}
+		return records.ToArray();
 	}
 
 	private static bool ValidateCategoryName(string categoryName)
