@@ -42,7 +42,8 @@ public class DravatiaTextComponent : MonoBehaviour
 
         if (textComponent != null)
         {
-            originalAnchor = textComponent.alignment;
+            if (!isAnchorSet)
+                originalAnchor = textComponent.alignment;
         }
         else
             Debug.Log("Falhou " + gameObject.name);
