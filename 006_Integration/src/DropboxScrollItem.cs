@@ -15,6 +15,7 @@ public class DropboxScrollItem : VerticalScrollItem
     public void SetDropboxItem(DropboxItem dropboxItem)
     {
         this.dropboxItem = dropboxItem;
+        toggle.onValueChanged.RemoveAllListeners();
         toggle.isOn = dropboxItem.performAction;
         // Falls back to the remote path when there is no display path.
         filenameText.text = dropboxItem.displayPath != null ? dropboxItem.displayPath : dropboxItem.remotePath;
