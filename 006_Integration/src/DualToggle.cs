@@ -19,11 +19,11 @@ public class DualToggle : DualButton
 
 	protected override void Start()
 	{
-		// Only disables when the button is not already in the disabled button state, so
-		// DisableButton is not applied twice.
-		if(!isInteractable && buttonState != DualButton.ButtonState.disabled)
+		// Only disables when the toggle is not already in the disabled toggle state, so
+		// DisableToggle is not applied twice.
+		if(!isInteractable && toggleState != DualToggle.ToggleState.disabled)
 		{
-			DisableButton();
+			DisableToggle();
 		}
 	}
 
