@@ -340,6 +340,6 @@ public class FieldModel
 		{
 			return fieldPhotoTextureBytes;
 		}
-		return fieldPhotoTexture.EncodeToPNG();
+		return (fieldPhotoTexture != null) ? fieldPhotoTexture.EncodeToPNG() : null;
 	}
 }
