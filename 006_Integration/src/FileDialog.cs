@@ -780,6 +780,11 @@ public class FileDialog : DefaultDialogController
                 return;
             }
         }
+        // A folder that no longer exists falls back to the root, so a folder is always selected.
+        if (folderList.Count > 0)
+        {
+            SelectFolder(0);
+        }
     }
 
     void SelectSpecificFile(string fileFullName)
