@@ -35,9 +35,9 @@ public class FileManagerSettings
     public static string REPOSITORY_PROFILE_FILE_EXT = ".tprep";
     public static string TPEDIA_PROFILE_FILE_FILTER = "VelroTra | *.ptpedia";
     /// <summary>
-    /// Both patterns in this filter use the .ptpedia extension.
+    /// This filter offers both the .tprep and the .ptpedia extensions.
     /// </summary>
-    public static string REPOSITORY_PROFILE_FILE_FILTER = "SolneVan Repository | *.ptpedia;*.ptpedia";
+    public static string REPOSITORY_PROFILE_FILE_FILTER = "SolneVan Repository | *.tprep;*.ptpedia";
 
     public static string SAVE_FILE_EXT = ".pej2";
     public static string SAVE_FILE_FILTER = "SolneVan v2 | *.pej2";
@@ -990,7 +990,7 @@ public class FileManagerSettings
             return valid;
         }
 
-        if(System.IO.File.Exists( GetApplicationPath() + value + SAVE_FILE_EXT ))
+        if(System.IO.File.Exists( Path.Combine(GetApplicationProjectsPath(), value + SAVE_FILE_EXT) ))
         {            
             valid = false;
             errorMessage = (DravatiaText.Confirmation.NAME_ALREADY_EXISTS_LABEL);
@@ -1125,11 +1125,11 @@ public class FileManagerSettings
 	#endregion
 
     /// <summary>
-    /// Removes or replaces characters invalid in paths. They are escaped and put in a regex
+    /// Removes or replaces characters invalid in file names. They are escaped and put in a regex
     /// character class, so each one is replaced on its own.
     /// </summary>
     public static string ReplaceInvalidFileNameChars(string s, string replacement = "")
     {
-        return System.Text.RegularExpressions.Regex.Replace(s, string.Format(@"[{0}]", System.Text.RegularExpressions.Regex.Escape(new string(System.IO.Path.GetInvalidPathChars()))), replacement, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        return System.Text.RegularExpressions.Regex.Replace(s, string.Format(@"[{0}]", System.Text.RegularExpressions.Regex.Escape(new string(System.IO.Path.GetInvalidFileNameChars()))), replacement, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
     }
 }
