@@ -38,12 +38,13 @@ public class FileOpenManager
     private static TeamModel m_TeamModel2;
     /// <summary>
     /// Set only by header version "1.0p" and used to swap the two goal item types when items are
-    /// read. It is never cleared in this class, so it carries over to later opens.
+    /// read. It is cleared for every other header version.
     /// </summary>
     private static bool m_InvertGoalsOnOpen;
     /// <summary>
     /// True when the header version string does not end in "p". It selects the reversed colour
-    /// order for team colours. Like the goal flag, it is not reset per file.
+    /// order for team colours. It is set only when a version is present, so otherwise it is not
+    /// reset per file.
     /// </summary>
     private static bool m_ProjectFromWindows;
 
@@ -331,13 +332,12 @@ public class FileOpenManager
                             else
                             {
                                 // Any element other than the two connector tags ends the parse.
-                                // The next check then sees l_ReadResult still true and moves the
-                                // state back to BoardList, and the loop condition still ends the
-                                // loop.
+                                // The next check leaves the Finished state in place, so the loop
+                                // condition ends the loop.
                                 l_PreviousState = XMLParserState.Finished;
                             }
 
-                            if (l_ReadResult)
+                            if (l_ReadResult && l_PreviousState != XMLParserState.Finished)
                             {
                                 // After connectors the parser expects another regular board list,
                                 // so board lists, animated lists and connectors can repeat in that
@@ -439,6 +439,10 @@ public class FileOpenManager
         if (version != null && version.Equals("1.0p", StringComparison.OrdinalIgnoreCase))
         {
             m_InvertGoalsOnOpen = true;
+        }
+        else
+        {
+            m_InvertGoalsOnOpen = false;
         }
 
         if (version != null)
@@ -1457,10 +1461,10 @@ public class FileOpenManager
                         string[] rgba = connectorsHex[i].Split(',');
                         try
                         {
-                            float r = float.Parse(rgba[0]);
-                            float g = float.Parse(rgba[1]);
-                            float b = float.Parse(rgba[2]);
-                            float a = float.Parse(rgba[3]);
+                            float r = float.Parse(rgba[0], CultureInfo.InvariantCulture);
+                            float g = float.Parse(rgba[1], CultureInfo.InvariantCulture);
+                            float b = float.Parse(rgba[2], CultureInfo.InvariantCulture);
+                            float a = float.Parse(rgba[3], CultureInfo.InvariantCulture);
                             l_CurrentBoardView.m_Connectors.connectors[i].color = new Color(r, g, b, a);
                         }
                         catch (Exception) { }
@@ -2072,9 +2076,9 @@ public class FileOpenManager
                         {
                             try
                             {
-                                TaldeLin.Prancheta.TPInk.Ink inkObj = null;
+                                TaldeLin.Prancheta.TPInk.Ink inkObj = new TaldeLin.Prancheta.TPInk.Ink();
 
-                                if (l_InkFormat == FileManagerSettings.InkFormatVersion.MSINK)
+                                if (l_InkFormat == FileManagerSettings.InkFormatVersion.MSINK || l_InkFormat == FileManagerSettings.InkFormatVersion.TPINK_COMPRESSED)
                                 {
                                     a_XMLReader.ReadString();
                                 }
@@ -2434,10 +2438,10 @@ public class FileOpenManager
                         string[] rgba = connectorsHex[i].Split(',');
                         try
                         {
-                            float r = float.Parse(rgba[0]);
-                            float g = float.Parse(rgba[1]);
-                            float b = float.Parse(rgba[2]);
-                            float a = float.Parse(rgba[3]);
+                            float r = float.Parse(rgba[0], CultureInfo.InvariantCulture);
+                            float g = float.Parse(rgba[1], CultureInfo.InvariantCulture);
+                            float b = float.Parse(rgba[2], CultureInfo.InvariantCulture);
+                            float a = float.Parse(rgba[3], CultureInfo.InvariantCulture);
                             l_CurrentBoardView.m_Connectors.connectors[i].color = new Color(r, g, b, a);
                         }
                         catch (Exception) { }
@@ -3669,8 +3673,8 @@ public class FileOpenManager
     }
 
     /// <summary>
-    /// Format "guid:r,g,b,a:visible[:duration]". Colour and duration parse with the current
-    /// culture, unlike ParseFloat.
+    /// Format "guid:r,g,b,a:visible[:duration]". Colour parses with the invariant culture, as
+    /// Trails writes it; duration parses with the current culture, unlike ParseFloat.
     /// </summary>
     public static bool ParseTrail(string trailString, out TrailView trailView)
     {
@@ -3682,10 +3686,10 @@ public class FileOpenManager
 
             trailView.AddObject(guid);
             string[] rgba = trailData[1].Split(',');
-            float r = float.Parse(rgba[0]);
-            float g = float.Parse(rgba[1]);
-            float b = float.Parse(rgba[2]);
-            float a = float.Parse(rgba[3]);
+            float r = float.Parse(rgba[0], CultureInfo.InvariantCulture);
+            float g = float.Parse(rgba[1], CultureInfo.InvariantCulture);
+            float b = float.Parse(rgba[2], CultureInfo.InvariantCulture);
+            float a = float.Parse(rgba[3], CultureInfo.InvariantCulture);
             trailView.color = new Color(r, g, b, a);
             trailView.isVisible = bool.Parse(trailData[2]);
             if (trailData.Length > 3)
@@ -3713,9 +3717,9 @@ public class FileOpenManager
             Guid guid = new Guid(godfingerData[0]);
             godfingerView.playerGuid = guid;
             string[] rgba = godfingerData[1].Split(',');
-            float r = float.Parse(rgba[0]);
-            float g = float.Parse(rgba[1]);
-            float b = float.Parse(rgba[2]);
+            float r = float.Parse(rgba[0], CultureInfo.InvariantCulture);
+            float g = float.Parse(rgba[1], CultureInfo.InvariantCulture);
+            float b = float.Parse(rgba[2], CultureInfo.InvariantCulture);
             godfingerView.color = new Color(r, g, b, 0.15f);
             godfingerView.isVisible = bool.Parse(godfingerData[2]);
             if (godfingerData.Length > 3)
