@@ -305,7 +305,7 @@ public class FollowTap : MonoBehaviour
             AnimatedBoard3DManager.instance.selectionDisk = selectionDisk;
         }
 
-        // A real, non-default target is passed as the camera's second argument, while the smooth:
+        // A real, non-default target is passed as the camera's smooth: argument, while the eye
         // argument stays false.
         bool smooth = target != null
                       && target != defaultTarget;
@@ -365,13 +365,13 @@ public class FollowTap : MonoBehaviour
             else
             {
                 // A target with no Animated3DPlayer falls back to the normal follow view.
-                associatedCamera.SetNewTarget(target ?? defaultTarget, smooth, null, smooth: false);
+                associatedCamera.SetNewTarget(target ?? defaultTarget, eye: false, null, smooth: smooth);
             }
         }
         else
         {
             QualitySettings.shadowDistance = 150f;
-            associatedCamera.SetNewTarget(target ?? defaultTarget, smooth, null, smooth: false);
+            associatedCamera.SetNewTarget(target ?? defaultTarget, eye: false, null, smooth: smooth);
         }
 
         // The first-person camera button is offered only when the target belongs to an animated
