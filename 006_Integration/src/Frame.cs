@@ -379,7 +379,7 @@ public class Frame
         this.maxSpeed = maxSpeed;
         // moveTime is what remains after this frame's delays and the next frame's anticipation
         // times, and it can come out zero or negative, in which case no movement keys are added.
-        moveTime = totalTime - (currentFrameAnimationAction != null ? currentFrameAnimationAction.ActionFrameSetup.delayTime : 0)
+        moveTime = totalTime - (currentFrameAnimationAction != null ? currentFrameAnimationAction.ActionFrameSetup.delayTime : startingDelay)
             - (currentGKBlockAction != null ? currentGKBlockAction.ActionFrameSetup.delayTime : 0)
             - (nextFrameAnimationAction != null ? nextFrameAnimationAction.ActionFrameSetup.GetAntecipationTime : 0)
             - (nextFrame != null && nextFrame.currentGKBlockAction != null ? nextFrame.currentGKBlockAction.ActionFrameSetup.GetAntecipationTime : 0) - setAntecipationTimeTo;
@@ -497,6 +497,7 @@ public class Frame
             });
         }
 
+        this.partialActionTrigger = null;
         // Actions with anticipation that also have a delay get a partial trigger; for example
         // anticipation 0.5 with delay 1.5 gives a normalizedTime of 0.25.
         if (currentFrameAnimationAction != null && currentFrameAnimationAction.type != AnimationAction.ACTION_TYPE.UNSET
