@@ -44,7 +44,7 @@ public class GDriveManager : SyncManagerProvider
 
     public override bool IsLocked()
     {
-        return mSyncLocked;
+        return syncLocked;
     }
     /// <summary>
     /// Settings asset with application id, application secret, etc.<br/>
@@ -177,11 +177,6 @@ public class GDriveManager : SyncManagerProvider
         {
             this._FolderListSuccess(filesFoundOnGDrive);
         }
-
-        if (this.m_SyncCallback != null)
-        {
-            InternalSyncOperationFinished(1, 0, null);
-        }
     }
 
     private string SolneVanRootFolderOnGDriveId = null;
@@ -241,6 +236,8 @@ public class GDriveManager : SyncManagerProvider
                 string childFolderPath = folderPath + f.Name + "/";
                 
                 yield return ListFolderFiles(f.Id, childFolderPath, listResult);
+                if (!listResult.success)
+                    yield break;
             }
             else
             {
@@ -498,6 +495,7 @@ public class GDriveManager : SyncManagerProvider
     private int totalOfFiles;
     private List<DropboxItem> currentSyncItems;
     private int operationsExecuted;
+    private int operationsFailed;
 
     private void SyncDialogFinished(bool canceled, List<DropboxItem> dropboxItems)
     {
@@ -538,6 +536,7 @@ public class GDriveManager : SyncManagerProvider
         this.currentSyncItems = dropboxItems;
         totalOfFiles = 0;
         operationsExecuted = 0;
+        operationsFailed = 0;
         // Only items still marked to act count toward the "n/total" shown in the progress text.
         foreach (DropboxItem item in this.currentSyncItems)
         {
@@ -574,7 +573,7 @@ public class GDriveManager : SyncManagerProvider
         }
         if (this.currentActionIndex == this.currentSyncItems.Count)
         { //last one
-            InternalSyncOperationFinished(0, 0);
+            InternalSyncOperationFinished(totalOfFiles - operationsFailed, operationsFailed);
         }
         else
         {
@@ -615,6 +614,7 @@ public class GDriveManager : SyncManagerProvider
                     }
                     else
                     {
+                        operationsFailed++;
                         RunNextSyncAction();
                         operationsExecuted++;
                     }
@@ -638,6 +638,7 @@ public class GDriveManager : SyncManagerProvider
                     }
                     else
                     {
+                        operationsFailed++;
                         RunNextSyncAction();
                         operationsExecuted++;
                     }
