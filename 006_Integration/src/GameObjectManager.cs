@@ -438,6 +438,7 @@ public class GameObjectManager
                         }
                     }
                 }
+                l_PlayerNumberTexture.SetPixels(l_PixelArray);
                 l_ShadowTexture.SetPixels(l_ShadowPixelArray);
                 // Mipmaps are rebuilt after the pixel edits; false keeps the textures readable so
                 // they can be read again.
@@ -1016,8 +1017,14 @@ public class GameObjectManager
             textureHeight = PLAYER_PREVIEW_TEXTURE_LQ_HEIGHT;
         }
 
-        // The render target keeps the size it had on its first call. If the screen width later
-        // crosses 1024, its size no longer matches the Texture2D that ReadPixels copies into.
+        // The render target is recreated when the screen width crosses 1024, so its size always
+        // matches the Texture2D that ReadPixels copies into.
+        if (s_PlayerPreviewTexture != null && (s_PlayerPreviewTexture.width != textureWidth || s_PlayerPreviewTexture.height != textureHeight))
+        {
+            s_PlayerPreviewTexture.Release();
+            Object.Destroy(s_PlayerPreviewTexture);
+            s_PlayerPreviewTexture = null;
+        }
         if (s_PlayerPreviewTexture == null)
         {
              s_PlayerPreviewTexture = new RenderTexture(textureWidth, textureHeight, 32);
