@@ -170,7 +170,7 @@ public class GodfingerDialog : DefaultDialogController
         RectTransform rect = comboBox.GetComponent<RectTransform>();
 
         // check if comboBox is located under screen border
-        if (UIUtils.uiCamera.WorldToScreenPoint(transform.TransformPoint(pos)).y - rect.rect.height < 0)
+        if (UIUtils.uiCamera.WorldToScreenPoint(pos).y - rect.rect.height < 0)
         {
             // The content is detached before the scale is flipped, then reattached with
             // worldPositionStays. This keeps its own orientation from being mirrored.
