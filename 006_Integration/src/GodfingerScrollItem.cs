@@ -148,7 +148,7 @@ public class GodfingerScrollItem : MonoBehaviour
 
 	public void OnColorButtonClicked()
 	{
-		var screenPosition = transform.TransformPoint(colorButton.transform.position);
+		var screenPosition = colorButton.transform.position;
 		screenPosition = UIUtils.uiCamera.WorldToScreenPoint(screenPosition);
 		// The picker opens below the button (arrow at the bottom) when there is under 50 screen
 		// pixels of room. Otherwise it opens above.
