@@ -240,7 +240,7 @@ public class ImageCropDialog : DefaultDialogController {
       // Converts frame units to output pixels. Example: 65 * 1536 / 630 gives about 158.
       int finalOffsetX = (int)(leftMissing * finalImageWidth / referenceSize.x);
 
-      int finalOffsetY = (int)(bottomMissing * finalImageHeight / referenceSize.y);
+      int finalOffsetY = (int)(bottomMissing * (currentMode == Mode.fieldPhoto ? 968 : finalImageHeight) / referenceSize.y);
 
       if(currentMode == Mode.fieldPhoto){
         finalOffsetY = 56 + finalOffsetY;
@@ -327,14 +327,14 @@ public class ImageCropDialog : DefaultDialogController {
         //in this case, we try to fit a smaller part of the image (if necessary)
         targetOffsetY = 0;
         sizeWithOffsetY = (int)((sourceSize.y + topMissing) * textureHeight / sourceSize.y);
-        targetImageHeight = (int)(bottomMissing * finalImageHeight / referenceSize.y);
+        targetImageHeight = (int)(bottomMissing * (currentMode == Mode.fieldPhoto ? 968 : finalImageHeight) / referenceSize.y);
         haveDiffBottom = false;
         haveDiffTop = true;
         newAnchoredPos.y += topMissing;
       }else{
         targetOffsetY = 0;
         sizeWithOffsetY = textureHeight;
-        targetImageHeight = (int)(bottomMissing * finalImageHeight / referenceSize.y);
+        targetImageHeight = (int)(bottomMissing * (currentMode == Mode.fieldPhoto ? 968 : finalImageHeight) / referenceSize.y);
         haveDiffBottom = false;
         haveDiffTop = false;
       }
