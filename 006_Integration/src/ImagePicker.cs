@@ -123,10 +123,11 @@ class ImagePicker
 
 					// Adding 0.5 before the int cast rounds to nearest, so the scaled side
 					// matching the target is not one pixel short of it.
+					Texture2D l_Original = l_AuxTex;
 					l_AuxTex = ResizeTexture(l_AuxTex, (int)(l_Scale*l_AuxTex.width + 0.5f), (int)(l_Scale*l_AuxTex.height + 0.5f));
 
 					l_AuxTex.Apply();
-					UnityEngine.Object.DestroyImmediate(www.texture);
+					UnityEngine.Object.DestroyImmediate(l_Original);
 					Debug.Log("Texture After Resize: " + l_AuxTex.width + "x" + l_AuxTex.height);
 					// The crop reads from the resized texture, so its offsets must stay within it;
 					// rounding keeps the covering side at or above the target.
@@ -220,8 +221,8 @@ class ImagePicker
             yield break;
         }
 
-        www.texture.wrapMode = TextureWrapMode.Clamp;
         Texture2D auxTex = www.texture;
+        auxTex.wrapMode = TextureWrapMode.Clamp;
 
         try{
         	// Any read or parse failure, such as a non-JPEG file, is swallowed by the empty catch
@@ -234,13 +235,13 @@ class ImagePicker
 		    	switch(jpgInfo.Orientation)
 		    	{
 		    		case ExifOrientation.TopRight:
-		    			rotatedTexture = RotateTexture(www.texture, ROTATION.CCW90);
+		    			rotatedTexture = RotateTexture(auxTex, ROTATION.CCW90);
 						break;
 					case ExifOrientation.BottomLeft:
-		    			rotatedTexture = RotateTexture(www.texture, ROTATION.CW90);
+		    			rotatedTexture = RotateTexture(auxTex, ROTATION.CW90);
 						break;
 					case ExifOrientation.BottomRight:
-		    			rotatedTexture = RotateTexture(www.texture, ROTATION.R180);
+		    			rotatedTexture = RotateTexture(auxTex, ROTATION.R180);
 						break;
 					default:break;
 				}
@@ -383,18 +384,24 @@ class ImagePicker
     }
 	
 	/// <summary>
-	/// The WWW is read without waiting for it to finish, so its texture may not reflect the file
-	/// yet.
+	/// Loads the file in a coroutine and hands its texture on once the WWW has finished.
 	/// </summary>
 	public static void LogoCallback(string a_Path)
 	{
+		Main.Instance.StartCoroutine(InternalLogoCallback(a_Path));
+	}
+
+	private static IEnumerator InternalLogoCallback(string a_Path)
+	{
 		WWW menuContentsTxt = new WWW("file://" + a_Path);
+		yield return menuContentsTxt;
             
             if(m_PickCallback != null)
             {
-            	Debug.Log("Texture size:" + menuContentsTxt.texture.width + " height " + menuContentsTxt.texture.height);
-            	menuContentsTxt.texture.wrapMode = TextureWrapMode.Clamp;
-                m_PickCallback(menuContentsTxt.texture);
+            	Texture2D l_Tex = menuContentsTxt.texture;
+            	Debug.Log("Texture size:" + l_Tex.width + " height " + l_Tex.height);
+            	l_Tex.wrapMode = TextureWrapMode.Clamp;
+                m_PickCallback(l_Tex);
             }
 
             if (imagePick != null)
