@@ -635,9 +635,9 @@ public class InkCollector
         }
 
         // Arrow and screen are mutually exclusive, and the arrow wins. Both read
-        // s.DrawingAttributes, so they rely on s having been set by one of the branches above; the
-        // double-line branch never sets s.
-        if (a_Arrow)
+        // s.DrawingAttributes, so they are skipped when s was not set by the branches above, as in
+        // the double-line branch, which already adds its own arrow.
+        if (a_Arrow && s != null)
         {
             arrow = InkUtils.CreateArrowInStroke(pointsinStrokeSpace, m_InkOverlay.Ink, s.DrawingAttributes, this);
             arrow.ExtendedProperties.Add(TPInk.InkDefines.ARROW_POINT_GUID, s.Id);
@@ -647,7 +647,7 @@ public class InkCollector
             sgo2.Show();
             listStrokeGameObject.Add(sgo2);
         }
-        else if (a_ScreenEnabled)
+        else if (a_ScreenEnabled && s != null)
         {
             arrow = InkUtils.CreateScreenInStroke(pointsinStrokeSpace, m_InkOverlay.Ink, s.DrawingAttributes, this);
             arrow.ExtendedProperties.Add(TPInk.InkDefines.ARROW_POINT_GUID, s.Id);
