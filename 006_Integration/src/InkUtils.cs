@@ -85,7 +85,7 @@ class InkUtils {
             // Walks back from the end to find the first point at least a_ReferenceInInkSpace away,
             // which sets the arrow direction. If none is far enough, lReference[1] stays at its
             // default value.
-            for (int i=lPoints.Length-2;i>0;i--)
+            for (int i=lPoints.Length-2;i>=0;i--)
             {
                 float len = (float)Math.Sqrt(Math.Pow(lPoints[i].X - lReference[0].X, 2) + Math.Pow(lPoints[i].Y - lReference[0].Y, 2));
 
@@ -177,7 +177,7 @@ class InkUtils {
 
         if (sourceStroke.Length > 2)
         {
-            for (int i = sourceStroke.Length - 2; i > 0; i--)
+            for (int i = sourceStroke.Length - 2; i >= 0; i--)
             {
                 referenceSize = (float) Math.Sqrt(Math.Pow(sourceStroke[i].x - refPoints[0].x, 2) + Math.Pow(sourceStroke[i].y - refPoints[0].y, 2));
 
@@ -466,7 +466,7 @@ class InkUtils {
 
         if (lPoints.Length > 2)
         {
-            for (int i = lPoints.Length - 2; i > 0; i--)
+            for (int i = lPoints.Length - 2; i >= 0; i--)
             {
                 float len = (float)Math.Sqrt(Math.Pow(lPoints[i].X - lReference[0].X, 2) + Math.Pow(lPoints[i].Y - lReference[0].Y, 2));
 
