@@ -25,6 +25,7 @@ public class InputController : MonoBehaviour {
     private static bool isOverThreshold = false;
     //if it is not up check for update, just update at the end
     private static bool isUp = false;
+    private static Vector3 doubleClickUpPosition;
     private static float doubleClickTimeCounter = 0;
     private static float doubleClickMoveThresh = 0.5f;
 
@@ -91,6 +92,7 @@ public class InputController : MonoBehaviour {
             thisFrameStatus = INPUT_STATUS.UP;
             inputPosition = Input.mousePosition;
             isUp = true;
+            doubleClickUpPosition = inputPosition;
         }
         else if (Input.GetMouseButton(0))
         {
@@ -140,7 +142,7 @@ public class InputController : MonoBehaviour {
                 // after the down so the click completes in one frame.
                 if (isUp)
                 {
-                    ProcessInput(INPUT_STATUS.UP, inputPosition);
+                    ProcessInput(INPUT_STATUS.UP, doubleClickUpPosition);
                 }
             }
 
