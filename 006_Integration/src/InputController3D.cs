@@ -149,10 +149,9 @@ public class InputController3D : MonoBehaviour
             inputReceiver = hitInfo.collider.GetComponent<IInputReceiver3D>();
 
             // null, try searching along hierarchy
-            if (inputReceiver == null)
+            if (inputReceiver == null && hitInfo.transform.parent != null)
             {
-                // Reads hitInfo.transform.parent directly, so a root collider without a receiver
-                // would throw.
+                // Searches the parent; a root collider without a receiver has none to search.
                 inputReceiver = hitInfo.transform.parent.GetComponent<IInputReceiver3D>();
 
                 // some models have an extra wrapper in the root
@@ -181,6 +180,7 @@ public class InputController3D : MonoBehaviour
     {
         // Mouse input wins when both mouse and touch are active.
         Vector3 inputPosition = Input.GetMouseButtonDown(0) ? Input.mousePosition : (Vector3)Input.GetTouch(0).position;
+        inputReceiver = null;
 
         RaycastHit hitInfo;
         if (Physics.Raycast(camera.ScreenPointToRay(inputPosition), out hitInfo))
@@ -188,7 +188,7 @@ public class InputController3D : MonoBehaviour
             inputReceiver = hitInfo.collider.GetComponent<IInputReceiver3D>();
 
             // null, try searching along hierarchy
-            if (inputReceiver == null)
+            if (inputReceiver == null && hitInfo.transform.parent != null)
             {
                 inputReceiver = hitInfo.transform.parent.GetComponent<IInputReceiver3D>();
                 if (inputReceiver == null && hitInfo.transform.parent.parent != null)
