@@ -1,14 +1,19 @@
 // Stand-in for UnityEngine.Networking's download and upload handlers: they hold the bytes a
 // UnityWebRequest sends and receives (DownloadHandlerFile writes them to its file).
+using System;
 using System.IO;
 using System.Text;
 
 namespace UnityEngine.Networking
 {
-    public class DownloadHandler
+    public class DownloadHandler : IDisposable
     {
         public byte[] data { get; protected set; }
         public string text { get { return data == null ? null : Encoding.UTF8.GetString(data); } }
+
+        public void Dispose()
+        {
+        }
 
         internal virtual void Receive(byte[] bytes)
         {

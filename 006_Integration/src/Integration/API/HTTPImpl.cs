@@ -109,6 +109,11 @@ namespace Integration.API
                 responseStatus.result = InterfaceModels.MethodResult.CONNECTION_ERROR;
                 responseStatus.errorDetails = request.error;
             }
+            else if (request.isHttpError)
+            {
+                responseStatus.result = RepositoryUtils.ConvertErrorCode((int)request.responseCode);
+                responseStatus.errorDetails = "";
+            }
 
             callback(responseStatus);
        }
@@ -186,6 +191,13 @@ namespace Integration.API
             {
                 responseStatus.result = InterfaceModels.MethodResult.CONNECTION_ERROR;
                 responseStatus.errorDetails = request.error;
+            }
+            else if (request.isHttpError)
+            {
+                responseStatus.result = RepositoryUtils.ConvertErrorCode((int)request.responseCode);
+                responseStatus.errorDetails = "";
+                request.downloadHandler.Dispose();
+                File.Delete(dest_path);
             }
 
             progress.done = true;
