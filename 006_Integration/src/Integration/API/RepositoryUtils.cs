@@ -31,7 +31,7 @@ namespace Integration.API
             {
                 Filename = System.IO.Path.GetFileName(path)
             };
-            if (fi != null)
+            if (fi != null && fi.Exists)
             {
                 info.FileSize = fi.Length;
                 // Format "s" gives yyyy-MM-ddTHH:mm:ss without a zone. The time is UTC, so "Z" is
