@@ -172,8 +172,8 @@ namespace Integration.API
             Project outfit = new Project();
 
             myPost.RemotePostId = original.id;
-            outfit.taxonomies = null;
-            myPost.Keywords = outfit.tags;
+            myPost.FilterIds = original.taxonomies;
+            myPost.Keywords = original.tags;
             myPost.Title = original.languages[0].title;
             myPost.AlternativeProjectFileUrl = original.languages[0].downloadUrl;
             myPost.ThumbnailUrl = original.languages[0].thumbnailUrl;
@@ -221,7 +221,6 @@ namespace Integration.API
             language.numberOfBoards = -1;
             language.thumbnailUrl = this.ThumbnailUrl;
             language.downloadUrl = this.AlternativeProjectFileUrl;
-            language.langCode = "en-us";
 
             p.languages = new List<ProjectLanguage>();
             p.languages.Add(language);
