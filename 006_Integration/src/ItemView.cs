@@ -49,13 +49,14 @@ public class ItemView : AnimatedObjectView
             if (originalProp.itemTexture != null)
             {
                 // This is a deep copy of the pixels, so the copy never shares a texture with the
-                // original. itemTextureBytes is not copied, so a copy without a texture also has
-                // no bytes to load from.
+                // original. itemTextureBytes is shared with the original, so a copy without a
+                // texture can still load from it.
                 itemTexture = new Texture2D(originalProp.itemTexture.width, originalProp.itemTexture.height, originalProp.itemTexture.format, originalProp.itemTexture.mipmapCount > 1);
                 itemTexture.LoadRawTextureData(originalProp.itemTexture.GetRawTextureData());
                 itemTexture.wrapMode = TextureWrapMode.Clamp;
                 itemTexture.Apply();
             }
+            itemTextureBytes = originalProp.itemTextureBytes;
             scale = originalProp.scale;
             textureWidth = originalProp.textureWidth;
             textureHeight = originalProp.textureHeight;
@@ -222,9 +223,8 @@ public class ItemView : AnimatedObjectView
     {
         if (a_ObjectModel.type == OBJECT_TYPE.PLAYER)
         {
-            // Both branches load the same path, so the player type is looked up the same way as
-            // every other type.
-            objectPrefab = Resources.Load("Models/" + a_ObjectModel.type.ToString().ToLower(CultureInfo.InvariantCulture) + "Prefab");
+            // The player type has its own prefab, unlike every other type.
+            objectPrefab = Resources.Load("Models/Player3DPrefab_Name");
         }
         else
         {
