@@ -178,6 +178,7 @@ public class ListFile : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDrag
         }
         else
         {
+            StopAllCoroutines();
             ChangeDragDropState(DragDropStates.normal);
 
             // A release after scrolling ends the list drag. Only a release without scrolling
