@@ -69,8 +69,7 @@ public class LoadTeamsDialogController : DefaultDialogController
 		}
 		else if(StoredTeamsManager.isLoading)
 		{
-			// This only waits and does not build the list afterwards. If the load started
-			// elsewhere, the list stays empty until it is rebuilt.
+			// This waits for the load started elsewhere and then builds the list.
 			Main.Instance.StartCoroutine(WaitUntilTeamsLoaded());
 		}
 		else
@@ -100,6 +99,10 @@ public class LoadTeamsDialogController : DefaultDialogController
 		while (StoredTeamsManager.isLoading)
 		{
 			yield return new WaitForSeconds(0.1f);
+		}
+		if (StoredTeamsManager.defaultFileLoaded)
+		{
+			BuildTeamsScroll();
 		}
 
 		BoardManager.ShowActivity(false);
@@ -169,6 +172,7 @@ public class LoadTeamsDialogController : DefaultDialogController
 	{
 		// Clicking the star on the team that already holds it clears it, so at most one home
 		// favourite exists. The same rule applies to the away favourite below.
+		if (selectedTeamIndex == -1) return;
 		if (currentStarTeam == selectedTeamIndex)
 		{
 			((LoadTeamScrollItem)teamsList[currentStarTeam]).SetFavorite(false);
@@ -188,6 +192,7 @@ public class LoadTeamsDialogController : DefaultDialogController
 
 	public void FavoriteOppButtonClicked()
 	{
+		if (selectedTeamIndex == -1) return;
 		if (currentOppStarTeam == selectedTeamIndex)
 		{
 			((LoadTeamScrollItem)teamsList[currentOppStarTeam]).SetOppFavorite(false);
@@ -231,16 +236,18 @@ public class LoadTeamsDialogController : DefaultDialogController
 		yield return 0;
 
 		try {
-			// Only one of the two favourite indices is cleared. A team that is both home and away
-			// favourite keeps its away index after deletion.
+			// Both favourite indices are cleared when they point to the deleted team, and those
+			// above it move down by one.
 			if (selectedTeamIndex == currentStarTeam)
 			{
 				currentStarTeam = -1;
 			}
-			else if (selectedTeamIndex == currentOppStarTeam)
+			if (selectedTeamIndex == currentOppStarTeam)
 			{
 				currentOppStarTeam = -1;
 			}
+			if (currentStarTeam > selectedTeamIndex) currentStarTeam--;
+			if (currentOppStarTeam > selectedTeamIndex) currentOppStarTeam--;
 
 			// The order matters: the team is removed from the store while selectedTeamIndex still
 			// identifies it, and the file is saved after the list change.
@@ -252,7 +259,7 @@ public class LoadTeamsDialogController : DefaultDialogController
 
 			StoredTeamsManager.SaveFile();
 			// The full rebuild re-indexes the items after the removal. Favourites at higher
-			// indices are not shifted here.
+			// indices were shifted above.
 			BuildTeamsScroll();
 		} catch (Exception) {
 		}
