@@ -80,7 +80,7 @@ public class NewVelroTraProject {
         result.locked = locked;
         result.lockedUrl = lockedUrl;
         ProjectLanguage language = new ProjectLanguage();
-        language.title = HttpUtility.HtmlDecode(title.rendered);
+        language.title = title != null ? HttpUtility.HtmlDecode(title.rendered) : null;
         language.langCode = "en-us";
         language.numberOfBoards = -1;
         try {
