@@ -135,6 +135,8 @@ public class NotesDialog : DefaultDialogController
 		}
 		else
 		{
+			// The tags are hidden here, so the board's own indexes are kept aside and saving leaves them.
+			otherProfilesIndexes = BoardManager.m_CurrentBoardView.m_ActiveTaxonomyIndexes;
 			taxonomiesParent.gameObject.SetActive(false);
 		}
 	}
@@ -400,6 +402,8 @@ public class NotesDialog : DefaultDialogController
 		}
 		else
 		{
+			// Until the fetch succeeds, every active index is kept aside so saving does not drop it.
+			otherProfilesIndexes = activeTaxonomiesIndexes;
 			BoardManager.m_TaxonomyManager.GetTaxonomiesForProfile(
 				currentProvider,
 				(success, taxonomy) =>
