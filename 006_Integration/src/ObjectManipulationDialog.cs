@@ -77,6 +77,10 @@ public class ObjectManipulationDialog : DefaultDialogController
 			translationImage.gameObject.SetActive(IsBillboard() && flag || flag && !currentObject.allowElevation && !currentObject.allowRotation);
 			translationAndRotationToggle.gameObject.SetActive(flag && currentObject.allowRotation && !IsBillboard());
 			rotationImage.gameObject.SetActive(!currentObject.allowElevation && currentObject.allowRotation && !flag && !IsBillboard());
+			if (currentObject.allowElevation && currentObject.allowRotation && flag && !IsBillboard())
+			{
+				threeManipulations = true;
+			}
 		}
 		else if (!currentObject.allowElevation && currentObject.allowRotation && !flag)
 		{
