@@ -624,8 +624,8 @@ public class PlayerDetailsPopUp : MonoBehaviour
 
         orientationPanel.SetActive(enableRotatingPanel);
         // The moving-player panel needs an animated board and a stroke on the current frame. This
-        // indexes m_FrameList by the current frame with no bounds check.
-        movingPlayerRotationPanel.SetActive(orientationPanel.activeInHierarchy && (BoardManager.m_CurrentBoardView is AnimatedBoardView) && playerView.m_FrameList[animFrameIndex].AssociatedStroke != null);
+        // indexes m_FrameList by the current frame only when that frame exists.
+        movingPlayerRotationPanel.SetActive(orientationPanel.activeInHierarchy && (BoardManager.m_CurrentBoardView is AnimatedBoardView) && animFrameIndex < playerView.m_FrameList.Count && playerView.m_FrameList[animFrameIndex].AssociatedStroke != null);
 
         if (movingPlayerRotationPanel.activeInHierarchy)
         {
