@@ -209,12 +209,17 @@ public class PlayerGameObject : ObjectGameObject
 
     public override void MultiplyLocalScale(float value)
     {
-        // While a ball is held, the ball is detached for the rescale, and roundScale and the 0.8
-        // appearance factor are left unchanged.
+        // While a ball is held, the ball is detached for the rescale so it keeps its own size.
         if (possessedBall)
         {
             possessedBall.transform.SetParent(null);
+            transform.localScale = roundScale;
             base.MultiplyLocalScale(value);
+            roundScale = transform.localScale;
+            if (TeamModel.IsShirtAppearance(currentShowingAppearance) || TeamModel.IsPhotoAppearance(currentShowingAppearance))
+            {
+                base.MultiplyLocalScale(0.8f);
+            }
             possessedBall.transform.SetParent(transform);
             return;
         }
@@ -235,7 +240,8 @@ public class PlayerGameObject : ObjectGameObject
         if (possessedBall)
         {
             possessedBall.transform.SetParent(null);
-            base.SetLocalScale(newScale);
+            roundScale = newScale;
+            base.SetLocalScale(TeamModel.IsShirtAppearance(currentShowingAppearance) || TeamModel.IsPhotoAppearance(currentShowingAppearance) ? newScale * 0.8f : newScale);
             possessedBall.transform.SetParent(transform);
             return;
         }
@@ -335,13 +341,14 @@ public class PlayerGameObject : ObjectGameObject
     public void SetPossessedBallFromPlayerView()
     {
         var guid = GetPossessedBallGuid();
-        if (guid == Guid.Empty || !UserSettings.defineBallPossession)
+        BallGameObject foundBall = null;
+        if (guid == Guid.Empty || !UserSettings.defineBallPossession || (foundBall = FindBallWithGuid(guid)) == null)
         {
             ClearPossessedBall();
         }
         else
         {
-            SetPossessedBall(FindBallWithGuid(guid));
+            SetPossessedBall(foundBall);
         }
     }
 
