@@ -551,6 +551,7 @@ public class PlayerPreview : MonoBehaviour
         this.plainLayer.rectTransform.anchoredPosition = new Vector2(0.5f, -32f);
         this.firstLayer.sprite = GameObjectManager.m_AppearanceToGroup[TeamModel.APPEARANCE.Photo_Name_Number].plainSprite;
         this.firstLayer.color = Color.white;
+        this.firstLayer.enabled = true;
         this.firstLayer.rectTransform.sizeDelta = new Vector2(101f, 60f);
         this.firstLayer.rectTransform.anchoredPosition = new Vector2(0, 0 - 1.5f);
         this.secondLayer.enabled = false;
