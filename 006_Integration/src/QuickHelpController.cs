@@ -39,11 +39,15 @@ public class QuickHelpController : MonoBehaviour
 			GoogleAnalyticsHelper.LogEvent("QuickHelpPressed" + helpType);
 			if(helpType == (int)QuickHelpType.EDIT)
 			{
-				// EDIT opens a video only when the language name contains "Portugu"; other
-				// languages open nothing.
+				// EDIT opens the Portuguese video when the language name contains "Portugu"; other
+				// languages open the default EDIT link.
 				if(DravatiaManager.GetCurrentLanguage().Contains("Portugu"))
 				{
 					Application.OpenURL(EDIT_PT);
+				}
+				else
+				{
+					Application.OpenURL(LINKS[helpType]);
 				}
 			}
 			else
