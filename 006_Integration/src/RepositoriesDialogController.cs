@@ -202,6 +202,7 @@ public class RepositoriesDialogController : DefaultDialogController
                         // message is shown only when both attempts fail.
                         try
                         {
+                            JsonConvert.DeserializeObject<TPediaSettings.TPediaProfile>(jsonString, new JsonSerializerSettings { MissingMemberHandling = MissingMemberHandling.Error });
                             TPediaSettings.TPediaProfile profile = JsonUtility.FromJson<TPediaSettings.TPediaProfile>(jsonString);
                             // The indicator must be hidden before handing off to ImportProfile,
                             // because that may open a login dialog.
