@@ -130,7 +130,7 @@ public class RosterConfigDialog : DefaultDialogController
         positionsComboBox.transform.position = position;
 
         RectTransform rTransform = positionsComboBox.GetComponent<RectTransform>();
-        if (UIUtils.uiCamera.WorldToScreenPoint(transform.TransformPoint(position)).y - rTransform.rect.height < 0)
+        if (UIUtils.uiCamera.WorldToScreenPoint(position).y - rTransform.rect.height < 0)
         {
             positionsComboBox.comboObjectsParent.transform.SetParent(null);
 
@@ -568,7 +568,7 @@ public class RosterConfigDialog : DefaultDialogController
             // Items whose index is past the active count keep their current relative order and
             // stay behind active ones. Inactive items sit at the tail of playerList, so they
             // remain there after sorting.
-            if (x.index > activePlayerCount || y.index > activePlayerCount)
+            if (x.index >= activePlayerCount || y.index >= activePlayerCount)
             {
                 return x.index >= y.index ? 1 : -1;
             }
@@ -848,6 +848,7 @@ public class RosterConfigDialog : DefaultDialogController
     public override void CancelButtonClicked()
     {
         // The callback must be set by StartDialog before Cancel or OK, or calling it throws.
+        removedPlayersList.Clear();
         callback();
         DialogController.Instance.CloseRosterConfigDialog();
     }
