@@ -25,7 +25,10 @@ public class ScrollRectController : MonoBehaviour
         {
             // Zero elasticity stops the jump to the top from springing back when the list is
             // enabled.
-            this.elasticityValue = this.scrollRect.elasticity;
+            if (this.elasticityValue == -1f)
+            {
+                this.elasticityValue = this.scrollRect.elasticity;
+            }
             this.scrollRect.elasticity = 0f;
             this.scrollRect.verticalNormalizedPosition = 1f;
         }
