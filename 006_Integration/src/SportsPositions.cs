@@ -681,7 +681,7 @@ public class SportsPositions
 
         SPORTS_POSITIONS_ORDER[7] = new int[]
         {
-            0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14
+            0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13
         };
 
         SPORTS_POSITIONS[8] = new string[]
