@@ -117,10 +117,10 @@ public class StoredTeamsManager
                 csvReader.TryGetField(11, out data.fc4);
                 csvReader.TryGetField(12, out data.internalId);
 
-                if (!data.name.StartsWith("**"))
+                if (data.name != null && !data.name.StartsWith("**"))
                 {
                     playerModel.m_Name = data.name;
-                    playerModel.m_Number = data.number.Substring(0, Math.Min(2, data.number.Length));
+                    playerModel.m_Number = (data.number != null) ? data.number.Substring(0, Math.Min(2, data.number.Length)) : "";
                     playerModel.m_Lineup = (data.starter == "1")? PlayerModel.LineupEnum.TEAM1: (data.starter == "2")? PlayerModel.LineupEnum.SUBS : PlayerModel.LineupEnum.TEAM2;
                     playerModel.m_Age = data.age;
                     playerModel.m_Weight = data.weight;
@@ -397,6 +397,11 @@ public class StoredTeamsManager
 	        }
 		}
 		catch{}
+        if (append)
+        {
+            m_DefaultTeam = (m_DefaultTeamModel != null) ? m_SaveTeamModels.IndexOf(m_DefaultTeamModel) : -1;
+            m_OppDefaultTeam = (m_OppDefaultTeamModel != null) ? m_SaveTeamModels.IndexOf(m_OppDefaultTeamModel) : -1;
+        }
         if (m_DefaultTeam != -1)
         {
             try
@@ -989,6 +994,10 @@ public class StoredTeamsManager
             if ( oldIndex == DefaultTeamModelIndex)
             {
                 m_DefaultTeamModel = newModel;
+            }
+            if ( a_OldTeamModel == m_OppDefaultTeamModel)
+            {
+                m_OppDefaultTeamModel = newModel;
             }
             m_SaveTeamModels.RemoveAt( oldIndex);
 			m_SaveTeamModels.Insert(oldIndex, newModel);
