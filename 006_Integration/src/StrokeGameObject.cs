@@ -203,11 +203,11 @@ public class StrokeGameObject
         {
             if (m_SpacePoints[i][0] < minX)
                 minX = m_SpacePoints[i][0];
-            else if (m_SpacePoints[i][0] > maxX)
+            if (m_SpacePoints[i][0] > maxX)
                 maxX = m_SpacePoints[i][0];
             if (m_SpacePoints[i][1] < minY)
                 minY = m_SpacePoints[i][1];
-            else if (m_SpacePoints[i][1] > maxY)
+            if (m_SpacePoints[i][1] > maxY)
                 maxY = m_SpacePoints[i][1];
         }
 
