@@ -105,7 +105,7 @@ public class TBInputLocker : MonoBehaviour,
             if (lockCount == 0) {
                 touchBoardGameObject.GetComponent<DragRecognizer>().enabled = true;
                 touchBoardGameObject.GetComponent<TapRecognizer>().enabled = true;
-                touchBoardGameObject.GetComponent<PinchRecognizer>().enabled = true;
+                if (touchBoardGameObject.GetComponent<PinchRecognizer>()) touchBoardGameObject.GetComponent<PinchRecognizer>().enabled = true;
             }
         }
     }
