@@ -107,11 +107,13 @@ public class TPediaFTP
             if (FtpIsSuccessCode(response.StatusCode))
             {
                 LogUtils.Log("Folder Created");
+                response.Close();
             }
             else
             {
                 LogUtils.Log("Folder Failed");
                 failed(response.StatusDescription);
+                response.Close();
                 yield break;
             }
         }
@@ -206,11 +208,27 @@ public class TPediaFTP
                             writer.BeginWrite(chunk, 0, chunk.Length, (IAsyncResult ar) =>
                             {
 
-                                writer.EndWrite(ar);
-                                writer.Close();
+                                try
+                                {
+                                    writer.EndWrite(ar);
+                                    writer.Close();
 
-                                moveOn = true;
-                                writing = false;
+                                    moveOn = true;
+                                }
+                                catch (Exception e)
+                                {
+                                    tries++;
+                                    if (tries >= 5)
+                                    {
+                                        errorMsg = e.Message;
+                                        success = false;
+                                        moveOn = true;
+                                    }
+                                }
+                                finally
+                                {
+                                    writing = false;
+                                }
                             }, null);
                             
 
@@ -260,9 +278,21 @@ public class TPediaFTP
 
                 }
 
+                FtpWebResponse response = null;
                 if (success)
                 {
-                    FtpWebResponse response = (FtpWebResponse)request.GetResponse();
+                    try
+                    {
+                        response = (FtpWebResponse)request.GetResponse();
+                    }
+                    catch (Exception e)
+                    {
+                        errorMsg = e.Message;
+                        success = false;
+                    }
+                }
+                if (success)
+                {
                     if (FtpIsSuccessCode(response.StatusCode))
                     {
 
@@ -272,6 +302,7 @@ public class TPediaFTP
 
                         filesSending.Remove(path);
                         filesSent.Add(path);
+                        response.Close();
                     }
                     else
                     {
@@ -292,7 +323,7 @@ public class TPediaFTP
                         }
 
                         response.Close();
-                        yield break;
+                        if (failures >= MAX_FAILURES) yield break;
                     }
                 }
                 else
