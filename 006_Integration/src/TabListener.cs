@@ -47,8 +47,12 @@ public class TabListener : MonoBehaviour {
                     index = up ? GetPreviousObjectInList(index) : GetNextObjectInList(index);
 
                     // Skips inactive fields. If every other field is inactive the loop comes back
-                    // to the current one; it never exits if the current field is inactive too.
+                    // to the current one; if no field is active, Tab does nothing.
+                    int steps = 0;
                     while(!fields[index].IsActive()) {
+                        if(++steps >= fields.Count) {
+                            return;
+                        }
                         index = up ? GetPreviousObjectInList(index) : GetNextObjectInList(index);
                     }
                     // The field being left is submitted before the next one is clicked, so its
