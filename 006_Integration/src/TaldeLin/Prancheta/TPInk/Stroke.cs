@@ -80,8 +80,8 @@ namespace TaldeLin.Prancheta.TPInk
         public object Clone()
         {
             Stroke clone = new Stroke();
-            clone.SetPoints(this.m_Points);
-            clone.DrawingAttributes = (DrawingAttributes)DrawingAttributes.Clone();
+            clone.SetPoints(this.GetPoints());
+            clone.DrawingAttributes = DrawingAttributes == null ? null : (DrawingAttributes)DrawingAttributes.Clone();
 
             //add extended properties to clone if it is in the array being copied.
             foreach (ExtendedProperty ep in this.ExtendedProperties)
