@@ -84,7 +84,7 @@ public class TaxonomiesDialog : DefaultDialogController
             }
         }
 
-        lastProvider = currentProvider;
+        lastProvider = provider;
         currentProvider = provider;
 
         deleteButton.gameObject.SetActive(showDelete);
