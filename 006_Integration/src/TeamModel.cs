@@ -223,10 +223,14 @@ public class TeamModel
             playerModel.Initialize(pModel, this, false);
             if (pModel.m_PlayerImageBin != null)
             {
-                if (pModel.m_PlayerImageBin.Length <= 20000)
+                if (pModel.m_PlayerImageBin.Length <= 20000 || pModel.m_Photo == null)
                 {
                     playerModel.m_PlayerImageBin = new byte[pModel.m_PlayerImageBin.Length];
                     Array.Copy(pModel.m_PlayerImageBin, playerModel.m_PlayerImageBin, pModel.m_PlayerImageBin.Length);
+                }
+                else
+                {
+                    playerModel.m_PlayerImageBin = pModel.m_Photo.EncodeToJPG(QualityDefines.PLAYER_PHOTO_JPEG_QUALITY);
                 }
             }
             else if (pModel.m_Photo != null)
@@ -643,9 +647,9 @@ public class TeamModel
 
         if (a_FirstTeam == true)
         {
-            Color color1 = new Color(1.0f, 78.0f, 148.0f);
-            Color color2 = new Color(255.0f, 255.0f, 255.0f);
-            Color color3 = new Color(1.0f, 138.0f, 94.0f);
+            Color color1 = new Color(1.0f / 255.0f, 78.0f / 255.0f, 148.0f / 255.0f);
+            Color color2 = new Color(255.0f / 255.0f, 255.0f / 255.0f, 255.0f / 255.0f);
+            Color color3 = new Color(1.0f / 255.0f, 138.0f / 255.0f, 94.0f / 255.0f);
 
             String a_Name = "Lorvitia Sports";
 
@@ -654,9 +658,9 @@ public class TeamModel
         }
         else
         {
-            Color color1 = new Color(255.0f, 255.0f, 255.0f);
-            Color color2 = new Color(1.0f, 38.0f, 214.0f);
-            Color color3 = new Color(80.0f, 157.0f, 235.0f);
+            Color color1 = new Color(255.0f / 255.0f, 255.0f / 255.0f, 255.0f / 255.0f);
+            Color color2 = new Color(1.0f / 255.0f, 38.0f / 255.0f, 214.0f / 255.0f);
+            Color color3 = new Color(80.0f / 255.0f, 157.0f / 255.0f, 235.0f / 255.0f);
 
             String a_Name = "Jaguar F.C.";
 
@@ -709,9 +713,9 @@ public class TeamModel
 
         if (a_FirstTeam == true)
         {
-            Color color1 = new Color(1.0f, 78.0f, 148.0f);
-            Color color2 = new Color(255.0f, 255.0f, 255.0f);
-            Color color3 = new Color(1.0f, 138.0f, 94.0f);
+            Color color1 = new Color(1.0f / 255.0f, 78.0f / 255.0f, 148.0f / 255.0f);
+            Color color2 = new Color(255.0f / 255.0f, 255.0f / 255.0f, 255.0f / 255.0f);
+            Color color3 = new Color(1.0f / 255.0f, 138.0f / 255.0f, 94.0f / 255.0f);
 
             String a_Name = "Lorvitia Sports";
 
@@ -720,9 +724,9 @@ public class TeamModel
         }
         else
         {
-            Color color1 = new Color(255.0f, 255.0f, 255.0f);
-            Color color2 = new Color(1.0f, 38.0f, 214.0f);
-            Color color3 = new Color(80.0f, 157.0f, 235.0f);
+            Color color1 = new Color(255.0f / 255.0f, 255.0f / 255.0f, 255.0f / 255.0f);
+            Color color2 = new Color(1.0f / 255.0f, 38.0f / 255.0f, 214.0f / 255.0f);
+            Color color3 = new Color(80.0f / 255.0f, 157.0f / 255.0f, 235.0f / 255.0f);
 
             String a_Name = "Jaguar F.C.";
 
@@ -880,7 +884,10 @@ public class TeamModel
                 m_TeamLogoImage = new Texture2D(UIUtils.DEFAULT_LOGO_WIDTH, UIUtils.DEFAULT_LOGO_HEIGHT, TextureFormat.ARGB32, false);
                 m_TeamLogoImage.anisoLevel = QualityDefines.defaultMedResAnisoLevel;
                 m_TeamLogoImage.filterMode = QualityDefines.defaultMedResFilterMode;
-                m_TeamLogoImage.LoadImage(m_TeamLogoImageBin);
+                if (m_TeamLogoImageBin != null)
+                {
+                    m_TeamLogoImage.LoadImage(m_TeamLogoImageBin);
+                }
             }
             m_TeamLogoSprite = Sprite.Create(m_TeamLogoImage, new Rect(0, 0, m_TeamLogoImage.width, m_TeamLogoImage.height), new Vector2(0.5f, 0.5f), 128f);
         }
