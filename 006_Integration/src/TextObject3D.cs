@@ -127,13 +127,13 @@ public class TextObject3D : Object3DManipulator {
 
         background.transform.localScale = TextView.text3Dprefab.transform.localScale * scaleX;
 
-        // When a text view is present, its own object scale replaces the capped value for
-        // localScale. The capped scaleX is still used for the X position below.
+        // When a text view is present, localScale uses the capped value on X and Y with Z kept
+        // at 1. The capped scaleX is also used for the X position below.
         if (m_OriginalTextView != null)
         {
             background.transform.localScale = new Vector3(
-                m_OriginalTextView.GetObjectScale(), 
-                m_OriginalTextView.GetObjectScale(),
+                scaleX, 
+                scaleX,
                 1f
             );
         }
