@@ -1554,7 +1554,7 @@ public class TextTable
                                         "Sostituzione",                     //  51
                                         "Applica a tutte le lavagne",                //  52
                                         "Si",                              //  53
-                                        "So",                              //  54
+                                        "No",                              //  54
                                         "Animazioni",                      //  55
                                         "Formazioni",                   //  56
                                         "Oggetti",                            //  57
@@ -1794,7 +1794,7 @@ public class TextTable
                                         "Acquistato con successo",//291
                                         "Ripristinare gli acquisti",//292
                                         "Acquistato con successo",//293
-                                        "Ripristinato con successo",
+                                        "Impossibile ripristinare gli acquisti",
                                         "Foto",//295
                                         "Centrato con righe verticali",//296
                                         "Centrato con righe orizzontali",
@@ -3009,17 +3009,19 @@ public class TextTable
         }
         else if (a_Language == ITIT_LANGUAGE)
         {
-            // In this branch and the next two, only the text table is replaced. Language keeps the
-            // id it held before the call.
+            // In this branch and the next two, the text table and Language are updated together.
             current_Labels = itIt_Labels;
+            current_Language = a_Language;
         }
         else if (a_Language == DEDE_LANGUAGE)
         {
             current_Labels = deDe_Labels;
+            current_Language = a_Language;
         }
         else if (a_Language == ESES_LANGUAGE)
         {
             current_Labels = esEs_Labels;
+            current_Language = a_Language;
         }
     }
 
