@@ -42,6 +42,8 @@ public class ThreeDUI : MonoBehaviour {
 
     Vector2 overviewCameraContainerSize;
     Vector3 overviewCameraContainerPosition;
+    bool eyeCameraWasActive;
+    bool cardboardToggleWasActive;
 
     void Awake()
     {
@@ -60,6 +62,8 @@ public class ThreeDUI : MonoBehaviour {
     public void PrepareForExport()
     {
         closeOverviewButton.SetActive(false);
+		eyeCameraWasActive = eyeCamera.gameObject.activeSelf;
+		cardboardToggleWasActive = cardboardToggle.gameObject.activeSelf;
 		eyeCamera.gameObject.SetActive(false);
 		cardboardToggle.gameObject.SetActive(false);
 
@@ -109,6 +113,11 @@ public class ThreeDUI : MonoBehaviour {
     public void ResetOverview()
     {
         closeOverviewButton.SetActive(true);
+		if (eyeCameraWasActive)
+			eyeCamera.gameObject.SetActive(true);
+		if (cardboardToggleWasActive)
+			cardboardToggle.gameObject.SetActive(true);
+		eyeCameraWasActive = cardboardToggleWasActive = false;
 
         // Restores only when the container has actually moved or resized since PrepareForExport.
         if (overviewCameraContainer.sizeDelta != overviewCameraContainerSize || overviewCameraContainer.position != overviewCameraContainerPosition)
