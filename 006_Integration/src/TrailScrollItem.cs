@@ -120,7 +120,7 @@ public class TrailScrollItem : MonoBehaviour
     public void OnColorButtonClicked()
     {
         // Converted to screen space so the popup's height can be tested against the screen bottom.
-        Vector3 arrowPos = transform.TransformPoint(colorButton.transform.position);
+        Vector3 arrowPos = colorButton.transform.position;
         arrowPos = UIUtils.uiCamera.WorldToScreenPoint(arrowPos);
         // Determines if the popup is too close to the top of the screen, and orients
         // the arrow to the top if true
