@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class Trails
@@ -121,7 +122,7 @@ public class Trails
 
     private string FormatColorToString(Color color)
     {
-        // Uses the float's default ToString, so the decimal separator follows the current culture.
-        return color.r + "," + color.g + "," + color.b + "," + color.a;
+        // Uses the invariant culture, so the decimal separator is always '.'.
+        return color.r.ToString(CultureInfo.InvariantCulture) + "," + color.g.ToString(CultureInfo.InvariantCulture) + "," + color.b.ToString(CultureInfo.InvariantCulture) + "," + color.a.ToString(CultureInfo.InvariantCulture);
     }
 }
