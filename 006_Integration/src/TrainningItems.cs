@@ -141,9 +141,8 @@ public class TrainningItems
                 }
             }
         }
-        // Dereferences itemObject, so a null game object throws here after the view is already
-        // listed.
-        itemObject.GetComponentInChildren<Renderer>().enabled = false;
+        // Hides the renderer only when a game object was created.
+        if (itemObject != null) { itemObject.GetComponentInChildren<Renderer>().enabled = false; }
         return itemView;
     }
 
@@ -160,8 +159,9 @@ public class TrainningItems
             {
                 continue;
             }
-            // Only the game object is released; the view stays in m_ObjectList.
+            // Releases the game object and removes the view from m_ObjectList.
             objectView.ReleaseGameObject();
+            m_ObjectList.Remove((AnimatedObjectView)objectView);
             return;
         }
     }
