@@ -132,7 +132,8 @@ public class VelroTraExportDialog : DefaultDialogController {
         GoogleAnalyticsHelper.LogEvent("TPediaExportDialogOpenSettings");
         if (!UserSettings.TPediaUserAccountValidated) {
             this.gameObject.SetActive(false);
-            DialogController.Instance.OpenTPediaLoginDialog(null, this.TPediaLoginCallback, TPediaSettings.currentSelected.subdomain, TPediaSettings.currentSelected.overrideDomain);
+            var selectedProfile = TPediaSettings.currentSelected;
+            DialogController.Instance.OpenTPediaLoginDialog(null, this.TPediaLoginCallback, selectedProfile != null ? selectedProfile.subdomain : null, selectedProfile != null ? selectedProfile.overrideDomain : null);
         } else {
             this.gameObject.SetActive(false);
             DialogController.Instance.OpenTPediaExportSettingsDialog(OnSettingsClosed);
@@ -198,7 +199,8 @@ public class VelroTraExportDialog : DefaultDialogController {
             loginoutButtonText.text = DravatiaText.LOGIN_LABEL;
         } else {
             this.gameObject.SetActive(false);
-            DialogController.Instance.OpenTPediaLoginDialog(null, this.TPediaLoginCallback, TPediaSettings.currentSelected.subdomain, TPediaSettings.currentSelected.overrideDomain);
+            var selectedProfile = TPediaSettings.currentSelected;
+            DialogController.Instance.OpenTPediaLoginDialog(null, this.TPediaLoginCallback, selectedProfile != null ? selectedProfile.subdomain : null, selectedProfile != null ? selectedProfile.overrideDomain : null);
         }
     }
 
@@ -209,7 +211,8 @@ public class VelroTraExportDialog : DefaultDialogController {
         if (!UserSettings.TPediaUserAccountValidated) {
             GoogleAnalyticsHelper.LogEvent("TPediaExportDialogShareNotLogged");
             this.gameObject.SetActive(false);
-            DialogController.Instance.OpenTPediaLoginDialog(null, this.TPediaLoginCallback, TPediaSettings.currentSelected.subdomain, TPediaSettings.currentSelected.overrideDomain);
+            var selectedProfile = TPediaSettings.currentSelected;
+            DialogController.Instance.OpenTPediaLoginDialog(null, this.TPediaLoginCallback, selectedProfile != null ? selectedProfile.subdomain : null, selectedProfile != null ? selectedProfile.overrideDomain : null);
         } else {
             GoogleAnalyticsHelper.LogEvent("TPediaExportDialogShare");
             this.CloseDialog();
