@@ -43,6 +43,11 @@ public class VelroTraExportSettingsDialog : DefaultDialogController {
         else
             serverSignalAddress.text = "";
 
+        if (currentProfile.ftp_account != currentProfile.default_ftp_account)
+            ftpAccount.text = currentProfile.ftp_account;
+        else
+            ftpAccount.text = "";
+
         if (currentProfile.ftp_password != currentProfile.default_ftp_password)
             ftpPWD.text = currentProfile.ftp_password;
         else
