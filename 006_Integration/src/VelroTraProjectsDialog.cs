@@ -168,6 +168,7 @@ public class VelroTraProjectsDialog: DefaultDialogController{
             }
 
             currentTpediaProfile = (TPediaSettings.TPediaProfile) value;
+            repositoryProvider = (IRepositoryProvider) value;
             StartCoroutine(InitializeProjectList());
             profileText.text = currentTpediaProfile.name;
             filterButton.gameObject.SetActive(!repositoryProvider.isDefaultProfile());            
@@ -966,6 +967,12 @@ public class VelroTraProjectsDialog: DefaultDialogController{
                     SaveListToCache(repository, velroTraProjects.categories);
             }
         }
+        else
+        {
+            Category communityCategory = GetCommunityCategory();
+            foreach (Project communityProject in all.projects)
+                communityCategory.projects.Add(communityProject);
+        }
     }
 
     /// <summary>
@@ -1002,11 +1009,19 @@ public class VelroTraProjectsDialog: DefaultDialogController{
             projectItem.button.gameObject.GetComponentInChildren<Text>().text = DravatiaText.Activities.WAIT;
 
             projectItem.progressBar.gameObject.SetActive(true);
-            while (www.progress < 1){
+            while (!www.isDone){
                 projectItem.progressBar.fillAmount = www.progress;
                 yield return 0;
             }
             projectItem.progressBar.gameObject.SetActive(false);
+
+            if (!string.IsNullOrEmpty(www.error) || www.bytes == null || www.bytes.Length == 0)
+            {
+                Debug.Log("Error downloading project.");
+                projectItem.button.interactable = true;
+                UpdateButtonsLabels();
+                yield break;
+            }
 
             File.WriteAllBytes(fullPath, www.bytes);
             projectItem.button.interactable = true;
