@@ -68,6 +68,7 @@ public class VerticalDocumentPlayerRoster : MonoBehaviour
 	public IEnumerator MakeRoster(TeamModel teamModel)
     {
 		Initialize();
+		Clear();
 
 		isAdjusting = true;
 
