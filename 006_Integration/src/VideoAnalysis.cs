@@ -10,6 +10,8 @@ using Random = UnityEngine.Random;
 /// </summary>
 public class VideoAnalysis
 {
+  private static System.Threading.SynchronizationContext s_MainContext;
+
   //-------------------------------------------------------------------------
   public static void RunVideoAnalysis()
   {
@@ -75,6 +77,7 @@ public class VideoAnalysis
       p.EnableRaisingEvents = true;
       // Exited is raised on a thread-pool thread, not on Unity's main thread.
       p.Exited += VideoAnalysisExitedCallback;
+      s_MainContext = System.Threading.SynchronizationContext.Current;
       p.Start();
 
       // The UI is blocked only after the process has started successfully.
@@ -89,6 +92,14 @@ public class VideoAnalysis
 
   public static void VideoAnalysisExitedCallback(System.Object sender, EventArgs e)
   {
-    UIMaster.Instance.BlockActivity(false);
+    System.Threading.SynchronizationContext ctx = s_MainContext;
+    if (ctx != null)
+    {
+      ctx.Post(_ => UIMaster.Instance.BlockActivity(false), null);
+    }
+    else
+    {
+      UIMaster.Instance.BlockActivity(false);
+    }
   }
 }
