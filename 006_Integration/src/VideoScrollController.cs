@@ -138,9 +138,9 @@ public class VideoScrollController : MonoBehaviour {
         if (unlistedToggle.isActive && videos.Length > 0)
         {
             YoutubeSearch.VIDEO_PROVIDER provider;
-            // The id is parsed again from the raw field text rather than the trimmed term, and it
-            // overwrites the id on the first result.
-            videos[0].id = GetIDFromUrl(searchInputField.text, out provider);
+            // The id is parsed again from the trimmed field text, and it overwrites the id on the
+            // first result.
+            videos[0].id = GetIDFromUrl(searchInputField.text.Trim(), out provider);
             
             // For plain links the id holds the full URL, which then serves as the playable
             // address.
@@ -184,11 +184,12 @@ public class VideoScrollController : MonoBehaviour {
         {
             if (url.Contains("youtube"))
             {
-                // Takes the 11 characters after the first '='. If the URL has no '=', IndexOf
-                // gives -1 and reading starts at index 0. Substring throws if fewer than 11
-                // characters remain.
-                int sub = url.IndexOf('=') + 1;
-                var id = url.Substring(sub, 11);
+                // Takes up to 11 characters after the "v" parameter, or after the last '/' when the
+                // URL has no such parameter.
+                int sub = url.IndexOf("?v=");
+                if (sub < 0) sub = url.IndexOf("&v=");
+                sub = sub < 0 ? url.LastIndexOf('/') + 1 : sub + 3;
+                var id = url.Substring(sub, Mathf.Min(11, url.Length - sub));
                 provider = YoutubeSearch.VIDEO_PROVIDER.YOUTUBE;
                 return id;
             }
