@@ -628,10 +628,14 @@ public class FileSaveManager{
         // PHOTO texture.
         if (a_BoardView.m_FieldModel.currentTexture == FieldModel.FieldTexture.PHOTO)
         {
-            xmlTW.WriteStartAttribute(FileManagerSettings.BOARD_VIEW_FIELD_PHOTO_TEXTURE);
-            string str = System.Convert.ToBase64String(a_BoardView.m_FieldModel.GetPhotoTextureBytes());
-            xmlTW.WriteValue(str);
-            xmlTW.WriteEndAttribute();
+            byte[] photoBytes = a_BoardView.m_FieldModel.GetPhotoTextureBytes();
+            if (photoBytes != null)
+            {
+                xmlTW.WriteStartAttribute(FileManagerSettings.BOARD_VIEW_FIELD_PHOTO_TEXTURE);
+                string str = System.Convert.ToBase64String(photoBytes);
+                xmlTW.WriteValue(str);
+                xmlTW.WriteEndAttribute();
+            }
 
             xmlTW.WriteStartAttribute(FileManagerSettings.BOARD_VIEW_FIELD_PHOTO_TEXTURE_BLACK_BG);
             xmlTW.WriteValue(a_BoardView.m_FieldModel.fieldPhotoBGIsBlack);
@@ -1236,10 +1240,14 @@ public class FileSaveManager{
 
         if (a_BoardView.m_FieldModel.currentTexture == FieldModel.FieldTexture.PHOTO)
         {
-            xmlTW.WriteStartAttribute(FileManagerSettings.BOARD_VIEW_FIELD_PHOTO_TEXTURE);
-            string str = System.Convert.ToBase64String(a_BoardView.m_FieldModel.GetPhotoTextureBytes());
-            xmlTW.WriteValue(str);
-            xmlTW.WriteEndAttribute();
+            byte[] photoBytes = a_BoardView.m_FieldModel.GetPhotoTextureBytes();
+            if (photoBytes != null)
+            {
+                xmlTW.WriteStartAttribute(FileManagerSettings.BOARD_VIEW_FIELD_PHOTO_TEXTURE);
+                string str = System.Convert.ToBase64String(photoBytes);
+                xmlTW.WriteValue(str);
+                xmlTW.WriteEndAttribute();
+            }
 
             xmlTW.WriteStartAttribute(FileManagerSettings.BOARD_VIEW_FIELD_PHOTO_TEXTURE_BLACK_BG);
             xmlTW.WriteValue(a_BoardView.m_FieldModel.fieldPhotoBGIsBlack);
