@@ -24,6 +24,7 @@ public class DropboxManager : SyncManagerProvider {
     private int totalOfFiles = 0;
     private string baseSyncFolder = null;
     private int operationsExecuted = 0;
+    private int operationsFailed = 0;
     static private BoxitClient _cachedBoxitClient;
     private SyncOperationFinished m_SyncCallback = null;
     private LoginOperationFinished m_LoginCallback = null;
@@ -200,6 +201,7 @@ public class DropboxManager : SyncManagerProvider {
         this.currentDropboxItems = dropboxItems;
         totalOfFiles = 0;
         operationsExecuted = 0;
+        operationsFailed = 0;
         foreach (DropboxItem dropboxItem in dropboxItems) {
             if (dropboxItem.performAction)
                 totalOfFiles++;
@@ -238,7 +240,7 @@ public class DropboxManager : SyncManagerProvider {
 
         //SyncFinished
         if (currentActionIndex == currentDropboxItems.Count) {
-            InternalSyncOperationFinished(0, 0);
+            InternalSyncOperationFinished(totalOfFiles - operationsFailed, operationsFailed);
             return;
         }
 
@@ -268,6 +270,7 @@ public class DropboxManager : SyncManagerProvider {
                     // are skipped and still counted as executed.
                     InternalSyncOperationFinished(operationsExecuted, 1, "Cancel");                    
                 } else {
+                    operationsFailed++;
                     RunNextDropboxAction();
                     operationsExecuted++;
                 }
@@ -297,6 +300,7 @@ public class DropboxManager : SyncManagerProvider {
                 if (syncCancelFlag.cancel) {
                     InternalSyncOperationFinished(operationsExecuted, 1, "Cancel");
                 } else {
+                    operationsFailed++;
                     RunNextDropboxAction();
                     operationsExecuted++;
                 }
