@@ -128,7 +128,7 @@ public class TrailDialog : DefaultDialogController
         comboBox.transform.position = position;
         var rect = comboBox.GetComponent<RectTransform>();
         // Flip on the Y-axis if the popup would leave the screen
-        if(UIUtils.uiCamera.WorldToScreenPoint(transform.TransformPoint(position)).y - rect.rect.height < 0)
+        if(UIUtils.uiCamera.WorldToScreenPoint(position).y - rect.rect.height < 0)
         {
             // Detach the content while flipping so the negative Y scale mirrors only the frame,
             // then reattach keeping world position, so the list text is not drawn upside down.
