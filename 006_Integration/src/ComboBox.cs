@@ -57,7 +57,7 @@ public class ComboBox : MonoBehaviour {
 	/// </summary>
 	public virtual void Flip() {
 		RectTransform rectT = GetComponent<RectTransform> ();
-		Vector3 screenPos = UIUtils.uiCamera.WorldToScreenPoint(transform.parent.TransformPoint(transform.position));
+		Vector3 screenPos = UIUtils.uiCamera.WorldToScreenPoint(transform.position);
 
 		Vector3 currentScale = transform.localScale;
 		bool isFlipped = currentScale.y < 0;
