@@ -188,7 +188,7 @@ public class RosterScrollItem : MonoBehaviour
     {
         isModified = true;
 
-        Vector3 point = base.transform.TransformPoint(bibColorImage.transform.position);
+        Vector3 point = bibColorImage.transform.position;
         Vector3 viewPortPoint = UIUtils.uiCamera.WorldToScreenPoint(point);
         // The arrow points up when the picker's height would leave less than 50 px below the
         // swatch.
