@@ -105,7 +105,7 @@ public class ConnectorScrollItem : MonoBehaviour {
 
   public void OnColorButtonClicked() {
     //check if theres enough space for the usual way colorpicker arrow appears (down)
-    Vector3 buttonPos = transform.TransformPoint(colorButton.transform.position);
+    Vector3 buttonPos = colorButton.transform.position;
     buttonPos = UIUtils.uiCamera.WorldToScreenPoint(buttonPos);
     // Opens the picker above the button when fewer than 50 screen pixels would stay below it.
     ColorPickerPopUp.ArrowPosition arrowPos = (buttonPos.y - PopUpController.Instance.colorPicker.GetRect().height) < 50 ? ColorPickerPopUp.ArrowPosition.up_center : ColorPickerPopUp.ArrowPosition.down_center;
