@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using TaldeLin.Prancheta.TPInk;
 using UnityEngine;
 using Xunit;
@@ -97,6 +99,67 @@ public class BoardFileTests
 
         Assert.Equal(2, read.Count);
         Assert.Empty(((BoardView)read[0]).m_TeamView1.m_TeamModel.m_PlayerModelList);
+    }
+
+    // Saves board view 0 (not written) and one board set by a_Set, and returns that board as read back from the file.
+    static BoardView SavedAndOpened(Action<BoardView> a_Set)
+    {
+        GameObject view = NewScene();
+        TeamModel home = OwnDataTests.NewPlayerOfATeam("10", "Matt Smith").m_TeamModel, away = OwnDataTests.NewPlayerOfATeam("9", "Ana Lima").m_TeamModel;
+        TeamModelSort.ResetOrder(home);
+        TeamModelSort.ResetOrder(away);
+        BoardManager.AddBoardView(new RegularBoardView(home, away));
+        BoardView board = new RegularBoardView(home, away);
+        BoardManager.AddBoardView(board);
+        a_Set(board);
+        string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".tpf");
+        try
+        {
+            Assert.True(FileSaveManager.SaveBoards(path));
+            ArrayList read = new ArrayList();
+            Assert.True(FileOpenManager.OpenBoardFile(path, read, null, true, out bool recovered));
+            return read.Cast<BoardView>().Single();
+        }
+        finally
+        {
+            File.Delete(path);
+            UnityEngine.Object.DestroyImmediate(view);
+        }
+    }
+
+    // A board set to the photo field before any photo was chosen saves, and opens back as the full pitch.
+    [Fact]
+    public void BoardOnThePhotoFieldWithNoPhotoOpensBackAsTheFullPitch()
+    {
+        BoardView back = SavedAndOpened(b => b.m_FieldModel.ChangeFieldTexture(FieldModel.FieldTexture.PHOTO));
+
+        Assert.Equal(FieldModel.FieldTexture.FULL_PITCH, back.m_FieldModel.currentTexture);
+    }
+
+    // Trail, godfinger and connector colours keep their value where the decimal separator is a comma.
+    [Fact]
+    public void TrailGodfingerAndConnectorColoursOpenBackUnderACommaDecimalCulture()
+    {
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
+        try
+        {
+            UnityEngine.Color colour = new UnityEngine.Color(0.5f, 0.25f, 0.75f, 0.15f);
+            BoardView back = SavedAndOpened(b =>
+            {
+                Guid player = b.m_TeamView1.m_PlayerViewList[0].m_ObjectModel.m_UniqueId;
+                b.m_Trails.AddNewTrail().AddObject(player);
+                b.m_Godfingers.AddGodfinger().playerGuid = player;
+                b.m_Connectors.AddNewConnector().AddPlayer(player);
+                b.m_Trails.trailList[0].color = b.m_Godfingers.godfingerList[0].color = b.m_Connectors.connectors[0].color = colour;
+            });
+
+            Assert.Equal(new[] { colour, colour, colour }, new[] { back.m_Trails.trailList.Single().color, back.m_Godfingers.godfingerList.Single().color, back.m_Connectors.connectors.Single().color });
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
     }
 
     [Fact]
