@@ -26,4 +26,18 @@ public class RosterImportTests
         Assert.Null(StoredTeamsManager.LoadCSVFile(path, true, false, true));
         Assert.Equal(new object[] { "Matt Smith", "10", 0, "Ana Lima", "7", 5 }, read.m_PlayerModelList.SelectMany(p => new object[] { p.m_Name, p.m_Number, p.m_Position }));
     }
+
+    // A row that holds only a name imports that player, with no number, beside the full rows.
+    [Fact]
+    public void RowWithOnlyANameImportsItsPlayer()
+    {
+        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(OwnDataTests).TypeHandle);
+        string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+        File.WriteAllLines(path, new[] { "Matt Smith", "Ana Lima,7" });
+
+        TeamModel read = StoredTeamsManager.LoadCSVFile(path, true, false, true);
+        File.Delete(path);
+
+        Assert.Equal(new[] { "Matt Smith", "", "Ana Lima", "7" }, read.m_PlayerModelList.SelectMany(p => new[] { p.m_Name, p.m_Number }));
+    }
 }
