@@ -102,6 +102,30 @@ public class OwnDataTests
         Assert.Equal(30f, back.DrawingAttributes.Width);
     }
 
+    // A copy of the ink moves apart from the original, and a stroke without drawing attributes copies too.
+    [Fact]
+    public void ScalingCopiedInkLeavesTheOriginal()
+    {
+        Ink ink = new Ink();
+        Stroke stroke = ink.CreateStroke(new[] { new InkPoint(0.5f, 0.25f), new InkPoint(1f, 1f) });
+
+        Ink copy = (Ink)ink.Clone();
+        copy.FixFieldPhotoScale(2f, 2f);
+
+        Assert.Equal(new[] { 0.5f, 1f }, stroke.GetPoints().Select(p => p.X));
+        Assert.Equal(new[] { 1f, 2f }, copy.Strokes[0].GetPoints().Select(p => p.X));
+    }
+
+    // A copied team keeps a player's photo larger than 20000 bytes.
+    [Fact]
+    public void CopiedTeamKeepsALargePlayerPhoto()
+    {
+        PlayerModel player = NewPlayerOfATeam("9", "Ana Lima");
+        player.m_PlayerImageBin = new byte[20001];
+
+        Assert.Equal(player.m_PlayerImageBin, new TeamModel(player.m_TeamModel).m_PlayerModelList.Single().m_PlayerImageBin);
+    }
+
     [Fact]
     public void DamagedInkLoadsNothing()
     {
