@@ -192,6 +192,19 @@ public class ServicesTests : IDisposable
         Assert.Equal("board", File.ReadAllText(download));
     }
 
+    // A post the server doesn't have (404) is reported as an error and leaves no project file behind.
+    [Fact]
+    public void HTTPImplDownloadOfAMissingPostFailsAndWritesNoFile()
+    {
+        ResponseStatus status = new ResponseStatus();
+        string download = Path.Combine(sRoot, "missing.pej2");
+
+        Run(Repository("secret").DownloadPostProjectFile("no-such-post", download, "club", s => status = s, new ProgressStatus()));
+
+        Assert.NotEqual(MethodResult.OK, status.result);
+        Assert.False(File.Exists(download));
+    }
+
     [Fact]
     public void HTTPImplReportsTheServersErrors()
     {
