@@ -125,6 +125,21 @@ public class PluginTests : IDisposable
         Assert.Equal("pressing", File.ReadAllText(pressing));
     }
 
+    // With neither a local nor a remote file there is nothing to sync: success with None, not failure.
+    [Fact]
+    public void SyncWithNeitherFileFinishesWithNone()
+    {
+        SignIn();
+        SyncResultEnum? result = null;
+        string error = null;
+
+        m_Client.Sync(Path.Combine(m_Local, "none.tpb"), "/none-" + Guid.NewGuid().ToString("N") + ".tpb", () => { }, () => { }, (id, metadata, r) => result = r, null, (id, e) => error = e);
+        RunUntil(() => result != null || error != null);
+
+        Assert.Null(error);
+        Assert.Equal(SyncResultEnum.None, result);
+    }
+
     [Fact]
     public void UploadPutsTheFileInDropbox()
     {
