@@ -10,7 +10,7 @@ using UnityEngine;
 using Xunit;
 using InkPoint = TaldeLin.Prancheta.TPInk.Point;
 
-// A board in the program's own file format and the ink geometry it is drawn with (issue 8).
+// A board in the program's own file format and the ink geometry it is drawn with.
 public class BoardFileTests
 {
     static void Place(ObjectView a_View, float a_X, float a_Y)

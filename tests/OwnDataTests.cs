@@ -10,7 +10,7 @@ using Xunit;
 using Color = UnityEngine.Color;
 using InkPoint = TaldeLin.Prancheta.TPInk.Point;
 
-// The board's data classes (issue 6) through the program's own save, open and ink code.
+// The board's data classes through the program's own save, open and ink code.
 public class OwnDataTests
 {
     static OwnDataTests()

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The 360° image export (issue 12), started as the save dialog's answer reaches the export dialog. The board
+// The 360° image export, started as the save dialog's answer reaches the export dialog. The board
 // stays in the 2D view: in 3D the export asks Board3DManager, whose 3D view prefab is editor content.
 public class PanoExportTests
 {

@@ -3,8 +3,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The projects folder a new install uses before any path is stored (issue 13), and the tutorial the help dialog
-// copies back into it (issue 16).
+// The projects folder a new install uses before any path is stored, and the tutorial the help dialog
+// copies back into it.
 public class ProjectsFolderTests
 {
     static ProjectsFolderTests()

@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// The roster CSV import (issue 12) through StoredTeamsManager, as LoadTeamsDialogController.ImportCoroutine calls it.
+// The roster CSV import through StoredTeamsManager, as LoadTeamsDialogController.ImportCoroutine calls it.
 public class RosterImportTests
 {
     [Fact]
