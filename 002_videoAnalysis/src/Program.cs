@@ -212,8 +212,7 @@ public sealed class GoogleAnalyticsHelper
         DateTime dtNow = DateTime.Now;
         DateTime result = System.Convert.ToDateTime("1/1/1970 0:00:00 AM", System.Globalization.CultureInfo.InvariantCulture);
         TimeSpan tSpan = dtNow.Subtract(result);
-        long javaTimeStamp = (((tSpan.Days * 24 + tSpan.Hours) * 60 + tSpan.Minutes) * 60 + tSpan.Seconds);
-        return javaTimeStamp;
+        return (((tSpan.Days * 24 + tSpan.Hours) * 60 + tSpan.Minutes) * 60 + tSpan.Seconds);
     }
 
 
@@ -251,8 +250,7 @@ public sealed class GoogleAnalyticsHelper
     {
         protected override WebRequest GetWebRequest(Uri uri)
         {
-            WebRequest req = base.GetWebRequest(uri);
-            return req;
+            return base.GetWebRequest(uri);
         }
     }
 }
