@@ -59,20 +59,20 @@ namespace videoAnalysis.Utils
             // branch gives a plain two-point line between the corners instead.
             if ((this.initialPoint.X != this.endPoint.X) && (this.initialPoint.Y != this.endPoint.Y))
             {
-                double num6 = Math.Abs((double) ((pointArray[0].X - pointArray[1].X) / 2.0));
-                double num7 = Math.Abs((double) ((pointArray[0].Y - pointArray[1].Y) / 2.0));
-                double num3 = (pointArray[0].X + pointArray[1].X) / 2.0;
-                double num4 = (pointArray[0].Y + pointArray[1].Y) / 2.0;
+                double radiusX = Math.Abs((double) ((pointArray[0].X - pointArray[1].X) / 2.0));
+                double radiusY = Math.Abs((double) ((pointArray[0].Y - pointArray[1].Y) / 2.0));
+                double centerX = (pointArray[0].X + pointArray[1].X) / 2.0;
+                double centerY = (pointArray[0].Y + pointArray[1].Y) / 2.0;
                 // The outline uses 200 samples around the ellipse plus one closing point, so the
                 // array holds 201 (0xc9) points.
                 StylusPoint[] ptArray = new StylusPoint[0xc9];
                 Point[] pointArray2 = new Point[0xc9];
-                double num2 = 6.283185307179586;
+                double twoPi = 6.283185307179586;
                 for (int i = 0; i < 200; i++)
                 {
                     // The offsets from the centre are cut to whole numbers before they are added,
                     // so the points sit on whole-pixel offsets.
-                    ptArray[i] = new StylusPoint(num3 + ((int) (num6 * Math.Cos((num2 * i) / 200.0))), num4 + ((int) (num7 * Math.Sin((num2 * i) / 200.0))));
+                    ptArray[i] = new StylusPoint(centerX + ((int) (radiusX * Math.Cos((twoPi * i) / 200.0))), centerY + ((int) (radiusY * Math.Sin((twoPi * i) / 200.0))));
                 }
                 // The last point repeats the first so the ring closes without a gap.
                 ptArray[200] = new StylusPoint(ptArray[0].X, ptArray[0].Y);
@@ -81,39 +81,39 @@ namespace videoAnalysis.Utils
                 stroke = new Stroke(new StylusPointCollection(ptArray), videoStage.getInstance().inkCanvasOverlay.DefaultDrawingAttributes.Clone());
                 if (fill)
                 {
-                    int num5 = 0;
-                    double num9 = 0.0;
+                    int hatchSteps = 0;
+                    double hatchSpacing = 0.0;
                     // The number of hatch steps per radius depends on the horizontal half-width.
                     // Below 80 it is 2, between 80 and 160 it is 4, and otherwise it is 6.
-                    if (Math.Abs(num6) < 80.0)
+                    if (Math.Abs(radiusX) < 80.0)
                     {
-                        num5 = 2;
+                        hatchSteps = 2;
                     }
-                    else if ((Math.Abs(num6) > 80.0) && (Math.Abs(num6) < 160.0))
+                    else if ((Math.Abs(radiusX) > 80.0) && (Math.Abs(radiusX) < 160.0))
                     {
-                        num5 = 4;
+                        hatchSteps = 4;
                     }
                     else
                     {
-                        num5 = 6;
+                        hatchSteps = 6;
                     }
                     // Step = half-width / steps. For example, width 100 gives half-width 50, 2
                     // steps and a step of 25. The loop then draws lines at min X + 25, + 50 and +
                     // 75.
-                    num9 = Math.Abs((double) (num6 / ((double) num5)));
+                    hatchSpacing = Math.Abs((double) (radiusX / ((double) hatchSteps)));
                     // i runs from 1 to 2*steps-1, so lines fall only strictly inside the ellipse
                     // and never on its left or right edge. This keeps the Acos argument inside
                     // (-1, 1).
-                    for (int i = 1; i < (2 * num5); i++)
+                    for (int i = 1; i < (2 * hatchSteps); i++)
                     {
                         Point[] pointArray3 = new Point[2];
-                        pointArray3[0].X = pointArray[0].X + (num9 * i);
-                        double num8 = Math.Acos((pointArray3[0].X - num3) / num6);
+                        pointArray3[0].X = pointArray[0].X + (hatchSpacing * i);
+                        double angle = Math.Acos((pointArray3[0].X - centerX) / radiusX);
                         // Each vertical hatch line runs between the upper and lower ellipse points
                         // at that X.
-                        pointArray3[0].Y = num4 + ((int) (num7 * Math.Sin(num8)));
+                        pointArray3[0].Y = centerY + ((int) (radiusY * Math.Sin(angle)));
                         pointArray3[1].X = pointArray3[0].X;
-                        pointArray3[1].Y = num4 - ((int) (num7 * Math.Sin(num8)));
+                        pointArray3[1].Y = centerY - ((int) (radiusY * Math.Sin(angle)));
                         Stroke item = new Stroke(new StylusPointCollection(pointArray3), videoStage.getInstance().inkCanvasOverlay.DefaultDrawingAttributes.Clone());
                         // Alpha 0x40 (64 of 255) keeps the RGB of the pen but makes hatch lines
                         // about one quarter opaque, so the video stays visible underneath.
@@ -140,8 +140,8 @@ namespace videoAnalysis.Utils
             pointArray[0].Y = this.initialPoint.Y;
             pointArray[1].X = this.endPoint.X;
             pointArray[1].Y = this.endPoint.Y;
-            double num5 = Math.Abs((double) (pointArray[0].X - pointArray[1].X));
-            double num2 = Math.Abs((double) (pointArray[0].Y - pointArray[1].Y));
+            double width = Math.Abs((double) (pointArray[0].X - pointArray[1].X));
+            double height = Math.Abs((double) (pointArray[0].Y - pointArray[1].Y));
             // Five corners walk around the rectangle and back to the start. This holds whichever
             // way the user dragged.
             Point[] pointArray2 = new Point[5];
@@ -158,44 +158,44 @@ namespace videoAnalysis.Utils
             Stroke stroke = new Stroke(new StylusPointCollection(pointArray2), videoStage.getInstance().inkCanvasOverlay.DefaultDrawingAttributes.Clone());
             if (fill)
             {
-                double num1 = 0.0;
+                double spacing = 0.0;
                 
                 // The spacing is derived from the height. For example, height 100 gives 100/20 =
                 // 5, doubled to 10, then raised to the minimum of 20. 100/20 = 5 whole gaps, so
                 // the spacing is 100/5 = 20 and lines fall at +20, +40, +60 and +80.
-                if (num2 < 80.0)
+                if (height < 80.0)
                 {
-                    num1 = 8.0;
+                    spacing = 8.0;
                 }
                 else
                 {
-                    num1 = num2 / 20.0;
-                    while (num1 < 10.0)
+                    spacing = height / 20.0;
+                    while (spacing < 10.0)
                     {
-                        num1 *= 2.0;
+                        spacing *= 2.0;
                     }
                 }
 
                 // The spacing is never less than 20 pixels.
-                if (num1 < 20.0) num1 = 20.0;
+                if (spacing < 20.0) spacing = 20.0;
 
-                double num6 = num2 / num1;
+                double gapCount = height / spacing;
 
 
                 // The height is divided into a whole number of equal gaps. Height 50 gives 50/2 =
                 // 25. For heights under 20, the spacing stays at 20 and no hatch line fits.
-                if (num6 >= 1.0)
+                if (gapCount >= 1.0)
                 {
-                    num1 = num2 / ((int)num6);
+                    spacing = height / ((int)gapCount);
                 }
 
-                if (num1 < 8) num1 = num2;
+                if (spacing < 8) spacing = height;
 
                 double x = Math.Min(this.initialPoint.X, this.endPoint.X);
                 double y = Math.Min(this.initialPoint.Y, this.endPoint.Y);
-                double num3 = Math.Max(this.initialPoint.X, this.endPoint.X);
+                double maxX = Math.Max(this.initialPoint.X, this.endPoint.X);
 
-                y += num1;
+                y += spacing;
                 // The 2-pixel margin stops a hatch line from landing on the bottom edge of the
                 // outline.
                 while (y < (Math.Max(this.initialPoint.Y, this.endPoint.Y) - 2.0))
@@ -203,12 +203,12 @@ namespace videoAnalysis.Utils
                     pointArray2 = new Point[2];
                     pointArray2[0].X = x;
                     pointArray2[0].Y = y;
-                    pointArray2[1].X = num3;
+                    pointArray2[1].X = maxX;
                     pointArray2[1].Y = y;
                     Stroke item = new Stroke(new StylusPointCollection(pointArray2), videoStage.getInstance().inkCanvasOverlay.DefaultDrawingAttributes.Clone());
                     item.DrawingAttributes.Color = Color.FromArgb(0x40, item.DrawingAttributes.Color.R, item.DrawingAttributes.Color.G, item.DrawingAttributes.Color.B);
                     strokeList.Add(item);
-                    y += num1;
+                    y += spacing;
                 }
             }
             return stroke;
@@ -230,42 +230,42 @@ namespace videoAnalysis.Utils
             this.endPoint = newPoint;
             if (shape == SHAPE.CIRCLE)
             {
-                float num2 = this.Dist(this.initialPoint, this.endPoint);
-                double d = newPoint.X - this.initialPoint.X;
-                double num4 = newPoint.Y - this.initialPoint.Y;
-                this.currentCircle.Height = Math.Abs(num4);
-                this.currentCircle.Width = Math.Abs(d);
-                double num = 0.0;
-                if (d > 0.0)
+                float distance = this.Dist(this.initialPoint, this.endPoint);
+                double dx = newPoint.X - this.initialPoint.X;
+                double dy = newPoint.Y - this.initialPoint.Y;
+                this.currentCircle.Height = Math.Abs(dy);
+                this.currentCircle.Width = Math.Abs(dx);
+                double left = 0.0;
+                if (dx > 0.0)
                 {
-                    num = this.initialPoint.X;
+                    left = this.initialPoint.X;
                 }
                 else
                 {
-                    num = newPoint.X;
+                    left = newPoint.X;
                 }
-                double num3 = 0.0;
-                if (num4 > 0.0)
+                double top = 0.0;
+                if (dy > 0.0)
                 {
-                    num3 = this.initialPoint.Y;
+                    top = this.initialPoint.Y;
                 }
                 else
                 {
-                    num3 = newPoint.Y;
+                    top = newPoint.Y;
                 }
                 // The preview's top-left corner is the smaller of the start and current
                 // coordinates, so dragging up or left still shows a shape with positive size.
-                this.currentCircle.Margin = new Thickness(num, num3, 0.0, 0.0);
+                this.currentCircle.Margin = new Thickness(left, top, 0.0, 0.0);
             }
             else
             {
-                double num5 = Math.Min(this.endPoint.X, this.initialPoint.X);
-                double num6 = Math.Min(this.endPoint.Y, this.initialPoint.Y);
-                double num = Math.Max(this.endPoint.X, this.initialPoint.X) - num5;
-                double num3 = Math.Max(this.endPoint.Y, this.initialPoint.Y) - num6;
-                this.currentRec.Width = Math.Abs(num);
-                this.currentRec.Height = Math.Abs(num3);
-                this.currentRec.Margin = new Thickness(num5, num6, 0.0, 0.0);
+                double left = Math.Min(this.endPoint.X, this.initialPoint.X);
+                double top = Math.Min(this.endPoint.Y, this.initialPoint.Y);
+                double width = Math.Max(this.endPoint.X, this.initialPoint.X) - left;
+                double height = Math.Max(this.endPoint.Y, this.initialPoint.Y) - top;
+                this.currentRec.Width = Math.Abs(width);
+                this.currentRec.Height = Math.Abs(height);
+                this.currentRec.Margin = new Thickness(left, top, 0.0, 0.0);
             }
         }
 
