@@ -59,8 +59,8 @@ namespace videoAnalysis.Utils
             // branch gives a plain two-point line between the corners instead.
             if ((this.initialPoint.X != this.endPoint.X) && (this.initialPoint.Y != this.endPoint.Y))
             {
-                double radiusX = Math.Abs((double) ((pointArray[0].X - pointArray[1].X) / 2.0));
-                double radiusY = Math.Abs((double) ((pointArray[0].Y - pointArray[1].Y) / 2.0));
+                double radiusX = Math.Abs((pointArray[0].X - pointArray[1].X) / 2.0);
+                double radiusY = Math.Abs((pointArray[0].Y - pointArray[1].Y) / 2.0);
                 double centerX = (pointArray[0].X + pointArray[1].X) / 2.0;
                 double centerY = (pointArray[0].Y + pointArray[1].Y) / 2.0;
                 // The outline uses 200 samples around the ellipse plus one closing point, so the
@@ -100,7 +100,7 @@ namespace videoAnalysis.Utils
                     // Step = half-width / steps. For example, width 100 gives half-width 50, 2
                     // steps and a step of 25. The loop then draws lines at min X + 25, + 50 and +
                     // 75.
-                    hatchSpacing = Math.Abs((double) (radiusX / ((double) hatchSteps)));
+                    hatchSpacing = Math.Abs(radiusX / ((double) hatchSteps));
                     // i runs from 1 to 2*steps-1, so lines fall only strictly inside the ellipse
                     // and never on its left or right edge. This keeps the Acos argument inside
                     // (-1, 1).
@@ -140,8 +140,8 @@ namespace videoAnalysis.Utils
             pointArray[0].Y = this.initialPoint.Y;
             pointArray[1].X = this.endPoint.X;
             pointArray[1].Y = this.endPoint.Y;
-            double width = Math.Abs((double) (pointArray[0].X - pointArray[1].X));
-            double height = Math.Abs((double) (pointArray[0].Y - pointArray[1].Y));
+            double width = Math.Abs(pointArray[0].X - pointArray[1].X);
+            double height = Math.Abs(pointArray[0].Y - pointArray[1].Y);
             // Five corners walk around the rectangle and back to the start. This holds whichever
             // way the user dragged.
             Point[] pointArray2 = new Point[5];
