@@ -33,22 +33,22 @@ namespace videoAnalysis.Utils
             // Time is in 100 ns ticks, so 10,000,000 is one second. Integer division happens
             // before the multiply by 255, so alpha drops in whole-duration steps from 255 straight
             // to 0, and a negative elapsed time clamps to 255.
-            byte it = (byte)Math.Min(255, Math.Max(255 - (int)((currentTime - lifeTime) / ((long)10000000 * VideoSettings.stLaserFadeOutDuration) * 255), 0));
+            byte alpha = (byte)Math.Min(255, Math.Max(255 - (int)((currentTime - lifeTime) / ((long)10000000 * VideoSettings.stLaserFadeOutDuration) * 255), 0));
 
             // The RGB values are read before the color is replaced, so only the alpha changes.
             byte oldTransparencyR = canvasStroke.DrawingAttributes.Color.R;
             byte oldTransparencyG = canvasStroke.DrawingAttributes.Color.G;
             byte oldTransparencyB = canvasStroke.DrawingAttributes.Color.B;
 
-            canvasStroke.DrawingAttributes.Color = Color.FromArgb((byte)it, oldTransparencyR, oldTransparencyG, oldTransparencyB);
+            canvasStroke.DrawingAttributes.Color = Color.FromArgb((byte)alpha, oldTransparencyR, oldTransparencyG, oldTransparencyB);
                 if (secondCanvasStroke != null)
                 {
                     secondCanvasStroke.DrawingAttributes.Color =
-                    Color.FromArgb((byte)it, oldTransparencyR, oldTransparencyG, oldTransparencyB);
+                    Color.FromArgb((byte)alpha, oldTransparencyR, oldTransparencyG, oldTransparencyB);
                 }
 
             //Remove strokes
-            if (it <= 0)
+            if (alpha <= 0)
             {
                 // Strokes.Remove throws if the stroke is not present, so a second removal of the
                 // same stroke fails.
@@ -306,7 +306,7 @@ namespace videoAnalysis.Utils
          */
         public List<Stroke> TransformToSecondMonitor(List<Stroke> strokeList, SenderInkCanvas inkCanvasOverlay)
         {
-            List<Stroke> temp = new List<Stroke>();
+            List<Stroke> transformed = new List<Stroke>();
 
             foreach (Stroke s in strokeList)
             {
@@ -322,10 +322,10 @@ namespace videoAnalysis.Utils
                 // Same scaling as ReceiverInkCanvas.addStroke, so replayed strokes line up with
                 // live mirrored ones.
                 sTmp.Transform(scaleTransformInk.Value, false);
-                temp.Add(sTmp);
+                transformed.Add(sTmp);
             }
 
-            return temp;
+            return transformed;
         }
 
 
