@@ -40,11 +40,11 @@ namespace videoAnalysis.Utils
             byte oldTransparencyG = canvasStroke.DrawingAttributes.Color.G;
             byte oldTransparencyB = canvasStroke.DrawingAttributes.Color.B;
 
-            canvasStroke.DrawingAttributes.Color = Color.FromArgb((byte)alpha, oldTransparencyR, oldTransparencyG, oldTransparencyB);
+            canvasStroke.DrawingAttributes.Color = Color.FromArgb(alpha, oldTransparencyR, oldTransparencyG, oldTransparencyB);
                 if (secondCanvasStroke != null)
                 {
                     secondCanvasStroke.DrawingAttributes.Color =
-                    Color.FromArgb((byte)alpha, oldTransparencyR, oldTransparencyG, oldTransparencyB);
+                    Color.FromArgb(alpha, oldTransparencyR, oldTransparencyG, oldTransparencyB);
                 }
 
             //Remove strokes
