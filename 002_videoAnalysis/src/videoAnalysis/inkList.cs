@@ -152,8 +152,7 @@ namespace videoAnalysis
             List<Stroke> sl = new List<Stroke>();
             foreach (Stroke s in sList)
             {
-                Stroke stroke = s;
-                sl.Add(stroke);
+                sl.Add(s);
             }
             foreach (Stroke s in sl)
             {
@@ -317,8 +316,7 @@ namespace videoAnalysis
             //Removing strokes visibles in the canvas
             for (int i = 0; i < m_strokesList.Count; i++)
             {
-                Stroke s = m_strokesList[i];
-                s.AddPropertyData(GUID_strokeInCanvas, false);
+                m_strokesList[i].AddPropertyData(GUID_strokeInCanvas, false);
             }
         }
 
