@@ -19,9 +19,7 @@ namespace videoAnalysis
         /// </summary>
         public void SetInkReceiverTarget(ReceiverInkCanvas target)
         {
-            CustomStylusInput cs= new CustomStylusInput(target);
-
-            this.StylusPlugIns.Add(cs);
+            this.StylusPlugIns.Add(new CustomStylusInput(target));
         }
 
         public InkCanvasEditingMode getActiveEditingMode()
