@@ -561,9 +561,9 @@ namespace videoAnalysis
             int length = Convert.ToInt32(reader.GetAttribute("Length"));
             Byte[] bytes = new Byte[length];
             reader.ReadBase64(bytes, 0, length);
-            MemoryStream stream1 = new MemoryStream(bytes);
-            strokes = new StrokeCollection(stream1);
-            stream1.Close();
+            MemoryStream stream = new MemoryStream(bytes);
+            strokes = new StrokeCollection(stream);
+            stream.Close();
             int numStrokes = 0;
             foreach (Stroke s in strokes)
             {
