@@ -111,59 +111,59 @@ namespace videoAnalysis
         private void btnExport_Click(object sender, RoutedEventArgs e)
         {
             //生成文件存储对话框
-            Microsoft.Win32.SaveFileDialog expDialog = new Microsoft.Win32.SaveFileDialog();
-            expDialog.InitialDirectory = MainWindow.projectPath.TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar); ;  //set the initial path
+            Microsoft.Win32.SaveFileDialog saveDialog = new Microsoft.Win32.SaveFileDialog();
+            saveDialog.InitialDirectory = MainWindow.projectPath.TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar); ;  //set the initial path
             if (this.rdbPlaylist.IsChecked == true)
             {
-                expDialog.Filter = MultiLanguage.getInstance().getText((int)Constant.multilanIndex.strAllVideos);
-                expDialog.FileName = MainWindow.projectName;
+                saveDialog.Filter = MultiLanguage.getInstance().getText((int)Constant.multilanIndex.strAllVideos);
+                saveDialog.FileName = MainWindow.projectName;
             }
             else
             {
-                expDialog.Filter = MultiLanguage.getInstance().getText((int)Constant.multilanIndex.strMontage);
+                saveDialog.Filter = MultiLanguage.getInstance().getText((int)Constant.multilanIndex.strMontage);
                 // Indexes the library's children by currentVideoID; that is only reachable when a
                 // frame option is checked, which needs the video group enabled.
-                expDialog.FileName = MainWindow.projectName + "_" + ((videoThumbnailNS.videoThumbnail)(projectLibraryNS.ProjectLibrary.getInstance().stkpanelProjectLibrary.Children[projectLibraryNS.ProjectLibrary.getInstance().currentVideoID])).videoName;
+                saveDialog.FileName = MainWindow.projectName + "_" + ((videoThumbnailNS.videoThumbnail)(projectLibraryNS.ProjectLibrary.getInstance().stkpanelProjectLibrary.Children[projectLibraryNS.ProjectLibrary.getInstance().currentVideoID])).videoName;
             }
-            expDialog.RestoreDirectory = true;
-            expDialog.ValidateNames = true;
-            expDialog.AddExtension = true;
+            saveDialog.RestoreDirectory = true;
+            saveDialog.ValidateNames = true;
+            saveDialog.AddExtension = true;
             //filename remove invalid chars
             char[] invalidNameChars = Path.GetInvalidFileNameChars();
             // Characters not allowed in file names are stripped so that the project or clip name
             // can serve as a default file name.
             foreach (char invalidNameChar in invalidNameChars)
             {
-                expDialog.FileName = expDialog.FileName.Replace(invalidNameChar.ToString(), "");
+                saveDialog.FileName = saveDialog.FileName.Replace(invalidNameChar.ToString(), "");
             }
-            expDialog.Title = MultiLanguage.getInstance().getText((int)Constant.multilanIndex.saveFileDialog);  //"保存为"
-            if (expDialog.ShowDialog(this) == true)
+            saveDialog.Title = MultiLanguage.getInstance().getText((int)Constant.multilanIndex.saveFileDialog);  //"保存为"
+            if (saveDialog.ShowDialog(this) == true)
             {
                 if (this.rdbImageStrokes.IsChecked == true)
                 {
-                    if (exportFrameWithStrokes(expDialog.FileName))
+                    if (exportFrameWithStrokes(saveDialog.FileName))
                     {
-                        MessageBox.Show(MultiLanguage.getInstance().getText((int)Constant.multilanIndex.exportSucess) + expDialog.FileName);
+                        MessageBox.Show(MultiLanguage.getInstance().getText((int)Constant.multilanIndex.exportSucess) + saveDialog.FileName);
                     }
                     this.Close();
                 }
                 else if (this.rdbImage.IsChecked == true)
                 {
-                    if (exportFrame(expDialog.FileName))
+                    if (exportFrame(saveDialog.FileName))
                     {
-                        MessageBox.Show(MultiLanguage.getInstance().getText((int)Constant.multilanIndex.exportSucess) + expDialog.FileName);
+                        MessageBox.Show(MultiLanguage.getInstance().getText((int)Constant.multilanIndex.exportSucess) + saveDialog.FileName);
                     }
                     this.Close();
                 }
                 else if (this.rdbPlaylist.IsChecked == true)
                 {
-                    if (exportVideo(expDialog.FileName))
+                    if (exportVideo(saveDialog.FileName))
                     {
                         // The window is shown again after the export dialog returns; the success
                         // box uses DefaultDesktopOnly so it appears on the desktop in front of
                         // other windows.
                         this.Visibility = Visibility.Visible;
-                        MessageBoxResult msgRes = MessageBox.Show(MultiLanguage.getInstance().getText((int)Constant.multilanIndex.exportVidSucess) + expDialog.FileName, "SolneVan", MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly);
+                        MessageBoxResult msgRes = MessageBox.Show(MultiLanguage.getInstance().getText((int)Constant.multilanIndex.exportVidSucess) + saveDialog.FileName, "SolneVan", MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly);
                         this.Close();
                     }
                     else
