@@ -607,17 +607,17 @@ namespace videoAnalysis
             {
                 // Personal is the user's Documents folder. The returned path ends in a backslash
                 // so callers can append the file name directly.
-                string folder1 = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-                folder1 += @"\ClanSoft\SolneVan\Settings\";
-                folderExists = System.IO.Directory.Exists(folder1);
+                string settingsFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
+                settingsFolder += @"\ClanSoft\SolneVan\Settings\";
+                folderExists = System.IO.Directory.Exists(settingsFolder);
                 if (folderExists)
                 {
-                    folder = folder1;
+                    folder = settingsFolder;
                 }
                 else
                 {
-                    System.IO.Directory.CreateDirectory(folder1);
-                    folder = folder1;                
+                    System.IO.Directory.CreateDirectory(settingsFolder);
+                    folder = settingsFolder;                
                 }                
             }
             catch (Exception ex)
