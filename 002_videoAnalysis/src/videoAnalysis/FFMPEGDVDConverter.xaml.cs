@@ -53,15 +53,15 @@ namespace videoAnalysis
         {
             InitializeComponent();
 
-            LinearGradientBrush temp = new LinearGradientBrush();
+            LinearGradientBrush brush = new LinearGradientBrush();
 
-            temp.StartPoint = new Point(0, 0);
-            temp.EndPoint = new Point(0, 1);
-            temp.GradientStops.Add(new GradientStop(Color.FromRgb(255, 255, 255), 0));
-            temp.GradientStops.Add(new GradientStop(Color.FromRgb(239, 239, 239), 0.5));
-            temp.GradientStops.Add(new GradientStop(Color.FromRgb(227, 227, 227), 0.5001));
-            temp.GradientStops.Add(new GradientStop(Color.FromRgb(236, 236, 236), 1));
-            this.Background = temp;
+            brush.StartPoint = new Point(0, 0);
+            brush.EndPoint = new Point(0, 1);
+            brush.GradientStops.Add(new GradientStop(Color.FromRgb(255, 255, 255), 0));
+            brush.GradientStops.Add(new GradientStop(Color.FromRgb(239, 239, 239), 0.5));
+            brush.GradientStops.Add(new GradientStop(Color.FromRgb(227, 227, 227), 0.5001));
+            brush.GradientStops.Add(new GradientStop(Color.FromRgb(236, 236, 236), 1));
+            this.Background = brush;
 
             Title = MultiLanguage.getInstance().getText(138);
             lblConversionStatus.Content = MultiLanguage.getInstance().getText(57);
@@ -193,13 +193,13 @@ namespace videoAnalysis
         {
             GoogleAnalyticsHelper.LogEvent("DVDImport", MainWindow.userID, MultiLanguage.isChinese());
 
-            string[] temp = tag.Split(';');
-            string dvdPath = temp[0];
+            string[] tagParts = tag.Split(';');
+            string dvdPath = tagParts[0];
             totalVOBSize = 0;
-            m_VideoName = temp[1];
+            m_VideoName = tagParts[1];
             // Every character other than a letter, digit, underscore or hyphen in the volume label
             // becomes '_', so the label can be used in a file name and a command line.
-            string fileLabel = Regex.Replace(temp[1], @"[^\w\-]", "_");
+            string fileLabel = Regex.Replace(tagParts[1], @"[^\w\-]", "_");
             int returnVal = 0;
             do
             {
