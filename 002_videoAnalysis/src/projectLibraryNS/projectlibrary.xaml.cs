@@ -73,7 +73,7 @@ namespace projectLibraryNS {
             string thumbnailFullPath = null;
             Image image = null;
             List<Bookmark> bookmarksList = new List<Bookmark>();
-            List<System.Windows.Ink.Stroke> strokeList2 = new List<System.Windows.Ink.Stroke>();
+            List<System.Windows.Ink.Stroke> strokeList = new List<System.Windows.Ink.Stroke>();
             List<VATextBox> textList = new List<VATextBox>();
 
             int originalVideoWidth = 0;
@@ -141,7 +141,7 @@ namespace projectLibraryNS {
                                     audioFile = reader.ReadString();
                                     break;
                                 case "inkAnnotation":
-                                    strokeList2 = loadInkAnnotation(reader);
+                                    strokeList = loadInkAnnotation(reader);
                                     break;
                                 case "videoDimensions":
                                     originalVideoWidth = Convert.ToInt32(reader.GetAttribute("width"));
@@ -211,7 +211,7 @@ namespace projectLibraryNS {
                             // without an id attribute leaves id at -1 and is skipped.
                             if (reader.Name == "videoIndex") {
                                 if (-1 != id) {
-                                    videoThumbnail vi = new videoThumbnail(id, name, projectPath, videoFile, thumbnailFullPath, image, bookmarksList, strokeList2, originalVideoWidth, originalVideoHeight, videoLength, textList);
+                                    videoThumbnail vi = new videoThumbnail(id, name, projectPath, videoFile, thumbnailFullPath, image, bookmarksList, strokeList, originalVideoWidth, originalVideoHeight, videoLength, textList);
                                     stkpanelProjectLibrary.Children.Add(vi);
                                 }
                                 // These fields are cleared so the next videoIndex does not inherit
@@ -276,7 +276,7 @@ namespace projectLibraryNS {
             //At this project loading moment, we cannot load all the ink thumbnails into the StrokeList variable, we need to save them
             //and will be loaded just when the user open the associated video.
             StrokeCollection strokeList = new StrokeCollection();
-            List<System.Windows.Ink.Stroke> strokeList2 = new List<System.Windows.Ink.Stroke>();
+            List<System.Windows.Ink.Stroke> loadedStrokes = new List<System.Windows.Ink.Stroke>();
             //this string looks like: <inkAnnotation Length="3880">
             int length = Convert.ToInt32(reader.GetAttribute("Length"));
             byte[] byteBuffer = new byte[length];
@@ -285,9 +285,9 @@ namespace projectLibraryNS {
             strokeList = new StrokeCollection(memoryStream);
             memoryStream.Close();
             foreach (System.Windows.Ink.Stroke el in strokeList) {
-                strokeList2.Add(el);
+                loadedStrokes.Add(el);
             }
-            return strokeList2;
+            return loadedStrokes;
         }
         public void addVideoToLibrarySync(string videoName, string videoFolder, string videoFileName, string creationDate) {
             // The frame for the thumbnail is taken at position 0.
@@ -346,14 +346,14 @@ namespace projectLibraryNS {
         public void addVideoToLibraryThread(Object args) {
             // args must be "name;folder;file;date;seconds". A ';' inside any field shifts every
             // later field.
-            string[] args2 = ((String)args).Split(';');
-            string vName = args2[0];
-            string vFolder = args2[1];
-            string vFile = args2[2];
-            string creationDate = args2[3];
+            string[] fields = ((String)args).Split(';');
+            string vName = fields[0];
+            string vFolder = fields[1];
+            string vFile = fields[2];
+            string creationDate = fields[3];
             // Convert.ToInt16 caps the length at 32767 seconds, about 9 h 6 min. Longer values
             // throw OverflowException.
-            int videoLength = Convert.ToInt16(args2[4]);
+            int videoLength = Convert.ToInt16(fields[4]);
             //Add a thumbnail skeleton, until we have generated the actual thumbnail image
             this.Dispatcher.Invoke(DispatcherPriority.Background, new addThumbnailSkeletonDelegate(addThumbnailSkeleton), vName, vFolder, vFile);
             if (Library.alsoAddToProject && (bool)this.Dispatcher.Invoke(new Func<bool>(() => Library.getInstance().chkAddToProject.Visibility == Visibility.Visible))) {
@@ -488,8 +488,8 @@ namespace projectLibraryNS {
                     vi.videoName = vName;
                 }
             
-            foreach (videoThumbnail vix in stkpanelProjectLibrary.Children) {
-                vix.videoThumbnailTrash.Visibility = System.Windows.Visibility.Visible;
+            foreach (videoThumbnail thumbnail in stkpanelProjectLibrary.Children) {
+                thumbnail.videoThumbnailTrash.Visibility = System.Windows.Visibility.Visible;
             }
         }
         //Removes a video from the project library.
@@ -775,16 +775,16 @@ namespace projectLibraryNS {
 
             //note this function hides the master controls until it is done!
             if (openWindow.ShowDialog()) {
-                LibraryVideoThumbnail e = Library.lstLibraryVideos.ElementAt(openWindow.addVideosToProject[0]);
+                LibraryVideoThumbnail replacement = Library.lstLibraryVideos.ElementAt(openWindow.addVideosToProject[0]);
                 // The existing thumbnail is kept and overwritten in place, so its id, bookmarks
                 // and ink stay with the replacement file.
                 videoThumbnail v = (videoThumbnail)stkpanelProjectLibrary.Children[videoBefore];
                 //substitute the old data
-                v.videoName = e.videoName;
-                v.videoFile = e.videoFile;
-                v.audioFile = e.audioFile;
-                v.videoFolder = e.videoFolder;
-               v.txbVideoName.Text = e.videoName;
+                v.videoName = replacement.videoName;
+                v.videoFile = replacement.videoFile;
+                v.audioFile = replacement.audioFile;
+                v.videoFolder = replacement.videoFolder;
+               v.txbVideoName.Text = replacement.videoName;
 
                 //Remove all thumbnail highlighting, in the library and thumbnail video
                 foreach (videoThumbnail vi in stkpanelProjectLibrary.Children) {
@@ -797,7 +797,7 @@ namespace projectLibraryNS {
 
                 //create from XML
                 try {
-                    MemoryStream memorystream = new MemoryStream(e.bits);
+                    MemoryStream memorystream = new MemoryStream(replacement.bits);
                     memorystream.Seek(0, System.IO.SeekOrigin.Begin);
 
                     bitmapImage = new BitmapImage();
@@ -813,9 +813,9 @@ namespace projectLibraryNS {
                         v.videoThumbnailImage.Source = bitmapImage;
                     }
                     ToolTip toolTip = new ToolTip();
-                    toolTip.Content = e.videoName;
+                    toolTip.Content = replacement.videoName;
                     v.ToolTip = toolTip;
-                    v.videoName = e.videoName;
+                    v.videoName = replacement.videoName;
                 }
                
                 //show the trash icon
@@ -853,15 +853,15 @@ namespace projectLibraryNS {
             //note this function hides the master controls until it is done!
             if (openWindow.ShowDialog()) {
                 for (int i = 0; i < openWindow.addVideosToProject.Count; i++) {
-                    LibraryVideoThumbnail e2 = Library.lstLibraryVideos.ElementAt(openWindow.addVideosToProject[i]);
+                    LibraryVideoThumbnail libraryVideo = Library.lstLibraryVideos.ElementAt(openWindow.addVideosToProject[i]);
 
-                    double length = e2.videoLength;
+                    double length = libraryVideo.videoLength;
                     //Add a thumbnail skeleton, until we have the actual thumbnail image
-                    this.Dispatcher.Invoke(DispatcherPriority.Background, new addThumbnailSkeletonDelegate(addThumbnailSkeletonFromLibrary), e2.videoName, e2.videoFolder, e2.videoFile);
+                    this.Dispatcher.Invoke(DispatcherPriority.Background, new addThumbnailSkeletonDelegate(addThumbnailSkeletonFromLibrary), libraryVideo.videoName, libraryVideo.videoFolder, libraryVideo.videoFile);
                     //update the video count of the project library
                     this.Dispatcher.Invoke(DispatcherPriority.Background, new setControlTextDelegate(setVideoCount), null);
 
-                    this.Dispatcher.Invoke(DispatcherPriority.Normal, new addInfoToThumbnailFromLibraryDelegate(addInfoToThumbnailFromLibrary), e2.videoName, e2.videoFolder, e2.videoFile, null, e2.videoName, length, e2.bits);
+                    this.Dispatcher.Invoke(DispatcherPriority.Normal, new addInfoToThumbnailFromLibraryDelegate(addInfoToThumbnailFromLibrary), libraryVideo.videoName, libraryVideo.videoFolder, libraryVideo.videoFile, null, libraryVideo.videoName, length, libraryVideo.bits);
                 }
                 Library.getInstance().addVideosToProject.Clear();
             }
