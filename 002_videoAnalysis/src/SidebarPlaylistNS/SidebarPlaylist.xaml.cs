@@ -741,15 +741,15 @@ namespace SidebarPlaylistNS
             this.lsbProjectLibrary.Items.Clear();
 
             //get project library
-            StackPanel plTemp = ProjectLibrary.getInstance().stkpanelProjectLibrary;
+            StackPanel libraryPanel = ProjectLibrary.getInstance().stkpanelProjectLibrary;
             
-            for (int k = 0; k < plTemp.Children.Count; k++)
+            for (int k = 0; k < libraryPanel.Children.Count; k++)
             {
                 //video container
                 Canvas cvsVideo = new Canvas();
                 cvsVideo.Height = 18;
 
-                videoThumbnail = (videoThumbnail)plTemp.Children[k];
+                videoThumbnail = (videoThumbnail)libraryPanel.Children[k];
 
                 TextBlock tbkItem = new TextBlock();
                 tbkItem.Text = (k + 1) + ": ";
