@@ -493,7 +493,7 @@ namespace SeekBarNS
                                 {
                                     if (currentBookmark == null || (currentBookmark != null && !currentBookmark.Equals(b)))
                                     {
-                                        BottomBookmarks.getInstance().changeToBookmark((int)bookmarkList.IndexOf(b), false, false, MainWindow.showChapterTitleOSD, false);
+                                        BottomBookmarks.getInstance().changeToBookmark(bookmarkList.IndexOf(b), false, false, MainWindow.showChapterTitleOSD, false);
                                     }
                                     break;
                                 }
@@ -977,7 +977,7 @@ namespace SeekBarNS
                     }
 
                     //Shows different flags
-                    BottomBookmarks.getInstance().changeToBookmark((int)(bookmarkList.IndexOf(currentBookmark)), true, BottomControls.getInstance().btnPlay_isChecked, MainWindow.showChapterTitleOSD, false);
+                    BottomBookmarks.getInstance().changeToBookmark(bookmarkList.IndexOf(currentBookmark), true, BottomControls.getInstance().btnPlay_isChecked, MainWindow.showChapterTitleOSD, false);
 
                     canvGotoGreenFlag.Visibility = Visibility.Hidden;
                 }
