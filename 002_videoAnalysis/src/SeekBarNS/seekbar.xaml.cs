@@ -209,12 +209,9 @@ namespace SeekBarNS
                 bookmarkFlag.Visibility = Visibility.Hidden;
             }
 
-            double duration;
             if (!videoStage.getInstance().currentVideo.NaturalDuration.HasTimeSpan)
                 return -1;
-            duration = videoStage.getInstance().currentVideo.NaturalDuration.TimeSpan.TotalMilliseconds;
-
-            return duration;
+            return videoStage.getInstance().currentVideo.NaturalDuration.TimeSpan.TotalMilliseconds;
         }
 
         /// <summary>
