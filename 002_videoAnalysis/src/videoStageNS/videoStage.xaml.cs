@@ -278,8 +278,8 @@ namespace videoStageNS
 
                 int monitorHeight = System.Windows.Forms.Screen.AllScreens[i].Bounds.Height;
                 int monitorWidth = System.Windows.Forms.Screen.AllScreens[i].Bounds.Width;
-                float desiredRatio0 = ((float)monitorWidth / (float)monitorHeight);
-                if (desiredRatio0 > videoRatio)
+                float monitorRatio = ((float)monitorWidth / (float)monitorHeight);
+                if (monitorRatio > videoRatio)
                 {
                     // Example: a 1920x1080 monitor with a 4:3 video and a 1200x900 main canvas
                     // gives ScaleY = 1080/900 = 1.2 and ScaleX = (1080 * 1.333)/1200 = 1.2.
@@ -308,8 +308,8 @@ namespace videoStageNS
 
                     int monitorHeight = System.Windows.Forms.Screen.AllScreens[i].Bounds.Height;
                     int monitorWidth = System.Windows.Forms.Screen.AllScreens[i].Bounds.Width;
-                    float desiredRatio1 = ((float)monitorWidth / (float)monitorHeight);
-                    if (desiredRatio1 > videoRatio)
+                    float monitorRatio = ((float)monitorWidth / (float)monitorHeight);
+                    if (monitorRatio > videoRatio)
                     {
                         secondaryVideoInkCanvasOverlay.Height = monitorHeight;
                         secondaryVideoInkCanvasOverlay.Width = (monitorHeight * videoRatio);
