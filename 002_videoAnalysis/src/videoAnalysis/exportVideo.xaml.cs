@@ -54,14 +54,14 @@ namespace videoAnalysis
         {
             InitializeComponent();
 
-            System.Windows.Media.LinearGradientBrush bgBrush2 = new System.Windows.Media.LinearGradientBrush();
-            bgBrush2.StartPoint = new Point(0, 0);
-            bgBrush2.EndPoint = new Point(0, 1);
-            bgBrush2.GradientStops.Add(new GradientStop(Color.FromRgb(255, 255, 255), 0.0));
-            bgBrush2.GradientStops.Add(new GradientStop(Color.FromRgb(239, 239, 239), 0.5));
-            bgBrush2.GradientStops.Add(new GradientStop(Color.FromRgb(227, 227, 227), 0.5001));
-            bgBrush2.GradientStops.Add(new GradientStop(Color.FromRgb(236, 236, 236), 1.0));
-            this.Background = bgBrush2;
+            System.Windows.Media.LinearGradientBrush bgBrush = new System.Windows.Media.LinearGradientBrush();
+            bgBrush.StartPoint = new Point(0, 0);
+            bgBrush.EndPoint = new Point(0, 1);
+            bgBrush.GradientStops.Add(new GradientStop(Color.FromRgb(255, 255, 255), 0.0));
+            bgBrush.GradientStops.Add(new GradientStop(Color.FromRgb(239, 239, 239), 0.5));
+            bgBrush.GradientStops.Add(new GradientStop(Color.FromRgb(227, 227, 227), 0.5001));
+            bgBrush.GradientStops.Add(new GradientStop(Color.FromRgb(236, 236, 236), 1.0));
+            this.Background = bgBrush;
 
             this.Title = MultiLanguage.getInstance().getText(137);
             lblConversionStatus.Content = MultiLanguage.getInstance().getText(57);
@@ -139,7 +139,7 @@ namespace videoAnalysis
                 }), null
             );
 
-            string concatfiles2 = "type ";
+            string typeCommand = "type ";
             for (i = 0; i < playlist.playlistItems.Count; i++)
             {               
 
@@ -225,7 +225,7 @@ namespace videoAnalysis
                 if (VideoSettings.stChapterTitleDuration > 0 && !string.IsNullOrEmpty(strBookmarkComment))
                 {
                     string capTransName = addTransition(text, strBookmarkComment, tempFolder,i,useNewExport);
-                    concatfiles2 += " \"" + capTransName + "\" ";
+                    typeCommand += " \"" + capTransName + "\" ";
                     concatfiles += "file '" + capTransName + "'\n";
                 } 
 
@@ -321,7 +321,7 @@ namespace videoAnalysis
                         // example "a_2.mp4" or "a_0.mp4 a_0_0_pause.mp4 a_1.mp4". The same text is
                         // appended to the cmd "type" list as it is.
                         retAVI = exportInk(tempFolder,newfilename, playListStart, playListEnd, thumbnail.m_strokeList, thumbnail.videoWidth, thumbnail.videoHeight, thumbnail.m_textBoxList,useNewExport);
-                        concatfiles2 += " " + retAVI + " ";
+                        typeCommand += " " + retAVI + " ";
                         retAVI = retAVI.Trim();
                         // The returned names are split on a closing quote followed by a space.
                         // Each piece is rewritten with single quotes, which is the form the concat
@@ -352,7 +352,7 @@ namespace videoAnalysis
                 {
                     // Without ink, the plain converted file is listed by its name only, because
                     // both joins run with tempFolder as the working directory.
-                    concatfiles2 += " \"" + System.IO.Path.GetFileName(retAVI) + "\" ";
+                    typeCommand += " \"" + System.IO.Path.GetFileName(retAVI) + "\" ";
                     concatfiles += "file '" + System.IO.Path.GetFileName(retAVI) + "'\n";
                 }
                 
@@ -387,7 +387,7 @@ namespace videoAnalysis
                 else
                 {
                     /** Slow option (one stage with pipe) **/
-                    myPSI2.Arguments = "/c \"" + concatfiles2 + "| \"" + MainWindow.FFMPEGDir + "ffmpeg.exe\" -i - -deinterlace -vcodec msmpeg4v2 -qscale 4" +
+                    myPSI2.Arguments = "/c \"" + typeCommand + "| \"" + MainWindow.FFMPEGDir + "ffmpeg.exe\" -i - -deinterlace -vcodec msmpeg4v2 -qscale 4" +
                         " -acodec ac3 -ac 2 -ab 128k -ar 44100 -async 1 -y \"" +
                         destFullPath + "\"\"";
 
@@ -410,7 +410,7 @@ namespace videoAnalysis
                 }
                 else
                 {
-                    myPSI2.Arguments = "/c \"" + concatfiles2 + "| \"" + MainWindow.FFMPEGDir + "ffmpeg.exe\" -i - -vcodec msmpeg4v2 -qscale 4" +
+                    myPSI2.Arguments = "/c \"" + typeCommand + "| \"" + MainWindow.FFMPEGDir + "ffmpeg.exe\" -i - -vcodec msmpeg4v2 -qscale 4" +
                         " -acodec ac3 -ac 2 -ab 128k -ar 44100 -async 1 -y \"" +
                         destFullPath + "\"\"";
                 }
@@ -455,8 +455,8 @@ namespace videoAnalysis
                 if (!ffmpegProcessHandler.HasExited)
                 {
 // kill ffmpeg
-                    Process[] p2 = Process.GetProcessesByName("cmd");
-                    foreach(Process procHandler in p2)
+                    Process[] cmdProcesses = Process.GetProcessesByName("cmd");
+                    foreach(Process procHandler in cmdProcesses)
                     {
                         if (procHandler.Id == ffmpegProcessHandler.Id) continue;
                         if (getParentProcessId(procHandler) == ffmpegProcessHandler.Id) procHandler.Kill();
@@ -889,11 +889,11 @@ namespace videoAnalysis
                 int x_overlayFile =0, y_overlayFile =0; 
                 inputList += " -i " + image;
 
-                string str2 = "", filterStr = "", delim = "";
+                string inputLabels = "", filterStr = "", delim = "";
                 if (i == 1)
-                    str2 = " [0:v][1:v] ";
+                    inputLabels = " [0:v][1:v] ";
                 else
-                    str2 = "[tmp][" + i + ":v]";
+                    inputLabels = "[tmp][" + i + ":v]";
 
                 {
                     // Times are truncated to three decimals so that the same value written here,
@@ -916,7 +916,7 @@ namespace videoAnalysis
                      
                     
                 }
-                overlayFilter += str2 + filterStr + delim;
+                overlayFilter += inputLabels + filterStr + delim;
                 i++;
             }
 
@@ -1048,8 +1048,8 @@ namespace videoAnalysis
 
                 // The placeholder text must match splitVideo's "{" + time + "}" exactly, which is
                 // why both sides use the same truncation and invariant culture.
-                string time2 = "{" + timeTruncated.ToString(CultureInfo.InvariantCulture) + "}";
-                concatList = concatList.Replace(time2, outputPauseName);
+                string placeholder = "{" + timeTruncated.ToString(CultureInfo.InvariantCulture) + "}";
+                concatList = concatList.Replace(placeholder, outputPauseName);
                 i1++;
             }
 
@@ -1853,8 +1853,8 @@ namespace videoAnalysis
                 if (!ffmpegProcessHandler.HasExited)
                 {
                     // kill ffmpeg
-                    Process[] p2 = Process.GetProcessesByName("cmd");
-                    foreach (Process procHandler in p2)
+                    Process[] cmdProcesses = Process.GetProcessesByName("cmd");
+                    foreach (Process procHandler in cmdProcesses)
                     {
                         if (procHandler.Id == ffmpegProcessHandler.Id) continue;
                         if (getParentProcessId(procHandler) == ffmpegProcessHandler.Id) procHandler.Kill();
@@ -1880,17 +1880,17 @@ namespace videoAnalysis
 
                 try
                 {
-                    int i1 = -1;
+                    int folderIndex = -1;
                     do
                     {
-                        i1++;
+                        folderIndex++;
                     }
-                    while (Directory.Exists(MainWindow.libraryPath + "temp\\Export_" + i1.ToString("D2")));
+                    while (Directory.Exists(MainWindow.libraryPath + "temp\\Export_" + folderIndex.ToString("D2")));
 
 
-                    // The loop stops at the first missing index, so i1 - 1 is the highest existing
+                    // The loop stops at the first missing index, so folderIndex - 1 is the highest existing
                     // folder. This assumes it belongs to this export.
-                    string tempFolder = MainWindow.libraryPath + "temp\\Export_" + (i1 - 1).ToString("D2") + "\\";
+                    string tempFolder = MainWindow.libraryPath + "temp\\Export_" + (folderIndex - 1).ToString("D2") + "\\";
                     if (Directory.Exists(tempFolder))
                         Directory.Delete(tempFolder, true);
                 }
@@ -1930,8 +1930,8 @@ namespace videoAnalysis
                 if (!ffmpegProcessHandler.HasExited)
                 {
                     // kill ffmpeg
-                    Process[] p2 = Process.GetProcessesByName("cmd");
-                    foreach (Process procHandler in p2)
+                    Process[] cmdProcesses = Process.GetProcessesByName("cmd");
+                    foreach (Process procHandler in cmdProcesses)
                     {
                         if (procHandler.Id == ffmpegProcessHandler.Id) continue;
                         if (getParentProcessId(procHandler) == ffmpegProcessHandler.Id) procHandler.Kill();
@@ -1956,15 +1956,15 @@ namespace videoAnalysis
                 Thread.Sleep(3000);
                 try
                 {
-                    int i1 = -1;
+                    int folderIndex = -1;
                     do
                     {
-                        i1++;
+                        folderIndex++;
                     }
-                    while (Directory.Exists(MainWindow.libraryPath + "temp\\Export_" + i1.ToString("D2")));
+                    while (Directory.Exists(MainWindow.libraryPath + "temp\\Export_" + folderIndex.ToString("D2")));
 
 
-                    string tempFolder = MainWindow.libraryPath + "temp\\Export_" + (i1 - 1).ToString("D2") + "\\";
+                    string tempFolder = MainWindow.libraryPath + "temp\\Export_" + (folderIndex - 1).ToString("D2") + "\\";
                     if (Directory.Exists(tempFolder))
                         Directory.Delete(tempFolder, true);
                 }
@@ -1979,10 +1979,10 @@ namespace videoAnalysis
 
         private void gdExportVideo_Loaded(object sender, RoutedEventArgs e)
         {
-            System.Windows.Controls.TextBlock lbl1 = new System.Windows.Controls.TextBlock();
-            lbl1.Text = MultiLanguage.getInstance().getText(132) + destFullPath.Substring(destFullPath.LastIndexOf("\\") + 1);
-            lbl1.FontFamily = TopToolbar.getInstance().txtVideoTitle.FontFamily;
-            gbFileConversion.Header = lbl1;
+            System.Windows.Controls.TextBlock headerLabel = new System.Windows.Controls.TextBlock();
+            headerLabel.Text = MultiLanguage.getInstance().getText(132) + destFullPath.Substring(destFullPath.LastIndexOf("\\") + 1);
+            headerLabel.FontFamily = TopToolbar.getInstance().txtVideoTitle.FontFamily;
+            gbFileConversion.Header = headerLabel;
 
             // WPF visuals (InkCanvas, RenderTargetBitmap, DrawingVisual) are built on the export
             // thread, and WPF requires an STA thread for them.
