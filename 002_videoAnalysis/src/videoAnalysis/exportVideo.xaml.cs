@@ -869,7 +869,7 @@ namespace videoAnalysis
 
                 avi_start_Time = (videoText_Start_Time - videoStartTime)/1000; //in s
                 startTimes.Add(avi_start_Time);
-                double avi_duration = (double)(videoText_End_Time - videoText_Start_Time)/1000;  //in s
+                double avi_duration = (videoText_End_Time - videoText_Start_Time)/1000;  //in s
                 // A zero-length window would never be enabled, so it gets 0.1 s.
                 if (avi_duration == 0)
                 {
@@ -990,7 +990,7 @@ namespace videoAnalysis
 
             foreach (double startTime in pauseTimeList)
             {
-                double time = (double)startTime;
+                double time = startTime;
                 double timeTruncated = Math.Truncate(time * 1000) / 1000;
 
                 string imageName = "temp_image" + i1 + ".png";
@@ -1080,7 +1080,7 @@ namespace videoAnalysis
 
             foreach (double startTime2 in startTimes)
             {
-                double startTime = (double) startTime2;
+                double startTime = startTime2;
 
                 endTime =Math.Truncate(endTime * 1000) / 1000;
                 double duration = Math.Truncate((startTime - endTime) * 1000) / 1000;
