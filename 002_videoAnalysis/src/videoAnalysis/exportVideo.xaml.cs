@@ -629,8 +629,7 @@ namespace videoAnalysis
             do
             {
                 Thread.Sleep(100);
-                float iV = (float)videoWidth;
-                initialRatio = iV / (float)videoHeight;
+                initialRatio = (float)videoWidth / (float)videoHeight;
                 count--;
             } while (float.IsNaN(initialRatio) && count>0);
 
@@ -990,8 +989,7 @@ namespace videoAnalysis
 
             foreach (double startTime in pauseTimeList)
             {
-                double time = startTime;
-                double timeTruncated = Math.Truncate(time * 1000) / 1000;
+                double timeTruncated = Math.Truncate(startTime * 1000) / 1000;
 
                 string imageName = "temp_image" + i1 + ".png";
                 
@@ -1280,8 +1278,7 @@ namespace videoAnalysis
             do
             {
                 Thread.Sleep(100);
-                float iV = (float)videoWidth;
-                initialRatio = iV / (float)videoHeight;
+                initialRatio = (float)videoWidth / (float)videoHeight;
                 count--;
             } while (float.IsNaN(initialRatio) && count > 0);
 
