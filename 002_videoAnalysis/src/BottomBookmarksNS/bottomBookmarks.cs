@@ -863,7 +863,7 @@ namespace BottomBookmarksNS
                 {
                     // The position is divided by 10000 per millisecond, giving milliseconds like
                     // startTime.
-                    currentBookmark.endTime = videoStageNS.videoStage.getInstance().getVideoPosition() / 10000;
+                    currentBookmark.endTime = videoStageNS.videoStage.getInstance().getVideoPosition() / TimeSpan.TicksPerMillisecond;
                     currentBookmark.endRelativeDisplacement = currentBookmark.endTime / t.TotalMilliseconds;
 
                     Canvas.SetLeft(currentBookmark.bookmarkEndFlag, (currentBookmark.endRelativeDisplacement * SeekBarNS.SeekBar.getInstance().progressFrame.Width) - FLAG_WIDTH / 2);
