@@ -815,7 +815,7 @@ namespace SeekBarNS
                         {
                             // TimeSpan ticks are 100 ns, so milliseconds are multiplied by 10000.
                             // The millisecond value is truncated to a whole number first.
-                            videoStage.getInstance().currentVideo.Position = new TimeSpan((long)locationInvert * 10000);
+                            videoStage.getInstance().currentVideo.Position = new TimeSpan((long)locationInvert * TimeSpan.TicksPerMillisecond);
                             recentSeek = true;
                             timerRecentSeek.Start();
                         }
