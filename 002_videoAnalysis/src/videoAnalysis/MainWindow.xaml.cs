@@ -272,7 +272,7 @@ namespace videoAnalysis
                 // The video position is divided by 10000, which converts 100-nanosecond ticks to
                 // milliseconds, assuming getVideoPosition returns ticks. Flags are then cleared
                 // and redrawn from the bookmarks for the new width.
-                SeekBar.getInstance().updateVideoSeekbar(videoStage.getInstance().getVideoPosition() / 10000);
+                SeekBar.getInstance().updateVideoSeekbar(videoStage.getInstance().getVideoPosition() / TimeSpan.TicksPerMillisecond);
                 SeekBar.getInstance().removeAllFlags();
                 BottomBookmarks.getInstance().updateBookmarks();
                 videoStage.getInstance().bestFit();
