@@ -196,7 +196,7 @@ namespace videoAnalysis
             {
                 // The fade window is 10,000,000 ticks per second. With endTime at 20 s
                 // (200,000,000 ticks) and a 2 s fade, the box is removed after 220,000,000.
-                if (currentTime > tb.endTime + 10000000 * VideoSettings.stLaserFadeOutDuration)
+                if (currentTime > tb.endTime + TimeSpan.TicksPerSecond * VideoSettings.stLaserFadeOutDuration)
                 {
                     removeTbFromCanvas(tb);
                     tb.m_isAnimating = false;
