@@ -33,7 +33,7 @@ namespace videoAnalysis.Utils
             // Time is in 100 ns ticks, so 10,000,000 is one second. Integer division happens
             // before the multiply by 255, so alpha drops in whole-duration steps from 255 straight
             // to 0, and a negative elapsed time clamps to 255.
-            byte alpha = (byte)Math.Min(255, Math.Max(255 - (int)((currentTime - lifeTime) / ((long)10000000 * VideoSettings.stLaserFadeOutDuration) * 255), 0));
+            byte alpha = (byte)Math.Min(255, Math.Max(255 - (int)((currentTime - lifeTime) / (TimeSpan.TicksPerSecond * VideoSettings.stLaserFadeOutDuration) * 255), 0));
 
             // The RGB values are read before the color is replaced, so only the alpha changes.
             byte oldTransparencyR = canvasStroke.DrawingAttributes.Color.R;
