@@ -580,7 +580,7 @@ namespace videoAnalysis
 
             foreach (var item in tbDictionary)
             {
-                if ((Math.Truncate(Convert.ToDouble(item.Value[0].m_startTime) / 10000) >= Math.Truncate(videoStartTime)) && (Math.Truncate(Convert.ToDouble(item.Value[0].m_startTime) / 10000) < Math.Truncate(videoEndTime)))
+                if ((Math.Truncate(Convert.ToDouble(item.Value[0].m_startTime) / TimeSpan.TicksPerMillisecond) >= Math.Truncate(videoStartTime)) && (Math.Truncate(Convert.ToDouble(item.Value[0].m_startTime) / TimeSpan.TicksPerMillisecond) < Math.Truncate(videoEndTime)))
                 {
                     tbMatrix.Add(item.Value);
                 }
@@ -603,7 +603,7 @@ namespace videoAnalysis
 
             foreach (var item in strokeDictionary)
             {
-                if ((Math.Truncate(Convert.ToDouble(item.Value[0].GetPropertyData(inkList.GUID_startTime)) / 10000)  >= Math.Truncate(videoStartTime)) && (Math.Truncate(Convert.ToDouble(item.Value[0].GetPropertyData(inkList.GUID_startTime)) / 10000) < Math.Truncate(videoEndTime)))
+                if ((Math.Truncate(Convert.ToDouble(item.Value[0].GetPropertyData(inkList.GUID_startTime)) / TimeSpan.TicksPerMillisecond)  >= Math.Truncate(videoStartTime)) && (Math.Truncate(Convert.ToDouble(item.Value[0].GetPropertyData(inkList.GUID_startTime)) / TimeSpan.TicksPerMillisecond) < Math.Truncate(videoEndTime)))
                 {
                     strokeMatrix.Add(item.Value);
                 }
@@ -776,7 +776,7 @@ namespace videoAnalysis
                     // strokes use their own end time.
                     if (stPause)
                     {
-                        endTimestr = ((VideoSettings.stLaserFadeOutDuration * 10000000) + (long)strokeList[0].GetPropertyData(inkList.GUID_startTime)).ToString(CultureInfo.InvariantCulture);
+                        endTimestr = ((VideoSettings.stLaserFadeOutDuration * TimeSpan.TicksPerSecond) + (long)strokeList[0].GetPropertyData(inkList.GUID_startTime)).ToString(CultureInfo.InvariantCulture);
                     }
                     else
                         endTimestr = ((long)strokeList[0].GetPropertyData(inkList.GUID_endTime)).ToString(CultureInfo.InvariantCulture);
@@ -861,8 +861,8 @@ namespace videoAnalysis
                 // The name fields are ticks. /10000 gives ms, and further down /1000 gives seconds
                 // relative to the segment start. For example, a start of 52,000,000 ticks in a
                 // segment starting at 3000 ms gives 5200 ms, which is 2.2 s.
-                videoText_Start_Time = Convert.ToDouble(image.Split('_')[1])/10000; // in ms
-                videoText_End_Time = Convert.ToDouble(image.Split('_')[2])/10000; // in ms
+                videoText_Start_Time = Convert.ToDouble(image.Split('_')[1])/TimeSpan.TicksPerMillisecond; // in ms
+                videoText_End_Time = Convert.ToDouble(image.Split('_')[2])/TimeSpan.TicksPerMillisecond; // in ms
 
                 /* The overlaid video starts after the vide selected has started (useful when a video select does not start at the first frame)*/
 
@@ -973,7 +973,7 @@ namespace videoAnalysis
                 // The fourth name field is "True" or "False", taken from the text before ".png".
                 if (Convert.ToBoolean(image.Split('_')[3].Split('.')[0]))
                 {
-                    double startTime = Convert.ToDouble(image.Split('_')[1]) / 10000;
+                    double startTime = Convert.ToDouble(image.Split('_')[1]) / TimeSpan.TicksPerMillisecond;
                     startTime = (startTime - videoStartTime) / 1000;
                     // The list is de-duplicated because ink and text with the same start time
                     // would otherwise produce two identical pauses.
@@ -1380,7 +1380,7 @@ namespace videoAnalysis
 
                 if (stPause)
                 {
-                    endTimestr = ((VideoSettings.stLaserFadeOutDuration * 10000000) + (long)tbList[0].m_startTime).ToString(CultureInfo.InvariantCulture);
+                    endTimestr = ((VideoSettings.stLaserFadeOutDuration * TimeSpan.TicksPerSecond) + (long)tbList[0].m_startTime).ToString(CultureInfo.InvariantCulture);
                 }
                 else
                     endTimestr = tbList[0].endTime.ToString(CultureInfo.InvariantCulture);
@@ -1756,7 +1756,7 @@ namespace videoAnalysis
                                     // so DateTime can split them into h/m/s. This only holds below
                                     // 24 hours, because the day part is never shown.
                                     DateTime remainingTime = new DateTime((long)
-                                    (remainingTimeInSec * elapsedTime * (double)10000000));
+                                    (remainingTimeInSec * elapsedTime * (double)TimeSpan.TicksPerSecond));
                                     lblRemainingTime.Content = remainingTime.Hour + "h " + remainingTime.Minute + "m " + remainingTime.Second + "s";
                                 }
                             }
