@@ -792,8 +792,8 @@ namespace videoStageNS
                 currentTime = (long)this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, (Func<object, long>)((_) => videoStage.getInstance().getVideoPosition()), null);
                 // Ticks are 10,000,000 per second. Example: start at 5 s, 2 s duration and 1 s
                 // fade give the fade a start at 7 s and an end at 8 s.
-                long fullLifeTime = startTime + (long)((VideoSettings.pauseVideo)? 0:VideoSettings.stLaserDuration * 10000000) + (long)(fadeoutTime * 10000000);
-                long startFadeOutTime = startTime + (long)((VideoSettings.pauseVideo) ? 0 : VideoSettings.stLaserDuration * 10000000);
+                long fullLifeTime = startTime + (long)((VideoSettings.pauseVideo)? 0:VideoSettings.stLaserDuration * TimeSpan.TicksPerSecond) + (long)(fadeoutTime * TimeSpan.TicksPerSecond);
+                long startFadeOutTime = startTime + (long)((VideoSettings.pauseVideo) ? 0 : VideoSettings.stLaserDuration * TimeSpan.TicksPerSecond);
 
                 Stroke canvasStroke = RenderAnimatedStroke(s, i, currentTime, fullLifeTime);
 
@@ -1601,7 +1601,7 @@ namespace videoStageNS
         /// </summary>
         public void MediaSeekDelta(int seconds)
         {
-            long delta = seconds * 10000000L;
+            long delta = seconds * TimeSpan.TicksPerSecond;
 
             if (this.currentVideo != null)
             {
