@@ -76,10 +76,10 @@ public class PDFGenerator {
 			// Waits until the file has loaded before its texture size and bytes are read.
 			yield return www;
 
-			pdfPage myF = myDoc.addPage(www.texture.height, www.texture.width);
+			pdfPage page = myDoc.addPage(www.texture.height, www.texture.width);
 			Debug.Log("page: " + files[i]);
 
-			myF.addImage(www.bytes , 0, 0, www.texture.height, www.texture.width);
+			page.addImage(www.bytes , 0, 0, www.texture.height, www.texture.width);
 
 			// Freeing each page's texture and unused assets keeps memory from growing with the
 			// file count.
