@@ -141,7 +141,7 @@ public class AVWriterUnity : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.OSXPlayer)
         {
-            _appendFrameFromImage(a_ImageBuffer, (uint)(a_BufferLength), a_FrameTimeInMilliseconds);
+            _appendFrameFromImage(a_ImageBuffer, a_BufferLength, a_FrameTimeInMilliseconds);
         }
     }
 
