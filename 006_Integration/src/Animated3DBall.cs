@@ -37,7 +37,7 @@ public class Animated3DBall : Animated3DObject
 	/// </summary>
 	public static float MAX_SPEED => QualityDefines.Animations3DSettings.ballMaxSpeed / 3.6f * 2;
 
-	private static int MAX_HEIGHT => (int)(QualityDefines.Animations3DSettings.maxHeight * 2);
+	private static int MAX_HEIGHT => QualityDefines.Animations3DSettings.maxHeight * 2;
 
 	/// <summary>
 	/// Negative, so upward launch speeds are positive and the formulas in CreateBallCurve divide by
