@@ -192,7 +192,7 @@ public class AnimatedPlayerFrameModel
 	{
 		Vector3[] a_HeadPoints;
 		// The offset scales with the stroke width, so thicker lines get wider-spaced doubles.
-		Stroke stroke = InkUtils.CreateArrowInStroke(m_AnimationStroke.m_SpacePoints, a_Ink.Ink, m_AnimationStroke.m_AssociatedStroke.DrawingAttributes, a_Ink.m_InkCollector, (float)InkUtils.SCREEN_DOUBLELINE_DISPLACEMENT * m_AnimationStroke.m_AssociatedStroke.DrawingAttributes.Width * (Stroke.InkWidthScale * Main.scaleRatio), out a_HeadPoints);
+		Stroke stroke = InkUtils.CreateArrowInStroke(m_AnimationStroke.m_SpacePoints, a_Ink.Ink, m_AnimationStroke.m_AssociatedStroke.DrawingAttributes, a_Ink.m_InkCollector, InkUtils.SCREEN_DOUBLELINE_DISPLACEMENT * m_AnimationStroke.m_AssociatedStroke.DrawingAttributes.Width * (Stroke.InkWidthScale * Main.scaleRatio), out a_HeadPoints);
 		List<Stroke> list = InkUtils.CreateDoubleLineStroke(m_AnimationStroke.m_SpacePoints, a_Ink.Ink, m_AnimationStroke.m_AssociatedStroke.DrawingAttributes, a_Ink.m_InkCollector, m_AnimationStroke.m_AssociatedStroke.DrawingAttributes.Width * (Stroke.InkWidthScale * Main.scaleRatio), a_HeadPoints);
 		if (list != null && list.Count > 0)
 		{
