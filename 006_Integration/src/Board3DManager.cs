@@ -1302,8 +1302,8 @@ public class Board3DManager : MonoBehaviour
         // 2D collider; the y fraction is measured down from its top edge, and Abs keeps it
         // positive. Example: if min.x is -10 and size.x is 20, then x = 0 gives a fraction of 0.5,
         // which lands at the middle of the 3D field's width.
-        propDist.x = (float) (point2d.x - BoardManager.m_LastColliderBounds.min.x) / (float)BoardManager.m_LastColliderBounds.size.x;
-        propDist.y = (float) Mathf.Abs(((point2d.y - BoardManager.m_LastColliderBounds.max.y) / (float)BoardManager.m_LastColliderBounds.size.y));
+        propDist.x = (float) (point2d.x - BoardManager.m_LastColliderBounds.min.x) / BoardManager.m_LastColliderBounds.size.x;
+        propDist.y = Mathf.Abs(((point2d.y - BoardManager.m_LastColliderBounds.max.y) / BoardManager.m_LastColliderBounds.size.y));
 
         point3d.x = m_ColliderX + propDist.x * m_ColliderWidth;
         // Every caller shown passes isPlayer false, so placed objects start at y 0 and are lifted
@@ -1343,8 +1343,8 @@ public class Board3DManager : MonoBehaviour
         // board whose y grows upward.
         propDist.y = (point3d.z / Z_OFFSET_FACTOR - m_ColliderY) / m_ColliderHeight;
         
-        point2d.x = (float) propDist.x * (float)BoardManager.m_LastColliderBounds.size.x + (float) BoardManager.m_LastColliderBounds.min.x;
-        point2d.y = (float) propDist.y * (float)BoardManager.m_LastColliderBounds.size.y + (float) BoardManager.m_LastColliderBounds.max.y;
+        point2d.x = propDist.x * BoardManager.m_LastColliderBounds.size.x + BoardManager.m_LastColliderBounds.min.x;
+        point2d.y = propDist.y * BoardManager.m_LastColliderBounds.size.y + BoardManager.m_LastColliderBounds.max.y;
 
         return point2d;
     }
