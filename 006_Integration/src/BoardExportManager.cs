@@ -1832,8 +1832,8 @@ public class BoardExportManager
 
         if (isVertical)
         {
-            l_camera[0] = ((UnityEngine.GameObject)GameObject.Find("ThumbCameraVertical")).GetComponent<Camera>();
-            l_camera[0].transform.position = ((UnityEngine.GameObject)GameObject.Find("ThumbCamera")).transform.position;
+            l_camera[0] = GameObject.Find("ThumbCameraVertical").GetComponent<Camera>();
+            l_camera[0].transform.position = GameObject.Find("ThumbCamera").transform.position;
             // 0.765625 is 49/64, so a 1024-pixel height gives a 784-pixel width. The objects are
             // rotated for the vertical view before capture and rotated back afterwards.
             float vertical_ratio = 0.765625f;
@@ -1894,7 +1894,7 @@ public class BoardExportManager
 
         if (MainButtons.is2DView)
         {
-            cameras.Add(((UnityEngine.GameObject)GameObject.Find(BoardManager.m_CurrentBoardView.m_Camera.GetThumbCameraName(false))).GetComponent<Camera>());
+            cameras.Add(GameObject.Find(BoardManager.m_CurrentBoardView.m_Camera.GetThumbCameraName(false)).GetComponent<Camera>());
 
             yield return Main.Instance.StartCoroutine(ExportSshotToPathStandaloneCoroutine(cameras, false, false, path));
         }
@@ -1920,7 +1920,7 @@ public class BoardExportManager
 
         if (MainButtons.is2DView)
         {
-            cameras.Add(((UnityEngine.GameObject)GameObject.Find(BoardManager.m_CurrentBoardView.m_Camera.GetThumbCameraName(false))).GetComponent<Camera>());
+            cameras.Add(GameObject.Find(BoardManager.m_CurrentBoardView.m_Camera.GetThumbCameraName(false)).GetComponent<Camera>());
             yield return Main.Instance.StartCoroutine(ExportSshotToPathStandaloneCoroutine(cameras, screenRes, false, null, false, callback));
         }
         else
@@ -1985,8 +1985,8 @@ public class BoardExportManager
 
         if (isVertical)
         {
-            l_camera[0] = ((UnityEngine.GameObject)GameObject.Find("ThumbCameraVertical")).GetComponent<Camera>();
-            l_camera[0].transform.position = ((UnityEngine.GameObject)GameObject.Find("ThumbCamera")).transform.position;
+            l_camera[0] = GameObject.Find("ThumbCameraVertical").GetComponent<Camera>();
+            l_camera[0].transform.position = GameObject.Find("ThumbCamera").transform.position;
             aspect = 0.765625f;
             l_camera[0].aspect = aspect;
 
@@ -2257,7 +2257,7 @@ public class BoardExportManager
 		{
 			if (is2D)
 			{
-                l_Camera = ((UnityEngine.GameObject)GameObject.Find(BoardManager.m_CurrentBoardView.m_Camera.GetThumbCameraName(false))).GetComponent<Camera>();
+                l_Camera = GameObject.Find(BoardManager.m_CurrentBoardView.m_Camera.GetThumbCameraName(false)).GetComponent<Camera>();
 			}
 			else
 			{
@@ -2280,7 +2280,7 @@ public class BoardExportManager
             yield return 0;
         }
 
-        int with = (int)DocumentExportManager.documentCamera.pixelWidth;
+        int with = DocumentExportManager.documentCamera.pixelWidth;
         int height = (int)(DocumentExportManager.documentCamera.pixelWidth / DocumentExportManager.documentCamera.aspect);
         int maxHeight;
         int minHeight;
@@ -2467,11 +2467,11 @@ public class BoardExportManager
         Camera boardCamera;
         if (isVertical)
         {
-            boardCamera = ((UnityEngine.GameObject)GameObject.Find(SportsPositions.CameraThumbs[0])).GetComponent<Camera>();
+            boardCamera = GameObject.Find(SportsPositions.CameraThumbs[0]).GetComponent<Camera>();
         }
         else
         {
-            boardCamera = ((UnityEngine.GameObject)GameObject.Find(BoardManager.m_CurrentBoardView.m_Camera.GetThumbCameraName(false))).GetComponent<Camera>();
+            boardCamera = GameObject.Find(BoardManager.m_CurrentBoardView.m_Camera.GetThumbCameraName(false)).GetComponent<Camera>();
         }
         Texture2D boardScreenshot = GenerateScreenshot(boardCamera, false);
         
