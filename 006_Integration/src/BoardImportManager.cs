@@ -92,7 +92,7 @@ public class BoardImportManager
 			{
 				for (int j=0; j<animationIndexes.Length; j++) {
 					if (animationIndexes[j] == i) {
-						ImportBoard ((BoardView)m_LoadedProject.m_AnimatedBoards[i]);
+						ImportBoard (m_LoadedProject.m_AnimatedBoards[i]);
 						yield return 0;
 						break;
 					}
@@ -164,7 +164,7 @@ public class BoardImportManager
 		{
 			string[] boards = new string[m_LoadedProject.m_AnimatedBoards.Count];
 			for (int i=0;i<m_LoadedProject.m_AnimatedBoards.Count;i++) {
-				boards[i] = ((BoardView)m_LoadedProject.m_AnimatedBoards[i]).m_BoardName;
+				boards[i] = m_LoadedProject.m_AnimatedBoards[i].m_BoardName;
 			}
 			return boards;
 		}
@@ -523,7 +523,7 @@ public class BoardImportManager
 	{
 		
 		for (int i=0; i<a_TeamView.m_TeamModel.m_PlayerModelList.Count; i++) {
-			PlayerModel playerModel = (PlayerModel)a_TeamView.m_TeamModel.m_PlayerModelList [i];
+			PlayerModel playerModel = a_TeamView.m_TeamModel.m_PlayerModelList [i];
 			if (i < a_TeamView.m_PlayerViewList.Count) {
 				if (a_TeamView.m_PlayerViewList [i].m_ObjectModel != playerModel) {	
 					a_TeamView.AddPlayerViewFromPlayerModel (a_BoardView is AnimatedBoardView, playerModel, i);
