@@ -463,7 +463,7 @@ public class BoardManager
         AnimatedBoardView l_AnimatedBoardView = new AnimatedBoardView(m_InitialTeam1Model, m_InitialTeam2Model);
         BoardManager.AddAnimationBoardView(l_AnimatedBoardView);
 
-        AnimatedBoardView l_ClonedAnimatedBoardView = (AnimatedBoardView)AnimatedBoardManager.CloneAnimatedBoard(l_AnimatedBoardView, false);
+        AnimatedBoardView l_ClonedAnimatedBoardView = AnimatedBoardManager.CloneAnimatedBoard(l_AnimatedBoardView, false);
         BoardManager.SelectBoard(1);
         l_ClonedAnimatedBoardView.UpdateThumbnail();
 
@@ -2195,7 +2195,7 @@ public class BoardManager
         BoardManager.AddBoardView(BoardManager.CreateBoardViewFromBoardView(l_RegularBoardView, true, true, false, false, false));
         AnimatedBoardView l_AnimatedBoardView = new AnimatedBoardView(BoardManager.m_CurrentTeam1Model, BoardManager.m_CurrentTeam2Model);
         BoardManager.AddAnimationBoardView(l_AnimatedBoardView);
-        AnimatedBoardView l_AnimatedClonedBoardView = (AnimatedBoardView)AnimatedBoardManager.CloneAnimatedBoard(l_AnimatedBoardView, false);
+        AnimatedBoardView l_AnimatedClonedBoardView = AnimatedBoardManager.CloneAnimatedBoard(l_AnimatedBoardView, false);
         BoardManager.SelectBoard(1);
         l_AnimatedClonedBoardView.UpdateThumbnail();
 
