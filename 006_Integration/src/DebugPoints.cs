@@ -36,7 +36,7 @@ public class DebugPoints : MonoBehaviour
             foreach (var point in debugPointsList)
             {
                 // The Z offset places the spheres on the ink layer's plane.
-                Gizmos.DrawSphere(new Vector3(pos.x + point.X * size.x, pos.y - point.Y * size.y, pos.z - (float)InkOverlay.DEFAULT_Z), gizmoSize);
+                Gizmos.DrawSphere(new Vector3(pos.x + point.X * size.x, pos.y - point.Y * size.y, pos.z - InkOverlay.DEFAULT_Z), gizmoSize);
             }
             count++;
         }
