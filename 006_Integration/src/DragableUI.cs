@@ -37,8 +37,8 @@ public class DragableUI : MonoBehaviour, IBeginDragHandler, IDragHandler {
         Vector3 pos = rectTransform.localPosition;
 
         // Limits subtract the panel's own rect so its edges, not its pivot, stay inside the area.
-        Vector3 minPosition = dragArea.rect.min - (Vector2)rectTransform.rect.min;
-        Vector3 maxPosition = dragArea.rect.max - (Vector2)rectTransform.rect.max;
+        Vector3 minPosition = dragArea.rect.min - rectTransform.rect.min;
+        Vector3 maxPosition = dragArea.rect.max - rectTransform.rect.max;
 
         pos.x = Mathf.Clamp(rectTransform.localPosition.x, minPosition.x, maxPosition.x);
         pos.y = Mathf.Clamp(rectTransform.localPosition.y, minPosition.y, maxPosition.y);
