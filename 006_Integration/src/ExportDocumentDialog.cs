@@ -146,7 +146,7 @@ public class ExportDocumentDialog : DefaultDialogController
 
 		// The current board's file name without its extension is suggested as the document name.
 		// An unsaved board gets an empty suggestion.
-		string fn = (string.IsNullOrEmpty(BoardManager.m_CurrentBoardFile))? "": Path.GetFileNameWithoutExtension(BoardManager.m_CurrentBoardFile) as string;
+		string fn = (string.IsNullOrEmpty(BoardManager.m_CurrentBoardFile))? "": Path.GetFileNameWithoutExtension(BoardManager.m_CurrentBoardFile);
 
 		DialogController.Instance.OpenTextInputDialog(DravatiaText.NAME_LABEL, fn, false, DocumentNameInputCallback,DocumentNameValidator);
 	}
