@@ -1192,7 +1192,7 @@ public class FileDialog : DefaultDialogController
 
     ListFolder InstantiateNewFolder()
     {
-        ListFolder listFolder = (ListFolder)Instantiate(folderPrefab);
+        ListFolder listFolder = Instantiate(folderPrefab);
         listFolder.transform.SetParent(folderGrid.transform);
         listFolder.parentScroll = folderScroll;
         listFolder.fileDialog = this;
@@ -1209,7 +1209,7 @@ public class FileDialog : DefaultDialogController
 
     ListFile InstantiateNewFile()
     {
-        ListFile listFile = (ListFile)Instantiate(filePrefab);
+        ListFile listFile = Instantiate(filePrefab);
         listFile.transform.SetParent(fileGrid.transform);
         listFile.parentScroll = fileScroll;
         listFile.fileDialog = this;
