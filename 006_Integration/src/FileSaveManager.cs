@@ -772,7 +772,7 @@ public class FileSaveManager{
                 // X is made relative to the collider origin, divided by the collider width,
                 // rounded to 3 places and then scaled. Example: position 350, collider X 100 and
                 // width 500 give 0.5, which is then multiplied by a_MultiplierX.
-                float l_NormalizedX = ((float)(a_PlayerView.m_PositionX - BoardManager.m_ColliderX) / (float)BoardManager.m_ColliderWidth);
+                float l_NormalizedX = ((float)(a_PlayerView.m_PositionX - BoardManager.m_ColliderX) / BoardManager.m_ColliderWidth);
                 l_NormalizedX = (float)System.Math.Round(l_NormalizedX, 3);
                 l_NormalizedX *= FileManagerSettings.a_MultiplierX;
                 xmlTW.WriteValue(l_NormalizedX.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
@@ -781,14 +781,14 @@ public class FileSaveManager{
                 xmlTW.WriteStartAttribute("Y");
                 // Y uses the absolute distance from the collider origin, so the sign of the axis
                 // direction is dropped before dividing by the height.
-                float l_NormalizedY = ((float)System.Math.Abs(a_PlayerView.m_PositionY - BoardManager.m_ColliderY) / (float)BoardManager.m_ColliderHeight);
+                float l_NormalizedY = ((float)System.Math.Abs(a_PlayerView.m_PositionY - BoardManager.m_ColliderY) / BoardManager.m_ColliderHeight);
                 l_NormalizedY = (float)System.Math.Round(l_NormalizedY, 3);
                 l_NormalizedY *= FileManagerSettings.a_MultiplierY;
                 xmlTW.WriteValue(l_NormalizedY.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
                 xmlTW.WriteEndAttribute();
 
                 xmlTW.WriteStartAttribute("A"/*Angle*/);
-                float l_NormalizedAngle = (float)a_PlayerView.m_Angle;
+                float l_NormalizedAngle = a_PlayerView.m_Angle;
                 l_NormalizedAngle = (float)System.Math.Round(l_NormalizedAngle, 3);
                 xmlTW.WriteValue(l_NormalizedAngle.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
                 xmlTW.WriteEndAttribute();
@@ -867,21 +867,21 @@ public class FileSaveManager{
             xmlTW.WriteEndAttribute();
 
             xmlTW.WriteStartAttribute("X");
-            float l_NormalizedX = ((float)(a_ObjectView.m_PositionX - BoardManager.m_ColliderX) / (float)BoardManager.m_ColliderWidth);
+            float l_NormalizedX = ((float)(a_ObjectView.m_PositionX - BoardManager.m_ColliderX) / BoardManager.m_ColliderWidth);
             l_NormalizedX = (float)System.Math.Round(l_NormalizedX, 3);
             l_NormalizedX *= FileManagerSettings.a_MultiplierX;
             xmlTW.WriteValue(l_NormalizedX.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
             xmlTW.WriteEndAttribute();
 
             xmlTW.WriteStartAttribute("Y");
-            float l_NormalizedY = ((float)System.Math.Abs(a_ObjectView.m_PositionY - BoardManager.m_ColliderY) / (float)BoardManager.m_ColliderHeight);
+            float l_NormalizedY = ((float)System.Math.Abs(a_ObjectView.m_PositionY - BoardManager.m_ColliderY) / BoardManager.m_ColliderHeight);
             l_NormalizedY = (float)System.Math.Round(l_NormalizedY, 3);
             l_NormalizedY *= FileManagerSettings.a_MultiplierY;
             xmlTW.WriteValue(l_NormalizedY.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
             xmlTW.WriteEndAttribute();
 
             xmlTW.WriteStartAttribute("A"/*Angle*/);
-            float l_NormalizedAngle = (float)a_ObjectView.m_Angle;
+            float l_NormalizedAngle = a_ObjectView.m_Angle;
             l_NormalizedAngle = (float)System.Math.Round(l_NormalizedAngle, 3);
             xmlTW.WriteValue(l_NormalizedAngle.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
             xmlTW.WriteEndAttribute();
@@ -903,7 +903,7 @@ public class FileSaveManager{
             if (a_ObjectView.m_ObjectType == OBJECT_TYPE.BALL || a_ObjectView.m_ObjectType == OBJECT_TYPE.LARGE_BALL || a_ObjectView.m_ObjectType == OBJECT_TYPE.SMALL_BALL || a_ObjectView.m_ObjectType == OBJECT_TYPE.REACTION_BALL || a_ObjectView.m_ObjectType == OBJECT_TYPE.HPOLE || a_ObjectView.m_ObjectType == OBJECT_TYPE.WEIGHT || a_ObjectView.m_ObjectType == OBJECT_TYPE.RUGBY_BALL || a_ObjectView.m_ObjectType == OBJECT_TYPE.TENNIS_BALL || a_ObjectView.m_ObjectType == OBJECT_TYPE.VOLLEY_BALL)
             {
                 xmlTW.WriteStartAttribute(FileManagerSettings.OBJECT_VIEW_HEIGHT);
-                float l_Height = (float)a_ObjectView.m_Height;
+                float l_Height = a_ObjectView.m_Height;
                 l_Height = (float)System.Math.Round(l_Height, 3);
 
                 xmlTW.WriteValue(l_Height.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
@@ -1510,7 +1510,7 @@ public class FileSaveManager{
             || a_PlayerView.m_ObjectType == OBJECT_TYPE.REACTION_BALL || a_PlayerView.m_ObjectType == OBJECT_TYPE.WEIGHT || a_PlayerView.m_ObjectType == OBJECT_TYPE.HPOLE)
         {
             xmlTW.WriteStartAttribute(FileManagerSettings.OBJECT_VIEW_HEIGHT);
-            float l_Height = (float)a_PlayerView.m_Height;
+            float l_Height = a_PlayerView.m_Height;
             l_Height = (float)System.Math.Round(l_Height, 3);
 
             xmlTW.WriteValue(l_Height.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
@@ -1618,14 +1618,14 @@ public class FileSaveManager{
             xmlTW.WriteStartAttribute("X");
             // Same normalisation as static boards, but it uses this frame's stored position
             // instead of the live object position.
-            float l_NormalizedX = ((float)(a_PlayerView.m_FrameList[frame].Position.x - BoardManager.m_ColliderX) / (float)BoardManager.m_ColliderWidth);
+            float l_NormalizedX = ((float)(a_PlayerView.m_FrameList[frame].Position.x - BoardManager.m_ColliderX) / BoardManager.m_ColliderWidth);
             l_NormalizedX = (float)System.Math.Round(l_NormalizedX, 3);
             l_NormalizedX *= FileManagerSettings.a_MultiplierX;
             xmlTW.WriteValue(l_NormalizedX.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
             xmlTW.WriteEndAttribute();
 
             xmlTW.WriteStartAttribute("Y");
-            float l_NormalizedY = ((float)System.Math.Abs(a_PlayerView.m_FrameList[frame].Position.y - BoardManager.m_ColliderY) / (float)BoardManager.m_ColliderHeight);
+            float l_NormalizedY = ((float)System.Math.Abs(a_PlayerView.m_FrameList[frame].Position.y - BoardManager.m_ColliderY) / BoardManager.m_ColliderHeight);
             l_NormalizedY = (float)System.Math.Round(l_NormalizedY, 3);
             l_NormalizedY *= FileManagerSettings.a_MultiplierY;
             xmlTW.WriteValue(l_NormalizedY.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
@@ -1659,7 +1659,7 @@ public class FileSaveManager{
             xmlTW.WriteEndAttribute();
 
             xmlTW.WriteStartAttribute("A"/*Angle*/);
-            float l_NormalizedAngle = (float)a_PlayerView.m_FrameList[frame].m_Angle;
+            float l_NormalizedAngle = a_PlayerView.m_FrameList[frame].m_Angle;
             l_NormalizedAngle = (float)System.Math.Round(l_NormalizedAngle, 3);
             xmlTW.WriteValue(l_NormalizedAngle.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
             xmlTW.WriteEndAttribute();
