@@ -170,8 +170,7 @@ public class AnimationAction
 		}
 		// Condition sets are alternatives: the first matching set accepts the action. With an
 		// empty array the result stays true, so the action matches unconditionally.
-		GKBlockingConditions[] array = gkBlockingConditions;
-		foreach (GKBlockingConditions gKBlockingConditions in array)
+		foreach (GKBlockingConditions gKBlockingConditions in gkBlockingConditions)
 		{
 			flag = true;
 			flag = gKBlockingConditions.missesBall == missesBall;
@@ -189,8 +188,7 @@ public class AnimationAction
 
 	public bool CanGKActionBeSetAutomatically(float distance, bool missesBall)
 	{
-		GKBlockingConditions[] array = gkBlockingConditions;
-		foreach (GKBlockingConditions gKBlockingConditions in array)
+		foreach (GKBlockingConditions gKBlockingConditions in gkBlockingConditions)
 		{
 			if (gKBlockingConditions.missesBall == missesBall && distance >= gKBlockingConditions.minDistance * AnimatedBoard3DManager.SPORT_DISTANCE_MULTIPLIER && (distance <= gKBlockingConditions.maxDistance * AnimatedBoard3DManager.SPORT_DISTANCE_MULTIPLIER || gKBlockingConditions.maxDistance == -1f || distance <= gKBlockingConditions.extendedDistance * AnimatedBoard3DManager.SPORT_DISTANCE_MULTIPLIER))
 			{
@@ -218,8 +216,7 @@ public class AnimationAction
 		}
 		// As with goalkeeper conditions, the first set whose every non-ANY value matches wins; an
 		// empty array leaves the result true.
-		AnimationConditions[] array = actionConditions;
-		foreach (AnimationConditions animationConditions in array)
+		foreach (AnimationConditions animationConditions in actionConditions)
 		{
 			flag = true;
 			// Each check only narrows the result when the previous ones passed; ANY skips the
