@@ -16,8 +16,7 @@ public class AnimationActionData : ScriptableObject
 	/// </summary>
 	public void Initialize()
 	{
-		AnimationAction[] array = actions;
-		foreach (AnimationAction animationAction in array)
+		foreach (AnimationAction animationAction in actions)
 		{
 			hash.Add(animationAction.type, animationAction);
 		}
@@ -39,8 +38,7 @@ public class AnimationActionData : ScriptableObject
 	public List<AnimationAction> GetPossibleGKBlock(float distance, bool ballIsMissed, bool movesBackward, bool firstFrame, bool lastFrame, bool mayBeRebound)
 	{
 		List<AnimationAction> list = new List<AnimationAction>();
-		AnimationAction[] array = actions;
-		foreach (AnimationAction animationAction in array)
+		foreach (AnimationAction animationAction in actions)
 		{
 			// Goalkeeper block actions are filtered separately from regular ones, so each list
 			// never holds the other kind.
@@ -55,8 +53,7 @@ public class AnimationActionData : ScriptableObject
 	public List<AnimationAction> GetPossibleAnimationActions(bool hasPossessionOnPreviousFrame, bool hasPossessionOnCurrentFrame, bool hasPosssessionOnNextFrame, bool movingOnPreviousFrame, bool movingOnCurrentFrame, bool firstFrame, bool lastFrame, bool isGKBlock)
 	{
 		List<AnimationAction> list = new List<AnimationAction>();
-		AnimationAction[] array = actions;
-		foreach (AnimationAction animationAction in array)
+		foreach (AnimationAction animationAction in actions)
 		{
 			if (animationAction.triggeType != AnimationAction.TRIGGER_TYPE.GK_BLOCK && animationAction.HasConditions(hasPossessionOnPreviousFrame, hasPossessionOnCurrentFrame, hasPosssessionOnNextFrame, movingOnPreviousFrame, movingOnCurrentFrame, firstFrame, lastFrame, isGKBlock))
 			{
