@@ -139,8 +139,7 @@ public class ClipboardWin
                 byte[] dib = GetDIBFromClipboard();
                 if (dib != null)
                 {
-                    Texture2D b = GetTextureFromDIB(dib);
-                    return b;
+                    return GetTextureFromDIB(dib);
                 }
             }
             else if (Clipboard.ContainsData(DataFormats.Bitmap))
