@@ -44,8 +44,7 @@ public class ExportDocumentDialog : DefaultDialogController
 		var res = LicenseManager.isFeatureLocked(LicenseManager.LIMITED_FEATURES.PDF);
 		// When PDF export is locked by the licence, the toggle starts in its other state.
 		pdfImgToggle.SetState(res != LicenseManager.FEATURE_LOCKED_RESULT.N_A);
-		bool value =  true;
-		pdfImgToggle.gameObject.SetActive(value);
+		pdfImgToggle.gameObject.SetActive(true);
 	}
 
 	/// <summary>
