@@ -272,14 +272,12 @@ public class FieldModel
 			}
 			else
 			{
-				string text = "Textures/Field Textures/" + FieldTexture.FULL_PITCH;
-				FieldController.GetFieldGameObject().GetComponent<Renderer>().material.mainTexture = Resources.Load<Texture2D>(text);
+				FieldController.GetFieldGameObject().GetComponent<Renderer>().material.mainTexture = Resources.Load<Texture2D>("Textures/Field Textures/" + FieldTexture.FULL_PITCH);
 			}
 		}
 		else
 		{
-			string text2 = "Textures/Field Textures/" + currentTexture;
-			FieldController.GetFieldGameObject().GetComponent<Renderer>().material.mainTexture = Resources.Load<Texture2D>(text2);
+			FieldController.GetFieldGameObject().GetComponent<Renderer>().material.mainTexture = Resources.Load<Texture2D>("Textures/Field Textures/" + currentTexture);
 		}
 		if (flag && fieldPhotoBGIsBlack)
 		{
