@@ -255,7 +255,7 @@ public class FieldModel
 	public void ChangeFieldTexture(FieldTexture texture = FieldTexture.FULL_PITCH)
 	{
 		currentTexture = texture;
-		bool flag = false;
+		bool photoShown = false;
 		if (texture == FieldTexture.PHOTO)
 		{
 			if (fieldPhotoTextureBytes != null)
@@ -268,7 +268,7 @@ public class FieldModel
 				fieldPhotoTexture.wrapMode = TextureWrapMode.Clamp;
 				fieldPhotoTexture.LoadImage(fieldPhotoTextureBytes);
 				FieldController.GetFieldGameObject().GetComponent<Renderer>().material.mainTexture = fieldPhotoTexture;
-				flag = true;
+				photoShown = true;
 			}
 			else
 			{
@@ -279,7 +279,7 @@ public class FieldModel
 		{
 			FieldController.GetFieldGameObject().GetComponent<Renderer>().material.mainTexture = Resources.Load<Texture2D>("Textures/Field Textures/" + currentTexture);
 		}
-		if (flag && fieldPhotoBGIsBlack)
+		if (photoShown && fieldPhotoBGIsBlack)
 		{
 			ChangeBackgroundColor(photoBGColor);
 		}
