@@ -262,7 +262,7 @@ public class FieldModel
 			{
 				// LoadImage resizes the texture to the decoded image, so the starting size does
 				// not limit the photo.
-				fieldPhotoTexture = new Texture2D(1536, 1024, TextureFormat.ARGB32, mipChain: false);
+				fieldPhotoTexture = new Texture2D(DEFAULT_FIELD_PHOTO_WIDTH, DEFAULT_FIELD_PHOTO_HEIGHT, TextureFormat.ARGB32, mipChain: false);
 				fieldPhotoTexture.anisoLevel = QualityDefines.defaultHiResAnisoLevel;
 				fieldPhotoTexture.filterMode = QualityDefines.defaultHiResFilterMode;
 				fieldPhotoTexture.wrapMode = TextureWrapMode.Clamp;
