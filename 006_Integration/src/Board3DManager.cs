@@ -650,10 +650,10 @@ public class Board3DManager : MonoBehaviour
             case PlayerOrientation.Left:
                 // Left faces 270° and Right faces 90°, the same values as PLAYER_LEFT_ANGLE and
                 // PLAYER_RIGHT_ANGLE. Free uses the given angle.
-                go.transform.eulerAngles = new Vector3(go.transform.eulerAngles.x, 270, go.transform.eulerAngles.z);
+                go.transform.eulerAngles = new Vector3(go.transform.eulerAngles.x, PLAYER_LEFT_ANGLE, go.transform.eulerAngles.z);
                 break;
             case PlayerOrientation.Right:
-                go.transform.eulerAngles = new Vector3(go.transform.eulerAngles.x, 90, go.transform.eulerAngles.z);
+                go.transform.eulerAngles = new Vector3(go.transform.eulerAngles.x, PLAYER_RIGHT_ANGLE, go.transform.eulerAngles.z);
                 break;
 
         }
