@@ -2280,19 +2280,19 @@ public class BoardExportManager
             yield return 0;
         }
 
-        int with = DocumentExportManager.documentCamera.pixelWidth;
+        int width = DocumentExportManager.documentCamera.pixelWidth;
         int height = (int)(DocumentExportManager.documentCamera.pixelWidth / DocumentExportManager.documentCamera.aspect);
         int maxHeight;
         int minHeight;
-        if (with > height)
+        if (width > height)
         {
-            maxHeight = with;
+            maxHeight = width;
             minHeight = height;
         }
         else
         {
             maxHeight = height;
-            minHeight = with;
+            minHeight = width;
         }
         int bestResolution;
         QualityDefines.GetBestResForDocument(out bestResolution);
@@ -2301,14 +2301,14 @@ public class BoardExportManager
         // 2048x1152.
         float scale_factor = bestResolution / (float)maxHeight;
         minHeight = (int)(minHeight * scale_factor);
-        if (with > height)
+        if (width > height)
         {
-            with = bestResolution;
+            width = bestResolution;
             height = minHeight;
         }
         else
         {
-            with = minHeight;
+            width = minHeight;
             height = bestResolution;
         }
 
@@ -2323,7 +2323,7 @@ public class BoardExportManager
 
         Debug.Break();
         // Antialiasing is turned off and point filtering used for the page render.
-        Texture2D l_Texture = GenerateScreenshotOfSpecificSize(DocumentExportManager.documentCamera, with, height, true);
+        Texture2D l_Texture = GenerateScreenshotOfSpecificSize(DocumentExportManager.documentCamera, width, height, true);
         if (asPdf)
         {
             StoreDocumentPDF(l_Texture, path, appendPDF, onlyAppend);
