@@ -10,14 +10,14 @@ public static class AnimationCurveExtensions
 	/// </summary>
 	public static float GetArea(this AnimationCurve curve)
 	{
-		float num = 0f;
+		float area = 0f;
 		for (int i = 0; i < curve.length - 1; i++)
 		{
 			float time = (curve[i].time + curve[i + 1].time) * 0.5f;
-			float num2 = curve.Evaluate(time) * (curve[i + 1].time - curve[i].time);
-			num += num2;
+			float sliceArea = curve.Evaluate(time) * (curve[i + 1].time - curve[i].time);
+			area += sliceArea;
 		}
-		return num;
+		return area;
 	}
 
 	public static Keyframe GetLastKeyframe(this AnimationCurve curve)
@@ -34,9 +34,9 @@ public static class AnimationCurveExtensions
 			// Tangents are the slopes to the neighbouring points, and the ends get flat tangents.
 			// Points with equal x divide by zero and give an infinite or NaN tangent. E.g.
 			// (0,0),(1,2): out tangent of the first key is 2.
-			float num = (i <= 0) ? 0f : ((keys[i].y - keys[i - 1].y) / (keys[i].x - keys[i - 1].x));
-			float num2 = (i >= keys.Count - 1) ? 0f : ((keys[i + 1].y - keys[i].y) / (keys[i + 1].x - keys[i].x));
-			Keyframe key = new Keyframe(keys[i].x, keys[i].y, num, num2);
+			float inTangent = (i <= 0) ? 0f : ((keys[i].y - keys[i - 1].y) / (keys[i].x - keys[i - 1].x));
+			float outTangent = (i >= keys.Count - 1) ? 0f : ((keys[i + 1].y - keys[i].y) / (keys[i + 1].x - keys[i].x));
+			Keyframe key = new Keyframe(keys[i].x, keys[i].y, inTangent, outTangent);
 			animationCurve.AddKey(key);
 		}
 		return animationCurve;
