@@ -196,27 +196,27 @@ public class AnimatedPlayerFrameModel
 		List<Stroke> list = InkUtils.CreateDoubleLineStroke(m_AnimationStroke.m_SpacePoints, a_Ink.Ink, m_AnimationStroke.m_AssociatedStroke.DrawingAttributes, a_Ink.m_InkCollector, m_AnimationStroke.m_AssociatedStroke.DrawingAttributes.Width * (Stroke.InkWidthScale * Main.scaleRatio), a_HeadPoints);
 		if (list != null && list.Count > 0)
 		{
-			List<Stroke> list2 = new List<Stroke>();
-			list2.Add(stroke);
-			list2.AddRange(list);
-			if (list2 != null)
+			List<Stroke> pieces = new List<Stroke>();
+			pieces.Add(stroke);
+			pieces.AddRange(list);
+			if (pieces != null)
 			{
-				Stroke stroke2 = null;
-				for (int i = 0; i < list2.Count; i++)
+				Stroke piece = null;
+				for (int i = 0; i < pieces.Count; i++)
 				{
-					stroke2 = list2[i];
+					piece = pieces[i];
 					// Each piece points to the next, wrapping around, so the last piece links back
 					// to the first; every piece also points to the last one as the group
 					// reference.
-					stroke2.ExtendedProperties.Add(InkDefines.STROKE_DASHED_LINKEDLIST, list2[(i + 1) % list2.Count].Id);
-					stroke2.ExtendedProperties.Add(InkDefines.STROKE_DASHED_LINKTOREFERENCE, list2[list2.Count - 1].Id);
+					piece.ExtendedProperties.Add(InkDefines.STROKE_DASHED_LINKEDLIST, pieces[(i + 1) % pieces.Count].Id);
+					piece.ExtendedProperties.Add(InkDefines.STROKE_DASHED_LINKTOREFERENCE, pieces[pieces.Count - 1].Id);
 					if (m_AnimationStroke != null && m_AnimationStroke.m_AssociatedStroke != null)
 					{
-						stroke2.ExtendedProperties.Add(InkDefines.STROKE_MODIFIED_PATH, m_AnimationStroke.m_AssociatedStroke.Id);
+						piece.ExtendedProperties.Add(InkDefines.STROKE_MODIFIED_PATH, m_AnimationStroke.m_AssociatedStroke.Id);
 					}
-					StrokeGameObject strokeGameObject = new StrokeGameObject(stroke2, a_Ink);
+					StrokeGameObject strokeGameObject = new StrokeGameObject(piece, a_Ink);
 					m_AnimationModifiedStroke.Add(strokeGameObject);
-					a_Ink.m_InkRenderer.AddStroke(stroke2, strokeGameObject);
+					a_Ink.m_InkRenderer.AddStroke(piece, strokeGameObject);
 					if (a_Show)
 					{
 						strokeGameObject.Show();
@@ -226,19 +226,19 @@ public class AnimatedPlayerFrameModel
 						strokeGameObject.Hide();
 					}
 				}
-				// After the loop stroke2 is the last piece, which becomes the group reference the
+				// After the loop piece holds the last one, which becomes the group reference the
 				// base stroke links to.
-				if (stroke2 != null && list2 != null)
+				if (piece != null && pieces != null)
 				{
-					m_AnimationStroke.m_AssociatedStroke.ExtendedProperties.Add(InkDefines.STROKE_MODIFIED_PATH_LINK_TO_MODIFIED, stroke2.Id);
-					stroke2.ExtendedProperties.Add(InkDefines.STROKE_DASHED_REFERENCE, 1);
+					m_AnimationStroke.m_AssociatedStroke.ExtendedProperties.Add(InkDefines.STROKE_MODIFIED_PATH_LINK_TO_MODIFIED, piece.Id);
+					piece.ExtendedProperties.Add(InkDefines.STROKE_DASHED_REFERENCE, 1);
 					// Any earlier entry under the same id is removed first because Add on a key
 					// that already exists throws.
-					if (BoardManager.m_CurrentBoardView.m_DashStrokesHastable.ContainsKey(stroke2.Id))
+					if (BoardManager.m_CurrentBoardView.m_DashStrokesHastable.ContainsKey(piece.Id))
 					{
-						BoardManager.m_CurrentBoardView.m_DashStrokesHastable.Remove(stroke2.Id);
+						BoardManager.m_CurrentBoardView.m_DashStrokesHastable.Remove(piece.Id);
 					}
-					BoardManager.m_CurrentBoardView.m_DashStrokesHastable.Add(stroke2.Id, list2);
+					BoardManager.m_CurrentBoardView.m_DashStrokesHastable.Add(piece.Id, pieces);
 				}
 				return true;
 			}
@@ -364,29 +364,29 @@ public class AnimatedPlayerFrameModel
 		// base stroke's colour, and the base stroke stays hidden.
 		if (m_AnimationModifiedStroke != null && m_AnimationModifiedStroke.Count > 0)
 		{
-			foreach (StrokeGameObject item2 in m_AnimationModifiedStroke)
+			foreach (StrokeGameObject modifiedStroke in m_AnimationModifiedStroke)
 			{
-				item2.Show();
-				if (!(item2.m_InkGameObject != null))
+				modifiedStroke.Show();
+				if (!(modifiedStroke.m_InkGameObject != null))
 				{
 					continue;
 				}
-				Renderer component = item2.m_InkGameObject.GetComponent<Renderer>();
-				if (component != null)
+				Renderer modifiedRenderer = modifiedStroke.m_InkGameObject.GetComponent<Renderer>();
+				if (modifiedRenderer != null)
 				{
-					component.materials[0].color = new Color(AssociatedStroke.m_AssociatedStroke.DrawingAttributes.Color.r, AssociatedStroke.m_AssociatedStroke.DrawingAttributes.Color.g, AssociatedStroke.m_AssociatedStroke.DrawingAttributes.Color.b, (float)(255 - aNewTransparency) / 255f);
-					component.materials[0].SetColor("_Color", component.materials[0].color);
+					modifiedRenderer.materials[0].color = new Color(AssociatedStroke.m_AssociatedStroke.DrawingAttributes.Color.r, AssociatedStroke.m_AssociatedStroke.DrawingAttributes.Color.g, AssociatedStroke.m_AssociatedStroke.DrawingAttributes.Color.b, (float)(255 - aNewTransparency) / 255f);
+					modifiedRenderer.materials[0].SetColor("_Color", modifiedRenderer.materials[0].color);
 				}
 			}
 			AssociatedStroke.Hide();
 			AssociatedStrokeEndSymbol.Show();
 			if (AssociatedStrokeEndSymbol.m_InkGameObject != null)
 			{
-				Renderer component2 = AssociatedStrokeEndSymbol.m_InkGameObject.GetComponent<Renderer>();
-				if (component2 != null)
+				Renderer endSymbolRenderer = AssociatedStrokeEndSymbol.m_InkGameObject.GetComponent<Renderer>();
+				if (endSymbolRenderer != null)
 				{
-					component2.materials[0].color = new Color(AssociatedStroke.m_AssociatedStroke.DrawingAttributes.Color.r, AssociatedStroke.m_AssociatedStroke.DrawingAttributes.Color.g, AssociatedStroke.m_AssociatedStroke.DrawingAttributes.Color.b, (float)(255 - aNewTransparency) / 255f);
-					component2.materials[0].SetColor("_Color", component2.materials[0].color);
+					endSymbolRenderer.materials[0].color = new Color(AssociatedStroke.m_AssociatedStroke.DrawingAttributes.Color.r, AssociatedStroke.m_AssociatedStroke.DrawingAttributes.Color.g, AssociatedStroke.m_AssociatedStroke.DrawingAttributes.Color.b, (float)(255 - aNewTransparency) / 255f);
+					endSymbolRenderer.materials[0].SetColor("_Color", endSymbolRenderer.materials[0].color);
 				}
 			}
 		}
@@ -397,17 +397,17 @@ public class AnimatedPlayerFrameModel
 			AssociatedStroke.Show();
 			if (AssociatedStroke.m_InkGameObject != null)
 			{
-				Renderer component3 = AssociatedStroke.m_InkGameObject.GetComponent<Renderer>();
-				if (component3 != null)
+				Renderer strokeRenderer = AssociatedStroke.m_InkGameObject.GetComponent<Renderer>();
+				if (strokeRenderer != null)
 				{
-					component3.materials[0].color = new Color(component3.materials[0].color.r, component3.materials[0].color.g, component3.materials[0].color.b, (float)(255 - aNewTransparency) / 255f);
-					component3.materials[0].SetColor("_Color", component3.materials[0].color);
+					strokeRenderer.materials[0].color = new Color(strokeRenderer.materials[0].color.r, strokeRenderer.materials[0].color.g, strokeRenderer.materials[0].color.b, (float)(255 - aNewTransparency) / 255f);
+					strokeRenderer.materials[0].SetColor("_Color", strokeRenderer.materials[0].color);
 					AssociatedStrokeEndSymbol.Show();
 					if (AssociatedStrokeEndSymbol.m_InkGameObject != null)
 					{
-						Renderer component4 = AssociatedStrokeEndSymbol.m_InkGameObject.GetComponent<Renderer>();
-						component4.materials[0].color = component3.materials[0].color;
-						component4.materials[0].SetColor("_Color", component3.materials[0].color);
+						Renderer endSymbolRenderer = AssociatedStrokeEndSymbol.m_InkGameObject.GetComponent<Renderer>();
+						endSymbolRenderer.materials[0].color = strokeRenderer.materials[0].color;
+						endSymbolRenderer.materials[0].SetColor("_Color", strokeRenderer.materials[0].color);
 					}
 				}
 			}
@@ -423,18 +423,18 @@ public class AnimatedPlayerFrameModel
 	/// </summary>
 	private float CalculateStrokeLenght(StrokeGameObject s)
 	{
-		float num = 0f;
-		float num2;
+		float totalLength = 0f;
+		float segmentLength;
 		Vector3[] spacePoints = s.m_SpacePoints;
 		m_AccLength = new float[spacePoints.Length];
 		m_AccLength[0] = 0f;
 		for (int i = 1; i < spacePoints.Length; i++)
 		{
-			num2 = (float)Math.Sqrt(Math.Pow(spacePoints[i].x - spacePoints[i - 1].x, 2.0) + Math.Pow(spacePoints[i].y - spacePoints[i - 1].y, 2.0));
-			num += num2;
-			m_AccLength[i] = num;
+			segmentLength = (float)Math.Sqrt(Math.Pow(spacePoints[i].x - spacePoints[i - 1].x, 2.0) + Math.Pow(spacePoints[i].y - spacePoints[i - 1].y, 2.0));
+			totalLength += segmentLength;
+			m_AccLength[i] = totalLength;
 		}
-		return num;
+		return totalLength;
 	}
 
 	/// <summary>
