@@ -12,9 +12,9 @@ public class FormationModel
 
 	public FormationModel(BoardView board)
 	{
-		string text = board.m_BoardName;
-		text = text.Replace(" ", "");
-		formationName = text;
+		string boardName = board.m_BoardName;
+		boardName = boardName.Replace(" ", "");
+		formationName = boardName;
 		boardToCopy = board;
 	}
 
@@ -39,11 +39,11 @@ public class FormationModel
 	/// </summary>
 	private static string CopyBasicFormationsFile()
 	{
-		string text3;
-		string text = ".HiddenProjects/";
-		string text2 = "HiddenProjects/";
-		text3 = FileManagerSettings.GetApplicationDefaultProjectsPath() + text;
-		string path = FileManagerSettings.GetApplicationDefaultProjectsPath() + text2;
+		string hiddenProjectsPath;
+		string hiddenFolderName = ".HiddenProjects/";
+		string oldHiddenFolderName = "HiddenProjects/";
+		hiddenProjectsPath = FileManagerSettings.GetApplicationDefaultProjectsPath() + hiddenFolderName;
+		string path = FileManagerSettings.GetApplicationDefaultProjectsPath() + oldHiddenFolderName;
 		try
 		{
 			if (Directory.Exists(path))
@@ -54,29 +54,29 @@ public class FormationModel
 		catch
 		{
 		}
-		if (!Directory.Exists(text3))
+		if (!Directory.Exists(hiddenProjectsPath))
 		{
-			Directory.CreateDirectory(text3);
+			Directory.CreateDirectory(hiddenProjectsPath);
 		}
-		string text4 = text3 + "hidden_p_1.pej2";
+		string formationsFilePath = hiddenProjectsPath + "hidden_p_1.pej2";
 		TextAsset textAsset = (TextAsset)Resources.Load("PreInstalledFiles/hidden_p_1");
-		if (File.Exists(text4) && new FileInfo(text4).Length != textAsset.bytes.Length)
+		if (File.Exists(formationsFilePath) && new FileInfo(formationsFilePath).Length != textAsset.bytes.Length)
 		{
 			try
 			{
 				LogUtils.Log("Formations file deleted", false);
-				File.Delete(text4);
+				File.Delete(formationsFilePath);
 			}
 			catch
 			{
 			}
 		}
-		if (!File.Exists(text4))
+		if (!File.Exists(formationsFilePath))
 		{
-			FileStream fileStream = new FileStream(text4, FileMode.Create, FileAccess.Write);
+			FileStream fileStream = new FileStream(formationsFilePath, FileMode.Create, FileAccess.Write);
 			fileStream.Write(textAsset.bytes, 0, textAsset.bytes.Length);
 			fileStream.Close();
 		}
-		return text4;
+		return formationsFilePath;
 	}
 }
