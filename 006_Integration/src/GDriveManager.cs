@@ -386,7 +386,7 @@ public class GDriveManager : SyncManagerProvider
 
                     if (dropboxItems.ContainsKey(itemPath))
                     {
-                        localItem = (DropboxItem)dropboxItems[itemPath];
+                        localItem = dropboxItems[itemPath];
                     }
                     if (localItem == null)
                     {
@@ -523,7 +523,7 @@ public class GDriveManager : SyncManagerProvider
         if (progress > 0)
         {
             // displayPath starts with "/", which Substring(1) drops for display.
-            DialogController.Instance.confirmationDialog.UpdateText(((int)(operationsExecuted + 1)) + "/" + totalOfFiles + "\n" +
+            DialogController.Instance.confirmationDialog.UpdateText((operationsExecuted + 1) + "/" + totalOfFiles + "\n" +
                                                 item.displayPath.Substring(1) + "\n" +
                                                 String.Format("{0:P0}", progress));
         }
