@@ -718,14 +718,12 @@ public class GDriveManager : SyncManagerProvider
             }
             catch (Exception e)
             {
-                string error = "Failed downloading file SolneVanApp: " + e.Message;
-                failure(error);
+                failure("Failed downloading file SolneVanApp: " + e.Message);
             }
         }
         else
         {
-            string error = "Failed downloading file SolneVanApp: " + request.Error;
-            failure(error);
+            failure("Failed downloading file SolneVanApp: " + request.Error);
         }
         request.Dispose();
     }
