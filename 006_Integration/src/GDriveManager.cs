@@ -188,7 +188,7 @@ public class GDriveManager : SyncManagerProvider
     /// </summary>
     private IEnumerator ListFolderFiles(string folderId, string folderPath, FileListResult listResult)
     {
-        var resultField = new List<File>();
+        var listedFiles = new List<File>();
         string nextPageToken = null;
         listResult.success = true;
         do
@@ -213,7 +213,7 @@ public class GDriveManager : SyncManagerProvider
             // An empty page ends paging even if a token was returned.
             if (request.ResponseData.Files != null && request.ResponseData.Files.Count > 0)
             {
-                resultField.AddRange(request.ResponseData.Files);
+                listedFiles.AddRange(request.ResponseData.Files);
                 nextPageToken = request.ResponseData.NextPageToken;
                 request.Dispose();
             }
@@ -228,7 +228,7 @@ public class GDriveManager : SyncManagerProvider
         if (!listResult.success)
             yield break;
 
-        foreach (File f in resultField)
+        foreach (File f in listedFiles)
         {
             if (f.MimeType == "application/vnd.google-apps.folder")
             {
@@ -372,9 +372,9 @@ public class GDriveManager : SyncManagerProvider
             dropboxItems.Add(relativePath.ToLower(System.Globalization.CultureInfo.InvariantCulture), item);
         }
 
-        foreach (RemoteFile dItem in remoteFiles.foundFiles)
+        foreach (RemoteFile remoteFile in remoteFiles.foundFiles)
         {
-            string path = dItem.fullpath;
+            string path = remoteFile.fullpath;
 
             // The key uses the same lower-casing as the local keys, so lookups match regardless of
             // letter case on either side.
@@ -393,20 +393,20 @@ public class GDriveManager : SyncManagerProvider
                         DateTime modifiedTime = DateTime.MinValue;
                         try
                         {
-                            modifiedTime = dItem.remoteModifiedDate;
+                            modifiedTime = remoteFile.remoteModifiedDate;
                         }
                         catch { }
                         //new item, to download
-                        string finalPath = rootSync + dItem.fullpath;
+                        string finalPath = rootSync + remoteFile.fullpath;
                         finalPath = finalPath.Replace("\\", "/");
                         // A remote name containing ".." or a rooted segment could resolve outside
                         // rootSync, so such entries are dropped rather than written to disk.
                         if (!IsInsideFolder(finalPath, rootSync))
                         {
-                            UnityEngine.Debug.LogWarning("Skipping remote file outside sync folder: " + dItem.fullpath);
+                            UnityEngine.Debug.LogWarning("Skipping remote file outside sync folder: " + remoteFile.fullpath);
                             continue;
                         }
-                        localItem = new DropboxItem(dItem.fullpath, finalPath, dItem.fullpath, DropboxItem.DROPBOX_ACTION.DOWNLOAD, dItem.fileid);
+                        localItem = new DropboxItem(remoteFile.fullpath, finalPath, remoteFile.fullpath, DropboxItem.DROPBOX_ACTION.DOWNLOAD, remoteFile.fileid);
                         localItem.localModificationTime = modifiedTime;
                         dropboxItems.Add(itemPath, localItem);
                     }
@@ -416,14 +416,14 @@ public class GDriveManager : SyncManagerProvider
                         {
                             FileInfo fi = new FileInfo(localItem.localPath);
                             long localSize = fi.Length;
-                            long remoteSize = dItem.fileSize;
+                            long remoteSize = remoteFile.fileSize;
                             // Both dates are compared in UTC so local time zone offsets do not
                             // count as a change.
                             DateTime localDate = fi.LastWriteTime.ToUniversalTime();
                             DateTime remoteDate = DateTime.MinValue;
                             try
                             {
-                                remoteDate = dItem.remoteModifiedDate.ToUniversalTime();
+                                remoteDate = remoteFile.remoteModifiedDate.ToUniversalTime();
                             }
                             catch { }
                             // A difference under 10,000,000 ticks (one second) counts as the same
@@ -443,7 +443,7 @@ public class GDriveManager : SyncManagerProvider
                                     if (remoteSize != localSize && remoteDate != localDate)
                                     {
                                         localItem.action = DropboxItem.DROPBOX_ACTION.DOWNLOAD;
-                                        localItem.remoteFileId = dItem.fileid;
+                                        localItem.remoteFileId = remoteFile.fileid;
                                         localItem.localModificationTime = remoteDate;
                                     }
                                     else
