@@ -512,17 +512,17 @@ public class GameObjectManager
 
         foreach (string key in numbersToRemove)
         {
-            Texture2D t2d = (Texture2D)m_NumberToTextureTable[key];
-            Texture2D t2d2 = (Texture2D)m_NumberToOutterTextureTable[key];
+            Texture2D numberTexture = (Texture2D)m_NumberToTextureTable[key];
+            Texture2D shadowTexture = (Texture2D)m_NumberToOutterTextureTable[key];
             try
             {
                 // A pair is removed only when both textures exist; a key with a missing half stays
                 // in both tables.
-                if (t2d != null && t2d2 != null)
+                if (numberTexture != null && shadowTexture != null)
                 {
-                    Object.DestroyImmediate(t2d);
+                    Object.DestroyImmediate(numberTexture);
                     m_NumberToTextureTable.Remove(key);
-                    Object.DestroyImmediate(t2d2);
+                    Object.DestroyImmediate(shadowTexture);
                     m_NumberToOutterTextureTable.Remove(key);
                 }
             }
@@ -570,7 +570,7 @@ public class GameObjectManager
             }
         }
 
-        string teamName = numberString;
+        string tagText = numberString;
         string playerName = a_PlayerModel.m_Name;
         if (playerHasNameAppearance)
         {
@@ -579,26 +579,26 @@ public class GameObjectManager
             // 1- Full name
             // 2- First name + Last Name Initial ("Matt S.")
             // 3- Last Name
-            teamName = numberString + a_PlayerModel.m_Name.ToUpper();
+            tagText = numberString + a_PlayerModel.m_Name.ToUpper();
 
             GUIStyle guiStyle = new GUIStyle();
             guiStyle.font = guiText.font;
-            Vector2 textRectSize = guiStyle.CalcSize(new GUIContent(teamName));
+            Vector2 textRectSize = guiStyle.CalcSize(new GUIContent(tagText));
 
             // The limit is 230.4 px, which is 90% of the 256 px texture width; only the last
             // fallback is checked against the full width.
             if (textRectSize.x > PLAYERNAME_TEXT_MAX_PIXELS)
             {
-                teamName = numberString + a_PlayerModel.GetShortName().ToUpper();
+                tagText = numberString + a_PlayerModel.GetShortName().ToUpper();
                 playerName = a_PlayerModel.GetShortName();
 
-                textRectSize = guiStyle.CalcSize(new GUIContent(teamName));
+                textRectSize = guiStyle.CalcSize(new GUIContent(tagText));
                 if (textRectSize.x > PLAYERNAME_TEXT_MAX_PIXELS)
                 {
-                    teamName = numberString + a_PlayerModel.GetShortestName().ToUpper();
+                    tagText = numberString + a_PlayerModel.GetShortestName().ToUpper();
                     playerName = a_PlayerModel.GetShortestName();
 
-                    textRectSize = guiStyle.CalcSize(new GUIContent(teamName));
+                    textRectSize = guiStyle.CalcSize(new GUIContent(tagText));
                     if (textRectSize.x > PLAYER_NAME_TEXTURE_WIDTH)
                     {
                         guiText.font = m_SmallFont;
@@ -612,7 +612,7 @@ public class GameObjectManager
         a_PlayerModel.displayName = playerName;
         if (a_PlayerModel != null)
         {
-            guiText.text = teamName;
+            guiText.text = tagText;
         }
 
         RenderTexture.active = s_PlayerNameTexture;
@@ -1080,10 +1080,10 @@ public class GameObjectManager
         var c1 = isGoalkeeper ? l_TeamModel.m_GKColor1 : l_TeamModel.m_Color1;
         // The jersey style enum value indexes both layer texture arrays, so those arrays must
         // follow the enum order.
-        var secondIdx = (int) l_JerseyStyle;
+        var jerseyStyleIndex = (int) l_JerseyStyle;
         AppearanceGroup appGroup = m_AppearanceToGroup[l_TeamModel.m_Appearance];
-        var firstTex = appGroup.firstLayerTextures[secondIdx];
-        var secondTex = appGroup.secondLayerTextures[secondIdx];
+        var firstTex = appGroup.firstLayerTextures[jerseyStyleIndex];
+        var secondTex = appGroup.secondLayerTextures[jerseyStyleIndex];
 
         Material l_PreviewMaterial = l_TextureRenderer.materials[0];
         l_PreviewMaterial.shader = appGroup.GetShaderByType(m_JerseyToData[l_JerseyStyle].shaderType, true);
