@@ -277,8 +277,7 @@ public class GameObjectManager
             GameObject go = list[i];
             // Every listed object must have a component entry, otherwise the indexer throws
             // KeyNotFoundException.
-            PlayerGameObject pgo = m_ObjToPlayerGameObj[go];
-            pgo.UpdateBallPossessionToUserSetting();
+            m_ObjToPlayerGameObj[go].UpdateBallPossessionToUserSetting();
         }
     }
 
@@ -486,14 +485,12 @@ public class GameObjectManager
         // so no player keeps a destroyed texture.
         foreach (GameObject go in m_Team1GameObjects)
         {
-            PlayerGameObject pgo = m_ObjToPlayerGameObj[go];
-            pgo.NullifyNumberTextures();
+            m_ObjToPlayerGameObj[go].NullifyNumberTextures();
         }
 
         foreach (GameObject go in m_Team2GameObjects)
         {
-            PlayerGameObject pgo = m_ObjToPlayerGameObj[go];
-            pgo.NullifyNumberTextures();
+            m_ObjToPlayerGameObj[go].NullifyNumberTextures();
         }
 
         // Keys are collected first, because removing entries while enumerating the Hashtable would
@@ -787,8 +784,7 @@ public class GameObjectManager
     public static void ResetTeamVisuals(TeamView a_TeamView)
     {
         TeamModel teamModel = a_TeamView.m_TeamModel;
-        Color outterColor = GetOutterColor(teamModel);
-        teamModel.m_OutterColor = outterColor;
+        teamModel.m_OutterColor = GetOutterColor(teamModel);
 
         teamModel.ResetTeamPreviewSprite();
         UpdateTeamPreviewSprite(teamModel);
@@ -801,22 +797,19 @@ public class GameObjectManager
     {
         foreach (GameObject go in m_Team1GameObjects)
         {
-            PlayerGameObject pgo = m_ObjToPlayerGameObj[go];
-            pgo.ReleasePlayerNameTexture();
+            m_ObjToPlayerGameObj[go].ReleasePlayerNameTexture();
         }
 
         foreach (GameObject go in m_Team2GameObjects)
         {
-            PlayerGameObject pgo = m_ObjToPlayerGameObj[go];
-            pgo.ReleasePlayerNameTexture();
+            m_ObjToPlayerGameObj[go].ReleasePlayerNameTexture();
         }
     }
 
     public static void UpdateTeamVisuals(TeamView a_TeamView, bool changedJersey, bool changedColors, bool changedAppearance, bool changedGKApp = false)
     {
         TeamModel teamModel = a_TeamView.m_TeamModel;
-        Color outterColor = GetOutterColor(teamModel);
-        teamModel.m_OutterColor = outterColor;
+        teamModel.m_OutterColor = GetOutterColor(teamModel);
 
         teamModel.ResetTeamPreviewSprite();
         UpdateTeamPreviewSprite(teamModel);
@@ -841,8 +834,7 @@ public class GameObjectManager
     public static void UpdateTeamColorsAndJersey(TeamView a_TeamView)
     {
         TeamModel teamModel = a_TeamView.m_TeamModel;
-        Color outterColor = GetOutterColor(teamModel);
-        teamModel.m_OutterColor = outterColor;
+        teamModel.m_OutterColor = GetOutterColor(teamModel);
 
         teamModel.ResetTeamPreviewSprite();
         UpdateTeamPreviewSprite(teamModel);
@@ -1253,10 +1245,7 @@ public class GameObjectManager
 
     public static Color GetOutterColor(TeamModel a_TeamModel)
     {
-        Color color1 = a_TeamModel.m_Color1;
-        Color color2 = a_TeamModel.m_Color2;
-        Color color3 = a_TeamModel.m_Color3;
-        return GetOutterColor(color1, color2, color3);
+        return GetOutterColor(a_TeamModel.m_Color1, a_TeamModel.m_Color2, a_TeamModel.m_Color3);
     }
 
     public static Color GetGKOutterColor(TeamModel a_TeamModel)
