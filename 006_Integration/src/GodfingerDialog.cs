@@ -98,7 +98,7 @@ public class GodfingerDialog : DefaultDialogController
             godfinger.color = godfingerScroll.godfingerItems[i].GetColor();
             // Alpha is forced to 0.15 whatever colour was picked, so the area always draws
             // see-through.
-            godfinger.color.a = 0.15f;
+            godfinger.color.a = GodfingerView.DEFAULT_ALPHA;
             godfinger.isVisible = godfingerScroll.godfingerItems[i].GetVisibility();
 
             // Static boards keep the default frame range, because their items have no frame
