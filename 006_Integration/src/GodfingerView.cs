@@ -10,7 +10,7 @@ public class GodfingerView
 	/// <summary>
 	/// White with alpha 0.15, matching DEFAULT_ALPHA.
 	/// </summary>
-	public static readonly Color DEFAULT_COLOR = new Color(1, 1, 1, 0.15f);
+	public static readonly Color DEFAULT_COLOR = new Color(1, 1, 1, DEFAULT_ALPHA);
 	public const float DEFAULT_ALPHA = 0.15f;
 	
 	public int startIndex = 0;
