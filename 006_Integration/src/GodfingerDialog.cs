@@ -268,10 +268,10 @@ public class GodfingerDialog : DefaultDialogController
         }
 
         // Team 1 players come first, then team 2. Combo indices follow this order.
-        PlayerModel[] temp = new PlayerModel[team1Players.Length + team2Players.Length];
-        team1Players.CopyTo(temp, 0);
-        team2Players.CopyTo(temp, team1Players.Length);
+        PlayerModel[] players = new PlayerModel[team1Players.Length + team2Players.Length];
+        team1Players.CopyTo(players, 0);
+        team2Players.CopyTo(players, team1Players.Length);
 
-        return temp;
+        return players;
     }
 }
