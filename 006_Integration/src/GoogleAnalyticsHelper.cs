@@ -66,8 +66,7 @@ public sealed class GoogleAnalyticsHelper
         dic.Add("utmn", utmn.ToString()); //Unique Id for the request (cache buster)
 
         //Track Host
-        string hostname = WWW.EscapeURL(domain);
-        dic.Add("utmhn", hostname);
+        dic.Add("utmhn", WWW.EscapeURL(domain));
         //Resolution
         dic.Add("utmsr", Screen.currentResolution.width + "x" + Screen.currentResolution.height);
         //Version - Not sure if needed
