@@ -276,65 +276,65 @@ public class ImageCropDialog : DefaultDialogController {
       int targetOffsetY;
       int sizeWithOffsetX;
       int sizeWithOffsetY;
-      int targetImageWidth;
-      int targetImageHeight;
+      int pasteX;
+      int pasteY;
       bool haveDiffTop;
       bool haveDiffBottom;
       // Starts as the image size and is reduced by the overhanging amounts to become the visible
       // size in frame units.
-      Vector2 newAnchoredPos = sourceSize; //start using the source size
+      Vector2 visibleSize = sourceSize; //start using the source size
 
       if(leftMissing < 0 && rightMissing < 0){
         // Visible width mapped to source pixels. Example: 840 frame units over 1000 pixels with
         // 105 cut from each side gives 750 pixels.
         sizeWithOffsetX = (int)((sourceSize.x + leftMissing + rightMissing) * textureWidth / sourceSize.x);
         targetOffsetX = (int)(-leftMissing * textureWidth / sourceSize.x);
-        newAnchoredPos.x += leftMissing + rightMissing;
-        targetImageWidth = 0;
+        visibleSize.x += leftMissing + rightMissing;
+        pasteX = 0;
       }else if(leftMissing < 0){
         sizeWithOffsetX = (int)((sourceSize.x + leftMissing) * textureWidth / sourceSize.x);
         targetOffsetX = (int)(-leftMissing * textureWidth / sourceSize.x);
-        newAnchoredPos.x += leftMissing;
-        targetImageWidth = 0;
+        visibleSize.x += leftMissing;
+        pasteX = 0;
       }else if(rightMissing < 0){
         //in this case, we try to fit a smaller part of the image (if necessary)
         targetOffsetX = 0;
         sizeWithOffsetX = (int)((sourceSize.x + rightMissing) * textureWidth / sourceSize.x);
         // Space left of the image in output pixels, used as the paste x-position.
-        targetImageWidth = (int)(leftMissing * finalImageWidth / referenceSize.x);
-        newAnchoredPos.x += rightMissing;
+        pasteX = (int)(leftMissing * finalImageWidth / referenceSize.x);
+        visibleSize.x += rightMissing;
       }else{
         targetOffsetX = 0;
         sizeWithOffsetX = textureWidth;
-        targetImageWidth = (int)(leftMissing * finalImageWidth / referenceSize.x);
+        pasteX = (int)(leftMissing * finalImageWidth / referenceSize.x);
       }
 
       if(bottomMissing < 0 && topMissing < 0){
         sizeWithOffsetY = (int)((sourceSize.y + bottomMissing + topMissing) * textureHeight / sourceSize.y);
         targetOffsetY = (int)(-bottomMissing * textureHeight / sourceSize.y);
-        newAnchoredPos.y += bottomMissing + topMissing;
-        targetImageHeight = 0;
+        visibleSize.y += bottomMissing + topMissing;
+        pasteY = 0;
         haveDiffBottom = true;
         haveDiffTop = true;
       }else if(bottomMissing < 0){
         sizeWithOffsetY = (int)((sourceSize.y + bottomMissing) * textureHeight / sourceSize.y);
         targetOffsetY = (int)(-bottomMissing * textureHeight / sourceSize.y);
-        newAnchoredPos.y += bottomMissing;
-        targetImageHeight = 0;
+        visibleSize.y += bottomMissing;
+        pasteY = 0;
         haveDiffBottom = true;
         haveDiffTop = false;
       }else if(topMissing < 0){
         //in this case, we try to fit a smaller part of the image (if necessary)
         targetOffsetY = 0;
         sizeWithOffsetY = (int)((sourceSize.y + topMissing) * textureHeight / sourceSize.y);
-        targetImageHeight = (int)(bottomMissing * (currentMode == Mode.fieldPhoto ? 968 : finalImageHeight) / referenceSize.y);
+        pasteY = (int)(bottomMissing * (currentMode == Mode.fieldPhoto ? 968 : finalImageHeight) / referenceSize.y);
         haveDiffBottom = false;
         haveDiffTop = true;
-        newAnchoredPos.y += topMissing;
+        visibleSize.y += topMissing;
       }else{
         targetOffsetY = 0;
         sizeWithOffsetY = textureHeight;
-        targetImageHeight = (int)(bottomMissing * (currentMode == Mode.fieldPhoto ? 968 : finalImageHeight) / referenceSize.y);
+        pasteY = (int)(bottomMissing * (currentMode == Mode.fieldPhoto ? 968 : finalImageHeight) / referenceSize.y);
         haveDiffBottom = false;
         haveDiffTop = false;
       }
@@ -348,7 +348,7 @@ public class ImageCropDialog : DefaultDialogController {
       DestroyImmediate(textureSource);
 
       // Fraction of the frame covered by the visible part; it scales the resize target.
-      Vector2 finalScale = new Vector2(newAnchoredPos.x / referenceSize.x, newAnchoredPos.y / referenceSize.y);
+      Vector2 finalScale = new Vector2(visibleSize.x / referenceSize.x, visibleSize.y / referenceSize.y);
 
       int resizeWidth;
       int resizeHeight;
@@ -356,9 +356,9 @@ public class ImageCropDialog : DefaultDialogController {
         // A field crop that overhangs only at the top is placed 28 pixels up; every other case
         // uses the usual 56.
         if (haveDiffTop && !haveDiffBottom){
-          targetImageHeight += 28;
+          pasteY += 28;
         }else {
-          targetImageHeight += 56;
+          pasteY += 56;
         }
         resizeWidth = (int)(1536 * finalScale.x);
         resizeHeight = (int)(968 * finalScale.y);
@@ -412,7 +412,7 @@ public class ImageCropDialog : DefaultDialogController {
       finalTexture.filterMode = QualityDefines.defaultHiResFilterMode;
       // resizeWidth x resizeHeight must fit inside the final texture at this offset, because
       // SetPixels rejects blocks that go out of bounds.
-      finalTexture.SetPixels(targetImageWidth, targetImageHeight, resizeWidth, resizeHeight, colorsToApply);
+      finalTexture.SetPixels(pasteX, pasteY, resizeWidth, resizeHeight, colorsToApply);
       finalTexture.Apply();
 
       resultTexture = finalTexture;
