@@ -393,12 +393,12 @@ class ImagePicker
 
 	private static IEnumerator InternalLogoCallback(string a_Path)
 	{
-		WWW menuContentsTxt = new WWW("file://" + a_Path);
-		yield return menuContentsTxt;
+		WWW imageRequest = new WWW("file://" + a_Path);
+		yield return imageRequest;
             
             if(m_PickCallback != null)
             {
-            	Texture2D l_Tex = menuContentsTxt.texture;
+            	Texture2D l_Tex = imageRequest.texture;
             	Debug.Log("Texture size:" + l_Tex.width + " height " + l_Tex.height);
             	l_Tex.wrapMode = TextureWrapMode.Clamp;
                 m_PickCallback(l_Tex);
@@ -546,12 +546,12 @@ class ImagePicker
 			float lower;
 			float upper;
 			
-			for (int xx = 0; xx < width; ++xx)
+			for (int destX = 0; destX < width; ++destX)
 		    {
-		        for (int yy = 0; yy < height; ++yy)
+		        for (int destY = 0; destY < height; ++destY)
 		        {
-		            x1 = (int) (Mathf.Floor(xx * ratioX));
-		            y1 = (int) (Mathf.Floor(yy * ratioY));
+		            x1 = (int) (Mathf.Floor(destX * ratioX));
+		            y1 = (int) (Mathf.Floor(destY * ratioY));
 					
 					// Neighbours are clamped at the right and top edges so sampling never reads
 					// outside the source.
@@ -562,8 +562,8 @@ class ImagePicker
 					if (y2 >= source.height) y2 = y1;
 		            
 		            // Get Fraction
-		            wx = xx * ratioX - x1;
-		            wy = yy * ratioY - y1;
+		            wx = destX * ratioX - x1;
+		            wy = destY * ratioY - y1;
 		            _w1 = 1 - wx;
 		            w2 = 1 - wy;
 				
@@ -588,7 +588,7 @@ class ImagePicker
 					upper = _w1 * c3.r + wx * c4.r;
 					r = w2 * lower + wy * upper;
 					
-					result.SetPixel(xx, yy, new Color(r, g, b, a));
+					result.SetPixel(destX, destY, new Color(r, g, b, a));
 
 		        }
 		    }
