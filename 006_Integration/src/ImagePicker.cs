@@ -258,14 +258,12 @@ class ImagePicker
 	    	}
 		}
 		catch{ }
-        Texture2D verifiedTex = VerifyMaxSize(auxTex);
-        a_Callback(verifiedTex);
+        a_Callback(VerifyMaxSize(auxTex));
     }
 	
 	public static void PickImageFromExistingTexture(Texture2D original, PickImageFinishedDelegate a_Callback)
 	{		
-		Texture2D verifiedTex = VerifyMaxSize(original);
-		a_Callback(verifiedTex);
+		a_Callback(VerifyMaxSize(original));
 	}
 
     public static void SetMaxImageSize(Vector2 size)
