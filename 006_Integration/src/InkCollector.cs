@@ -581,12 +581,12 @@ public class InkCollector
                 Vector3[] arrowWorldSpacePoints;
                 arrow = InkUtils.CreateArrowInStroke(points, m_InkOverlay.Ink, da, this, InkUtils.SCREEN_DOUBLELINE_DISPLACEMENT * m_Width / Main.scaleRatio, out arrowWorldSpacePoints);
 
-                List<Stroke> s1lineList = InkUtils.CreateDoubleLineStroke(points, m_InkOverlay.Ink, da, this, m_Width / Main.scaleRatio, arrowWorldSpacePoints);
-                if (s1lineList != null && s1lineList.Count > 0)
+                List<Stroke> doubleLineStrokes = InkUtils.CreateDoubleLineStroke(points, m_InkOverlay.Ink, da, this, m_Width / Main.scaleRatio, arrowWorldSpacePoints);
+                if (doubleLineStrokes != null && doubleLineStrokes.Count > 0)
                 {
                     List<Stroke> linkedStrokes = new List<Stroke>();
                     linkedStrokes.Add(arrow);
-                    linkedStrokes.AddRange(s1lineList);
+                    linkedStrokes.AddRange(doubleLineStrokes);
 
                     Stroke lastStroke = null;
                     // Same ring layout as the dashed path: the arrow comes first, then the
@@ -905,7 +905,7 @@ public class InkCollector
         }
 
         // Free strokes are smoothed the same way as on the solid path, before the stroke-space
-        // points in temp are computed.
+        // points are computed.
         if (CollectorMode == CollectorModeEnum.Free)
         {
             m_CollectedPoints = InkUtils.GetBezierPoints(DoublePoints(m_CollectedPoints.ToArray(), 2), 32);
@@ -920,7 +920,7 @@ public class InkCollector
         da.m_Color = new TPInk.Color(m_Color.r, m_Color.g, m_Color.b);
         da.Width = m_Width / (TPInk.Stroke.InkWidthScale * Main.scaleRatio);
 
-        var temp = GetPointsInStrokeSpace(a_UseCircleOrRect);
+        var pointsInStrokeSpace = GetPointsInStrokeSpace(a_UseCircleOrRect);
 
         
 
@@ -934,7 +934,7 @@ public class InkCollector
                 // The wave stroke is only an intermediate. Its points are cut into dashes and then
                 // the wave itself is deleted.
                 m_InkOverlay.Ink.DeleteStroke(sIn3DSpace);
-                arrow = InkUtils.CreateArrowInStroke(temp, m_InkOverlay.Ink, da, this);
+                arrow = InkUtils.CreateArrowInStroke(pointsInStrokeSpace, m_InkOverlay.Ink, da, this);
                 StrokeGameObject sgo = new StrokeGameObject(arrow, m_InkOverlay);
                 sgo.Show();
                 newSGO.Add(sgo);
@@ -947,9 +947,9 @@ public class InkCollector
             {
                 Vector3[] arrowWorldSpacePoints;
                 arrow = InkUtils.CreateArrowInStroke(m_CollectedPoints.ToArray(), m_InkOverlay.Ink, da, this,InkUtils.SCREEN_DOUBLELINE_DISPLACEMENT * m_Width/Main.scaleRatio , out arrowWorldSpacePoints);
-                List<Stroke> s1lineList = InkUtils.CreateDoubleLineStroke(m_CollectedPoints.ToArray(), m_InkOverlay.Ink, da, this, m_Width / Main.scaleRatio, arrowWorldSpacePoints);
+                List<Stroke> doubleLineStrokes = InkUtils.CreateDoubleLineStroke(m_CollectedPoints.ToArray(), m_InkOverlay.Ink, da, this, m_Width / Main.scaleRatio, arrowWorldSpacePoints);
                 dashList = new List<Stroke>();
-                foreach (Stroke ss in s1lineList)
+                foreach (Stroke ss in doubleLineStrokes)
                 {
                     dashList.AddRange(InkUtils.CreateDashedStroke(ss.GetPoints(), m_InkOverlay.Ink, da, InkUtils.DASH_LENGTH, InkUtils.DASH_SPACE));
                     m_InkOverlay.DeleteStroke(ss);
@@ -961,20 +961,20 @@ public class InkCollector
             }
             else
             {
-                dashList = InkUtils.CreateDashedStroke(temp, m_InkOverlay.Ink, da, InkUtils.DASH_LENGTH, InkUtils.DASH_SPACE);
+                dashList = InkUtils.CreateDashedStroke(pointsInStrokeSpace, m_InkOverlay.Ink, da, InkUtils.DASH_LENGTH, InkUtils.DASH_SPACE);
             }
         }
 
         Stroke s = null;
         if (a_Arrow)
         {
-            arrow = InkUtils.CreateArrowInStroke(temp, m_InkOverlay.Ink, da, this);
+            arrow = InkUtils.CreateArrowInStroke(pointsInStrokeSpace, m_InkOverlay.Ink, da, this);
             StrokeGameObject sgo2 = new StrokeGameObject(arrow, m_InkOverlay);
             sgo2.Show();
             newSGO.Add(sgo2);
         } else if (a_ScreenEnabled)
         {
-            arrow = InkUtils.CreateScreenInStroke(temp, m_InkOverlay.Ink, da, this);
+            arrow = InkUtils.CreateScreenInStroke(pointsInStrokeSpace, m_InkOverlay.Ink, da, this);
             StrokeGameObject sgo2 = new StrokeGameObject(arrow, m_InkOverlay);
             sgo2.Show();
             newSGO.Add(sgo2);
