@@ -731,7 +731,7 @@ public class InkCollector
     public Vector2 GetInkCollectorScaleVectorToInkSpace()
     {
         Vector2 field = new Vector2(Math.Abs(m_InkOverlay.m_ParentGameObject.GetComponent<Collider>().bounds.size.x), Math.Abs(m_InkOverlay.m_ParentGameObject.GetComponent<Collider>().bounds.size.y));
-        return new Vector2(1 / (float)Math.Abs(field.x), 1 / (float)Math.Abs(field.y));
+        return new Vector2(1 / Math.Abs(field.x), 1 / Math.Abs(field.y));
     }
 
     public Vector3[] GetPointsInWorldSpace(bool useCircleOrRect)
