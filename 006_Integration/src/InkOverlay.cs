@@ -233,33 +233,33 @@ public class InkOverlay
     // Create a new stroke from stroke data
     public StrokeGameObject CreateArrowStrokeFromStroke(TaldeLin.Prancheta.TPInk.Stroke s, bool show)
     {
-        var a = m_InkCollector.CreateArrowStrokeFromStroke(s, show);
+        var arrowSGO = m_InkCollector.CreateArrowStrokeFromStroke(s, show);
 
-        if (a != null)
+        if (arrowSGO != null)
         {
-            if (a.m_AssociatedStroke != null)
+            if (arrowSGO.m_AssociatedStroke != null)
             {
-                m_InkRenderer.AddStroke(a.m_AssociatedStroke, a);   // Here, the added element will not render until next Refresh call. 
+                m_InkRenderer.AddStroke(arrowSGO.m_AssociatedStroke, arrowSGO);   // Here, the added element will not render until next Refresh call. 
             }
         }
 
-        return a;
+        return arrowSGO;
     }
 
     // Create a new stroke from stroke data
     public StrokeGameObject CreateScreenStrokeFromStroke(TaldeLin.Prancheta.TPInk.Stroke s, bool show)
     {
-        var a = m_InkCollector.CreateScreenStrokeFromStroke(s, show);
+        var screenSGO = m_InkCollector.CreateScreenStrokeFromStroke(s, show);
 
-        if (a != null)
+        if (screenSGO != null)
         {
-            if (a.m_AssociatedStroke != null)
+            if (screenSGO.m_AssociatedStroke != null)
             {
-                m_InkRenderer.AddStroke(a.m_AssociatedStroke, a);   // Here, the added element will not render until next Refresh call. 
+                m_InkRenderer.AddStroke(screenSGO.m_AssociatedStroke, screenSGO);   // Here, the added element will not render until next Refresh call. 
             }
         }
 
-        return a;
+        return screenSGO;
     }
 
     public StrokeGameObject CopyStrokeGameObject(StrokeGameObject s, bool newID)
@@ -278,18 +278,18 @@ public class InkOverlay
             newStroke = (Stroke)s.m_AssociatedStroke.Copy(this.Ink);
         }
 
-        var s2 = new StrokeGameObject(newStroke, this);
+        var copySGO = new StrokeGameObject(newStroke, this);
 
-        // s2 comes from a constructor and cannot be null here.
-        if (s2 != null)
+        // copySGO comes from a constructor and cannot be null here.
+        if (copySGO != null)
         {
-            if (s2.m_AssociatedStroke != null)
+            if (copySGO.m_AssociatedStroke != null)
             {
-                this.m_InkRenderer.AddStroke(s2.m_AssociatedStroke, s2);   // Here, the added element will not render until next Refresh call. 
+                this.m_InkRenderer.AddStroke(copySGO.m_AssociatedStroke, copySGO);   // Here, the added element will not render until next Refresh call. 
             }
         }
 
-        return s2;
+        return copySGO;
     }
 
     public void DeleteStroke(StrokeGameObject sgo)
@@ -299,9 +299,9 @@ public class InkOverlay
         Ink.DeleteStroke(sgo.m_AssociatedStroke);
         m_InkRenderer.RemoveStroke(sgo);
     }
-    public void DeleteStroke(TaldeLin.Prancheta.TPInk.Stroke sgo)
+    public void DeleteStroke(TaldeLin.Prancheta.TPInk.Stroke stroke)
     {
-        Ink.DeleteStroke(sgo);
-        m_InkRenderer.RemoveStroke(sgo);
+        Ink.DeleteStroke(stroke);
+        m_InkRenderer.RemoveStroke(stroke);
     }
 }
