@@ -78,12 +78,12 @@ public class InkSelectableObject : SelectableObjectBehaviour
         {
             return;
         }
-        Renderer component = strokeGameObject.m_InkGameObject.GetComponent<Renderer>();
-        Color color = component.materials[0].color;
+        Renderer inkRenderer = strokeGameObject.m_InkGameObject.GetComponent<Renderer>();
+        Color color = inkRenderer.materials[0].color;
         // The stroke keeps its current transparency. Only the hue taken from a_Color is applied.
-        a_Color.a = component.materials[0].color.a;
-        component.materials[0].color = a_Color;
-        component.materials[0].SetColor("_Color", a_Color);
+        a_Color.a = inkRenderer.materials[0].color.a;
+        inkRenderer.materials[0].color = a_Color;
+        inkRenderer.materials[0].SetColor("_Color", a_Color);
         if (strokeGameObject.m_AssociatedStroke != null)
         {
             // The ink model stores RGB only, so alpha never reaches the saved stroke.
@@ -115,13 +115,13 @@ public class InkSelectableObject : SelectableObjectBehaviour
         {
             return;
         }
-        Renderer component2 = strokeGameObject.m_ShadedGameObject.GetComponent<Renderer>();
-        if (component2 != null)
+        Renderer shadedRenderer = strokeGameObject.m_ShadedGameObject.GetComponent<Renderer>();
+        if (shadedRenderer != null)
         {
-            component2.materials[0].color = a_Color;
+            shadedRenderer.materials[0].color = a_Color;
             // The shaded copy keeps the new hue at the fixed shade alpha, not at the alpha of
             // a_Color.
-            component2.materials[0].SetColor("_ShadedColor", new Color(a_Color.r, a_Color.g, a_Color.b, StrokeGameObject.DEFAULT_ALPHA_SHADE));
+            shadedRenderer.materials[0].SetColor("_ShadedColor", new Color(a_Color.r, a_Color.g, a_Color.b, StrokeGameObject.DEFAULT_ALPHA_SHADE));
         }
     }
 
@@ -195,18 +195,18 @@ public class InkSelectableObject : SelectableObjectBehaviour
     {
         // A stroke without a mesh collider is always treated as in the field, so it is never
         // removed.
-        bool flag = true;
+        bool isInField = true;
         if (strokeGameObject.meshCollider != null)
         {
             Collider field2DCollider = BoardManager.Field2DCollider;
             MeshCollider meshCollider = strokeGameObject.meshCollider;
-            Vector3 vector = meshCollider.bounds.min + desiredDelta;
-            Vector3 vector2 = meshCollider.bounds.max + desiredDelta;
+            Vector3 movedMin = meshCollider.bounds.min + desiredDelta;
+            Vector3 movedMax = meshCollider.bounds.max + desiredDelta;
             // On each axis the moved bounds overlap the field when either end lies inside it or
             // the stroke spans all of it. Both X and Y must overlap. Z is ignored.
-            flag = ((vector.x >= field2DCollider.bounds.min.x && vector.x <= field2DCollider.bounds.max.x) || (vector2.x >= field2DCollider.bounds.min.x && vector2.x <= field2DCollider.bounds.max.x) || (vector.x < field2DCollider.bounds.min.x && vector2.x > field2DCollider.bounds.max.x)) && ((vector.y >= field2DCollider.bounds.min.y && vector.y <= field2DCollider.bounds.max.y) || (vector2.y >= field2DCollider.bounds.min.y && vector2.y <= field2DCollider.bounds.max.y) || (vector.y < field2DCollider.bounds.min.y && vector2.y > field2DCollider.bounds.max.y));
+            isInField = ((movedMin.x >= field2DCollider.bounds.min.x && movedMin.x <= field2DCollider.bounds.max.x) || (movedMax.x >= field2DCollider.bounds.min.x && movedMax.x <= field2DCollider.bounds.max.x) || (movedMin.x < field2DCollider.bounds.min.x && movedMax.x > field2DCollider.bounds.max.x)) && ((movedMin.y >= field2DCollider.bounds.min.y && movedMin.y <= field2DCollider.bounds.max.y) || (movedMax.y >= field2DCollider.bounds.min.y && movedMax.y <= field2DCollider.bounds.max.y) || (movedMin.y < field2DCollider.bounds.min.y && movedMax.y > field2DCollider.bounds.max.y));
         }
-        return !flag;
+        return !isInField;
     }
 
     public override void FinishDragAndReleaseObject(bool infield, Vector3 totalDisplacementWorldSpace)
@@ -229,17 +229,17 @@ public class InkSelectableObject : SelectableObjectBehaviour
         // Only X and Y carry over into ink space. Ink Y runs opposite to world Y, so it is negated
         // below. With a world shift of (2, 3) and a scale of (100, 100), the ink shift is (200,
         // -300).
-        Vector3 vector = (Vector2)totalDisplacementWorldSpace * inkScaleFromWorldToInkSpace;
+        Vector3 inkDisplacement = (Vector2)totalDisplacementWorldSpace * inkScaleFromWorldToInkSpace;
         if (BoardManager.IsCurrentBoardAnimated() && !strokeGameObject.m_AssociatedStroke.ExtendedProperties.Contains(TaldeLin.Prancheta.TPInk.InkDefines.STROKE_MODIFIED_PATH) && !strokeGameObject.m_AssociatedStroke.ExtendedProperties.Contains(TaldeLin.Prancheta.TPInk.InkDefines.STROKE_ASSOCIATED_PATH))
         {
             // Frame 0 is passed here, while Delete passes the current frame.
             foreach (StrokeGameObject copiedStrokesFromOtherFrame in BoardManager.m_CurrentBoardView.GetCopiedStrokesFromOtherFrames(strokeGameObject, 0))
             {
-                copiedStrokesFromOtherFrame.m_AssociatedStroke.ScaleAndTranslate(1f, 1f, vector.x, -1f * vector.y);
+                copiedStrokesFromOtherFrame.m_AssociatedStroke.ScaleAndTranslate(1f, 1f, inkDisplacement.x, -1f * inkDisplacement.y);
                 copiedStrokesFromOtherFrame.MovePoints(totalDisplacementWorldSpace);
             }
         }
-        strokeGameObject.m_AssociatedStroke.ScaleAndTranslate(1f, 1f, vector.x, -1f * vector.y);
+        strokeGameObject.m_AssociatedStroke.ScaleAndTranslate(1f, 1f, inkDisplacement.x, -1f * inkDisplacement.y);
     }
 
     public override string GetObjectDebugName()
