@@ -141,14 +141,14 @@ class InkUtils {
                 ratio = a_MinArrowSize / lineLength;
             }
 
-            lArrowPoints[0].x= (float)(a.x + (vectorSizeX * ratio));
-            lArrowPoints[0].y = (float)(a.y + (vectorSizeY * ratio));
+            lArrowPoints[0].x= a.x + (vectorSizeX * ratio);
+            lArrowPoints[0].y = a.y + (vectorSizeY * ratio);
 
             vectorSizeX = lArrowPoints[2].x - a.x;
             vectorSizeY = lArrowPoints[2].y - a.y;
 
-            lArrowPoints[2].x = (float)(a.x + (vectorSizeX * ratio));
-            lArrowPoints[2].y = (float)(a.y + (vectorSizeY * ratio));
+            lArrowPoints[2].x = a.x + (vectorSizeX * ratio);
+            lArrowPoints[2].y = a.y + (vectorSizeY * ratio);
         }
 
         lArrowPointsVector[0] = collector.GetPointInStrokeSpace(lArrowPoints[0]);
@@ -226,14 +226,14 @@ class InkUtils {
                 ratio = a_MinArrowSizeInSpace / referenceSize;
             }
 
-            lArrowPoints[0].x = (float)(a.x + (vectorSizeX * ratio));
-            lArrowPoints[0].y = (float)(a.y + (vectorSizeY * ratio));
+            lArrowPoints[0].x = a.x + (vectorSizeX * ratio);
+            lArrowPoints[0].y = a.y + (vectorSizeY * ratio);
 
             vectorSizeX = lArrowPoints[2].x - a.x;
             vectorSizeY = lArrowPoints[2].y - a.y;
 
-            lArrowPoints[2].x = (float)(a.x + (vectorSizeX * ratio));
-            lArrowPoints[2].y = (float)(a.y + (vectorSizeY * ratio));
+            lArrowPoints[2].x = a.x + (vectorSizeX * ratio);
+            lArrowPoints[2].y = a.y + (vectorSizeY * ratio);
         }
 
         Stroke retStroke = aSourceInk.CreateStroke(collector.GetPointsInStrokeSpace(lArrowPoints));
@@ -504,14 +504,14 @@ class InkUtils {
         // lenght is 0 the ratio becomes infinite.
         float ratio = (SCREEN_SYMBOL_INPIXELSPACE * collector.GetInkCollectorScaleToInkSpace()) / lenght;
 
-        lArrowPoints[0].x = (float)(a.x + (vectorSizeX * ratio));
-        lArrowPoints[0].y = (float)(a.y + (vectorSizeY * ratio));
+        lArrowPoints[0].x = a.x + (vectorSizeX * ratio);
+        lArrowPoints[0].y = a.y + (vectorSizeY * ratio);
 
         vectorSizeX = lArrowPoints[2].x - a.x;
         vectorSizeY = lArrowPoints[2].y - a.y;
 
-        lArrowPoints[2].x = (float)(a.x + (vectorSizeX * ratio));
-        lArrowPoints[2].y = (float)(a.y + (vectorSizeY * ratio));
+        lArrowPoints[2].x = a.x + (vectorSizeX * ratio);
+        lArrowPoints[2].y = a.y + (vectorSizeY * ratio);
 
         lArrowPoints[1] = a;
 
@@ -719,7 +719,7 @@ class InkUtils {
                     // Fraction of the current segment needed to reach exactly fixedMaxBlockLength.
                     // Example: block 0.03 before this segment, segment 0.02, max 0.04 gives
                     // (0.04-0.03)/0.02 = 0.5, the segment midpoint.
-                    float percenteangeOfSomething = (((float)size - ((float)actBlockSize - newLength)) / newLength);
+                    float percenteangeOfSomething = (((float)size - (actBlockSize - newLength)) / newLength);
                     
                     fix.x = lastPositionOfSegment.x + percenteangeOfSomething * (aStrokePoints[actPoint].x - lastPositionOfSegment.x);
                     fix.y = lastPositionOfSegment.y + percenteangeOfSomething * (aStrokePoints[actPoint].y - lastPositionOfSegment.y);
