@@ -549,18 +549,18 @@ class InkUtils {
 
                 if (i == 0)
                 {
-                    Vector3 POINT = aStrokePoints[i] + new Vector3(diff.x, diff.y, 0) * SCREEN_DOUBLELINE_DISPLACEMENT * distMult;
-                    Vector3 POINT2 = aStrokePoints[i] - new Vector3(diff.x, diff.y, 0) * SCREEN_DOUBLELINE_DISPLACEMENT * distMult;
+                    Vector3 firstUpPoint = aStrokePoints[i] + new Vector3(diff.x, diff.y, 0) * SCREEN_DOUBLELINE_DISPLACEMENT * distMult;
+                    Vector3 firstDownPoint = aStrokePoints[i] - new Vector3(diff.x, diff.y, 0) * SCREEN_DOUBLELINE_DISPLACEMENT * distMult;
 
-                    up.Add(POINT);
-                    down.Add(POINT2);
+                    up.Add(firstUpPoint);
+                    down.Add(firstDownPoint);
                 }
 
-                Vector3 P = aStrokePoints[i + 1] + new Vector3(diff.x, diff.y, 0) * SCREEN_DOUBLELINE_DISPLACEMENT * distMult;
-                Vector3 P2 = aStrokePoints[i + 1] - new Vector3(diff.x, diff.y, 0) * SCREEN_DOUBLELINE_DISPLACEMENT * distMult;
+                Vector3 upPoint = aStrokePoints[i + 1] + new Vector3(diff.x, diff.y, 0) * SCREEN_DOUBLELINE_DISPLACEMENT * distMult;
+                Vector3 downPoint = aStrokePoints[i + 1] - new Vector3(diff.x, diff.y, 0) * SCREEN_DOUBLELINE_DISPLACEMENT * distMult;
 
-                up.Add(P);
-                down.Add(P2);
+                up.Add(upPoint);
+                down.Add(downPoint);
             }
         }
 
@@ -642,17 +642,17 @@ class InkUtils {
 
         // A side line may have zero points if all input points coincide. Both strokes are still
         // created.
-        Stroke POINT_STROKE = aSourceInk.CreateStroke(collector.GetPointsInStrokeSpace(up.ToArray()));
+        Stroke sideStroke = aSourceInk.CreateStroke(collector.GetPointsInStrokeSpace(up.ToArray()));
 
-        POINT_STROKE.DrawingAttributes = (DrawingAttributes)a_Attr.Clone();
+        sideStroke.DrawingAttributes = (DrawingAttributes)a_Attr.Clone();
 
-        retStrokes.Add(POINT_STROKE);
+        retStrokes.Add(sideStroke);
 
-        POINT_STROKE = aSourceInk.CreateStroke(collector.GetPointsInStrokeSpace(down.ToArray()));
+        sideStroke = aSourceInk.CreateStroke(collector.GetPointsInStrokeSpace(down.ToArray()));
 
-        POINT_STROKE.DrawingAttributes = (DrawingAttributes)a_Attr.Clone();
+        sideStroke.DrawingAttributes = (DrawingAttributes)a_Attr.Clone();
 
-        retStrokes.Add(POINT_STROKE);
+        retStrokes.Add(sideStroke);
 
         return retStrokes;
     }
@@ -662,7 +662,7 @@ class InkUtils {
         Stroke newStroke = null;
         float referenceSize = CalculateStrokeLenghtInWorldSpace(aStrokePoints);
         
-        float rr = collector.GetInkCollectorScaleToInkSpace();
+        float scaleToInkSpace = collector.GetInkCollectorScaleToInkSpace();
 
         bool keepMarking = true;
 
@@ -676,16 +676,16 @@ class InkUtils {
         List<Vector3> actBlockPoints = new List<Vector3>();
 
         SineWaveVector sw = new SineWaveVector();
-        float fixedSmallestLineLength = SINE_LINE_LENGTH * rr; //20 FIXA
-        float fixedMaxBlockLength = (float)SINE_MAX_LENGTH * rr; //40 VARIAVEL
+        float fixedSmallestLineLength = SINE_LINE_LENGTH * scaleToInkSpace; //20 FIXA
+        float fixedMaxBlockLength = (float)SINE_MAX_LENGTH * scaleToInkSpace; //40 VARIAVEL
         // Number of full blocks that fit after reserving one fixedSmallestLineLength. Example with
-        // rr=1 and length 0.13: (0.13-0.02)/0.04 = 2.75, truncated to 2. Once totalRatio reaches
+        // scale 1 and length 0.13: (0.13-0.02)/0.04 = 2.75, truncated to 2. Once totalRatio reaches
         // this count, the rest of the stroke becomes one straight end piece.
         float totalBlocks = (float)Math.Truncate((referenceSize - fixedSmallestLineLength) / fixedMaxBlockLength);
         float totalRatio = 0;
 
-        float fixedSineSize = (float)SINE_AMP_LENGTH * rr; //15 VARIAVEL
-        float fixedMinSineSize = (float)SINE_MIN_AMP_LENGTH * rr; //5 FIXA
+        float fixedSineSize = (float)SINE_AMP_LENGTH * scaleToInkSpace; //15 VARIAVEL
+        float fixedMinSineSize = (float)SINE_MIN_AMP_LENGTH * scaleToInkSpace; //5 FIXA
 
         while (keepMarking)
         {
@@ -719,17 +719,17 @@ class InkUtils {
                     // Fraction of the current segment needed to reach exactly fixedMaxBlockLength.
                     // Example: block 0.03 before this segment, segment 0.02, max 0.04 gives
                     // (0.04-0.03)/0.02 = 0.5, the segment midpoint.
-                    float percenteangeOfSomething = (((float)size - (actBlockSize - newLength)) / newLength);
+                    float segmentFraction = (((float)size - (actBlockSize - newLength)) / newLength);
                     
-                    fix.x = lastPositionOfSegment.x + percenteangeOfSomething * (aStrokePoints[actPoint].x - lastPositionOfSegment.x);
-                    fix.y = lastPositionOfSegment.y + percenteangeOfSomething * (aStrokePoints[actPoint].y - lastPositionOfSegment.y);
+                    fix.x = lastPositionOfSegment.x + segmentFraction * (aStrokePoints[actPoint].x - lastPositionOfSegment.x);
+                    fix.y = lastPositionOfSegment.y + segmentFraction * (aStrokePoints[actPoint].y - lastPositionOfSegment.y);
 
                     actBlockPoints.Add(new Vector3(fix.x, fix.y));
 
                     lastPositionOfSegment = fix;
 
                     // Amplitude scales with total stroke length relative to 0.2 and is then
-                    // clamped to [fixedMinSineSize, fixedSineSize]. Example with rr=1: length 0.1
+                    // clamped to [fixedMinSineSize, fixedSineSize]. Example with scale 1: length 0.1
                     // gives 0.015*0.1/0.2 = 0.0075, which lies inside [0.005, 0.015].
                     double newSineValue = ((fixedSineSize * referenceSize) / 0.2);
 
@@ -845,13 +845,13 @@ class InkUtils {
         }
 
         List<Vector3> bezierSegment = new List<Vector3>();
-        List<Vector3> debugBezier = new List<Vector3>();
+        List<Vector3> segmentBezier = new List<Vector3>();
         List<Vector3> finalBezier = new List<Vector3>();
 
         for (int i = 0; i < additionalSegment; i++)
         {
             float distanceSegment = 0;
-            debugBezier.Clear();
+            segmentBezier.Clear();
             bezierSegment.Clear();
 
             // Each chunk after the first starts one point early so neighbouring curves share an
@@ -874,9 +874,9 @@ class InkUtils {
                 actQuant = 1;
             }
 
-            debugBezier = BezierCurve.Bezier2D(bezierSegment, actQuant);
+            segmentBezier = BezierCurve.Bezier2D(bezierSegment, actQuant);
 
-            finalBezier.AddRange(debugBezier);
+            finalBezier.AddRange(segmentBezier);
         }
 
         return finalBezier;
