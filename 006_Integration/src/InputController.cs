@@ -255,8 +255,8 @@ public class InputController : MonoBehaviour {
 
     public static void SetGameObjectLayer(GameObject go, string layerName)
     {
-        Transform[] component = go.GetComponentsInChildren<Transform>(true);
-        foreach (Transform t in component)
+        Transform[] transforms = go.GetComponentsInChildren<Transform>(true);
+        foreach (Transform t in transforms)
         {
             t.gameObject.layer = LayerMask.NameToLayer(layerName);
         }
@@ -792,10 +792,10 @@ public class InputController : MonoBehaviour {
                 }
                 else if (Input.GetKeyUp(KeyCode.Alpha9) && ControlKey())
                 {
-                    GameObject hudPrefab = GameObject.Find("2dViewContainer/2dView/Main Camera");
-                    if (hudPrefab != null)
+                    GameObject cameraObject = GameObject.Find("2dViewContainer/2dView/Main Camera");
+                    if (cameraObject != null)
                     {
-                        HUDFPS hudComponent = hudPrefab.GetComponent<HUDFPS>();
+                        HUDFPS hudComponent = cameraObject.GetComponent<HUDFPS>();
                         if (hudComponent != null)
                         {
                             hudComponent.enabled = !hudComponent.enabled;
