@@ -125,9 +125,7 @@ namespace Integration.API
             responseStatus.result = InterfaceModels.MethodResult.OK;
 
 
-            DownloadHandlerBuffer downloadHandler = new DownloadHandlerBuffer();
-
-            request.downloadHandler = downloadHandler;
+            request.downloadHandler = new DownloadHandlerBuffer();
 
             yield return request.SendWebRequest();
         
