@@ -72,11 +72,11 @@ public class ItemView : AnimatedObjectView
             {
                 // A 200 by 100 texture gives a scale of (2, 1). A square texture takes the other
                 // branch and keeps a scale of (1, 1).
-                scale.x = (float)(int)itemTexture.width / (float)(int)itemTexture.height;
+                scale.x = (float)itemTexture.width / (float)itemTexture.height;
             }
             else
             {
-                scale.y = (float)(int)itemTexture.height / (float)(int)itemTexture.width;
+                scale.y = (float)itemTexture.height / (float)itemTexture.width;
             }
         }
 
@@ -98,11 +98,11 @@ public class ItemView : AnimatedObjectView
                 scale = Vector2.one;
                 if (itemTexture.width > itemTexture.height)
                 {
-                    scale.x = (float)(int)itemTexture.width / (float)(int)itemTexture.height;
+                    scale.x = (float)itemTexture.width / (float)itemTexture.height;
                 }
                 else
                 {
-                    scale.y = (float)(int)itemTexture.height / (float)(int)itemTexture.width;
+                    scale.y = (float)itemTexture.height / (float)itemTexture.width;
                 }
                 return itemTexture;
             }
