@@ -339,7 +339,7 @@ public class ItemView : AnimatedObjectView
     public float GetSizeMultiplier3D(bool current)
     {
         // The 3D multiplier is capped at 10x.
-        return Mathf.Min(((current ? ((float)size / 10f) : ((float)previousSize / 10f)) + 1f), 10f);
+        return Mathf.Min(((current ? ((float)size / 10f) : ((float)previousSize / 10f)) + 1f), MAX_3D_SIZE_MULTIPLIER);
     }
 
     public float GetTotalSizeMultiplier()
