@@ -293,10 +293,10 @@ public class ItemView : AnimatedObjectView
     {
         // Each step up grows the size by about 10%, rounded to one decimal. From 0 (1.0x) the
         // target is 1.1, so the next size is 1.
-        float num = (float)Math.Round(GetSizeMultiplier(current) * 1.1f, 1);
+        float targetMultiplier = (float)Math.Round(GetSizeMultiplier(current) * 1.1f, 1);
         int i = current;
         // This finds the first index whose multiplier reaches the target, capped at MAX_SIZE.
-        while (++i <= MAX_SIZE && !(GetSizeMultiplier(i) >= num))
+        while (++i <= MAX_SIZE && !(GetSizeMultiplier(i) >= targetMultiplier))
         {
         }
         if (i > MAX_SIZE)
@@ -311,9 +311,9 @@ public class ItemView : AnimatedObjectView
     {
         // Each step down shrinks the size by about 10%, rounded to one decimal, and stops at
         // MIN_SIZE.
-        float num = (float)Math.Round(GetSizeMultiplier(current) / 1.1f, 1);
+        float targetMultiplier = (float)Math.Round(GetSizeMultiplier(current) / 1.1f, 1);
         int i = current;
-        while (--i >= MIN_SIZE && !(GetSizeMultiplier(i) <= num))
+        while (--i >= MIN_SIZE && !(GetSizeMultiplier(i) <= targetMultiplier))
         {
         }
         if (i < MIN_SIZE)
@@ -326,14 +326,14 @@ public class ItemView : AnimatedObjectView
 
     public float GetSizeMultiplier(bool current)
     {
-        float num = (current ? ((float)size / 10f) : ((float)previousSize / 10f));
-        return 1f + num;
+        float increment = (current ? ((float)size / 10f) : ((float)previousSize / 10f));
+        return 1f + increment;
     }
 
     public float GetSizeMultiplier(int index)
     {
-        float num = (float)index / 10f;
-        return 1f + num;
+        float increment = (float)index / 10f;
+        return 1f + increment;
     }
 
     public float GetSizeMultiplier3D(bool current)
@@ -351,25 +351,25 @@ public class ItemView : AnimatedObjectView
 
     public Vector3 GetRotationVector()
     {
-        int num = 0;
+        int rotationSteps = 0;
         if (m_ObjectModel.RotatesWithCamera)
         {
             _ = BoardManager.m_CurrentBoardView.m_Camera.cameraIndex;
             int rotationAngle = BoardManager.m_CurrentBoardView.m_Camera.GetRotationAngle();
             // The rotation goes in eight 45° steps, so negative differences wrap into the range
             // 0..7.
-            int num2 = 8;
-            num = rotation - rotationAngle;
-            if (num < 0)
+            int stepsPerTurn = 8;
+            rotationSteps = rotation - rotationAngle;
+            if (rotationSteps < 0)
             {
-                num += num2;
+                rotationSteps += stepsPerTurn;
             }
         }
         else
         {
             Debug.LogError("Calling rotation for non-rotatable object!", m_AssociatedGameObject);
         }
-        return new Vector3(0f, 45 * num, 0f);
+        return new Vector3(0f, 45 * rotationSteps, 0f);
     }
 
     public void SetRotationFromCameraIndex()
@@ -382,9 +382,9 @@ public class ItemView : AnimatedObjectView
 
     public void SetRotationFromAngle()
     {
-        float num = m_Angle - objectPrefab3D.transform.eulerAngles.y;
+        float relativeAngle = m_Angle - objectPrefab3D.transform.eulerAngles.y;
         // The angle is stored relative to the prefab's own yaw, in 45° steps.
-        _rotation = Mathf.RoundToInt(num / 45);
+        _rotation = Mathf.RoundToInt(relativeAngle / 45);
     }
 
     public void RemoveCustomColor()
@@ -412,28 +412,28 @@ public class ItemView : AnimatedObjectView
         {
             return;
         }
-        List<Renderer> list = new List<Renderer>();
+        List<Renderer> renderers = new List<Renderer>();
         if (!(m_AssociatedGameObject != null))
         {
             return;
         }
-        m_AssociatedGameObject.GetComponentsInChildren(includeInactive: true, list);
-        foreach (Renderer item in list)
+        m_AssociatedGameObject.GetComponentsInChildren(includeInactive: true, renderers);
+        foreach (Renderer childRenderer in renderers)
         {
             if (m_ObjectModel.type == OBJECT_TYPE.COACH_BLACK || m_ObjectModel.type == OBJECT_TYPE.COACH_BROWN || m_ObjectModel.type == OBJECT_TYPE.COACH_YELLOW)
             {
                 // Coach materials take their colour from _Tex1Color, not from the main colour.
-                item.material.SetColor("_Tex1Color", overrideColor ? customColor : defaultColor);
+                childRenderer.material.SetColor("_Tex1Color", overrideColor ? customColor : defaultColor);
             }
             else
             {
-                item.material.color = (overrideColor ? customColor : defaultColor);
+                childRenderer.material.color = (overrideColor ? customColor : defaultColor);
                 // Any failure while setting _Color is ignored.
                 try
                 {
-                    if (item.material.HasProperty("_Color"))
+                    if (childRenderer.material.HasProperty("_Color"))
                     {
-                        item.material.SetColor("_Color", overrideColor ? customColor : defaultColor);
+                        childRenderer.material.SetColor("_Color", overrideColor ? customColor : defaultColor);
                     }
                 }
                 catch
@@ -469,17 +469,17 @@ public class ItemView : AnimatedObjectView
     private void UpdateItemScale()
     {
         float sizeMultiplier = GetSizeMultiplier(current: false);
-        float num = GetSizeMultiplier(current: true) / sizeMultiplier;
+        float scaleRatio = GetSizeMultiplier(current: true) / sizeMultiplier;
         // A ratio of 0 means the current multiplier is 0. The size is rolled back and the scale
         // worked out again.
-        if (num == 0f)
+        if (scaleRatio == 0f)
         {
             size = previousSize;
             UpdateItemScale();
         }
         else
         {
-            GameObjectManager.UpdateObjectScale(m_AssociatedGameObject, num);
+            GameObjectManager.UpdateObjectScale(m_AssociatedGameObject, scaleRatio);
         }
     }
 }
