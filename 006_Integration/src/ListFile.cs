@@ -230,12 +230,12 @@ public class ListFile : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDrag
         // it is dragged.
         transform.SetParent(fileDialog.transform);
 
-        Vector3 imageSize = transform.localScale;
-        Vector3 countingTextScale = fileText.transform.localScale;
+        Vector3 rowScale = transform.localScale;
+        Vector3 textScale = fileText.transform.localScale;
         // The row is halved in x and the text is doubled in x, so the text keeps its on-screen
         // width. For example, 1 × 0.5 × 2 = 1.
-        transform.localScale = new Vector3(imageSize.x * 0.5f, imageSize.y, imageSize.z);
-        fileText.transform.localScale = new Vector3(countingTextScale.x * 2f, countingTextScale.y, countingTextScale.z);
+        transform.localScale = new Vector3(rowScale.x * 0.5f, rowScale.y, rowScale.z);
+        fileText.transform.localScale = new Vector3(textScale.x * 2f, textScale.y, textScale.z);
 
         SelectFile();
     }
