@@ -62,11 +62,11 @@ public class LoadTeamScrollItem : MonoBehaviour
         nameText.text = string.IsNullOrEmpty(model.m_TeamStoredName) ? model.m_TeamName : model.m_TeamStoredName;
         logoImage.sprite = model.GetTeamLogoSprite();
 
-        Color playerColor = GameObjectManager.GetOutterColor(model);
+        Color outlineColor = GameObjectManager.GetOutterColor(model);
 
         playerPreview.SetAppearance(model.m_Appearance, true);
         playerPreview.SetJerseyStyle(model.m_JerseyStyle);
-        playerPreview.SetColors(model.m_Color1,model.m_Color2, model.m_Color3, playerColor);
+        playerPreview.SetColors(model.m_Color1,model.m_Color2, model.m_Color3, outlineColor);
         // The preview shows only the kit, with no bib, name tag or number.
         playerPreview.SetBibColor(null);
         playerPreview.SetNameTag(false,"");
