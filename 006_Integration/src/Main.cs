@@ -585,8 +585,8 @@ public class Main: MonoBehaviour{
 
 		// Half the screen height in world units gives one unit per pixel; a 1080 pixel high screen
 		// gives 540.
-		GameObject.Find ("Gui Camera").GetComponent<Camera> ().orthographicSize = (int) Screen.height / 2;
-		GameObject.Find ("PlayerNamesCamera").GetComponent<Camera> ().orthographicSize = (int) Screen.height / 2;
+		GameObject.Find ("Gui Camera").GetComponent<Camera> ().orthographicSize = Screen.height / 2;
+		GameObject.Find ("PlayerNamesCamera").GetComponent<Camera> ().orthographicSize = Screen.height / 2;
 	}
 
 	/// <summary>
