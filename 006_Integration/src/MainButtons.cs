@@ -165,8 +165,7 @@ public class MainButtons : MonoBehaviour {
     private void ShowButtons(bool toShow)
     {
         //Only enable buttons if the sidemenu is not active
-        bool show = toShow && !isSideMenuActive;
-        ShowMainButtons(show);
+        ShowMainButtons(toShow && !isSideMenuActive);
 
         if (isSideMenuActive)
         {
