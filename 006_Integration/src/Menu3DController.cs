@@ -72,12 +72,12 @@ public class Menu3DController : MonoBehaviour
         RectTransform editTooth = editTabToggle.GetComponent<RectTransform>();
         RectTransform animationTooth = animationTabToggle.GetComponent<RectTransform>();
 
-        float value = (float)Screen.width / (float)Screen.height;
-        float value2 = (float)UIUtils.DEFAULT_WIDTH / (float)UIUtils.DEFAULT_HEIGHT;
+        float screenAspect = (float)Screen.width / (float)Screen.height;
+        float defaultAspect = (float)UIUtils.DEFAULT_WIDTH / (float)UIUtils.DEFAULT_HEIGHT;
 
         // For a screen matching the default aspect ratio the tab teeth are larger (80x60 at y
         // ±27.5); any other ratio gets 70x50 at y ±23.5.
-        if (UIUtils.AlmostEqual(value, value2))
+        if (UIUtils.AlmostEqual(screenAspect, defaultAspect))
         {
             editTooth.anchoredPosition = new Vector2(-465, 27.5f);
             editTooth.sizeDelta = new Vector2(80f, 60f);
