@@ -247,7 +247,7 @@ public class NotesDialog : DefaultDialogController
 	private void RepositionElements()
 	{
 		// Hiding the advanced grid frees 80 units, so the tags block moves up by that much.
-		taxonomiesParent.SetAnchoredPositionY(showAdvanced ? TAXONOMIES_DEFAULT_Y : TAXONOMIES_DEFAULT_Y + 80);
+		taxonomiesParent.SetAnchoredPositionY(showAdvanced ? TAXONOMIES_DEFAULT_Y : TAXONOMIES_DEFAULT_Y + ADVANCED_NOTES_HEIGHT);
 
 		// Set input height
 		var sizeDelta = noteInputField.image.rectTransform.sizeDelta;
