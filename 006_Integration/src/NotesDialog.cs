@@ -346,13 +346,13 @@ public class NotesDialog : DefaultDialogController
 		int[] taxonomyIndexes = BoardManager.m_TaxonomyManager.ConvertTaxonomyListToTaxonomyIndexes(selected);
 		var taxonomyIndexesWithOtherProfiles = taxonomyIndexes;
 
-		int dictionaryCount = otherProfilesIndexes?.Length ?? 0;
-		dictionaryCount += taxonomyIndexes?.Length ?? 0;
+		int mergedCount = otherProfilesIndexes?.Length ?? 0;
+		mergedCount += taxonomyIndexes?.Length ?? 0;
 
-		if (dictionaryCount > 0)
+		if (mergedCount > 0)
 		{
 			int count = 0;
-			taxonomyIndexesWithOtherProfiles = new int[dictionaryCount];
+			taxonomyIndexesWithOtherProfiles = new int[mergedCount];
 			if (taxonomyIndexes != null && taxonomyIndexes.Length > 0)
 			{
 				taxonomyIndexes.CopyTo(taxonomyIndexesWithOtherProfiles, count);
