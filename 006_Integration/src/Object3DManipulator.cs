@@ -50,7 +50,7 @@ public class Object3DManipulator : MonoBehaviour, IInputReceiver3D
 
     public bool IsPlayer {
         get {
-            if ((Animated3DObject) GetComponent<Animated3DObject>() != null &&
+            if (GetComponent<Animated3DObject>() != null &&
                 GetComponent<Animated3DObject>() as Animated3DPlayer != null) {
                 return true;
             } else {
@@ -61,7 +61,7 @@ public class Object3DManipulator : MonoBehaviour, IInputReceiver3D
 
     public bool IsBall {
         get {
-            if ((Animated3DObject) GetComponent<Animated3DObject>() != null &&
+            if (GetComponent<Animated3DObject>() != null &&
                 GetComponent<Animated3DObject>() as Animated3DBall != null) {
                 return true;
             } else {
