@@ -494,14 +494,14 @@ public class Object3DManipulator : MonoBehaviour, IInputReceiver3D
             if (allowManipulationAnimation) {
                 animatedObjectView.DropPlayerInField(true, xPos, yPos, true);
                 Animated3DObject currentAnim3DObject = GetComponent<Animated3DObject>();
-                Static3DObject currentAni3DObjet = GetComponent<Static3DObject>();
+                Static3DObject currentStatic3DObject = GetComponent<Static3DObject>();
                 if (currentAnim3DObject != null)
                 {
                     currentAnim3DObject.RefreshFramesPositionsForStaticObjectPositionChange();
                 }
-                else if(currentAni3DObjet != null)
+                else if(currentStatic3DObject != null)
                 {
-                    currentAni3DObjet.RefreshFramesPositionsForStaticObjectPositionChange();
+                    currentStatic3DObject.RefreshFramesPositionsForStaticObjectPositionChange();
                 }
             }
         } else {
