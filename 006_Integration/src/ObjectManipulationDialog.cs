@@ -70,8 +70,8 @@ public class ObjectManipulationDialog : DefaultDialogController
 		rotationImage.gameObject.SetActive(false);
 		if (HasBillboardOption())
 		{
-			background.SetSizeDeltaX(170.9f);
-			background.SetSizeDeltaY(168.9f);
+			background.SetSizeDeltaX(BACKGROUND_FULL_WIDTH);
+			background.SetSizeDeltaY(BACKGROUND_FULL_HEIGHT);
 			flatAndBillboardToggle.gameObject.SetActive(true);
 			flatAndBillboardToggle.SetState(IsBillboard());
 			translationImage.gameObject.SetActive(IsBillboard() && flag || flag && !currentObject.allowElevation && !currentObject.allowRotation);
@@ -84,8 +84,8 @@ public class ObjectManipulationDialog : DefaultDialogController
 		}
 		else if (!currentObject.allowElevation && currentObject.allowRotation && !flag)
 		{
-			background.SetSizeDeltaX(101f);
-			background.SetSizeDeltaY(101f);
+			background.SetSizeDeltaX(BACKGROUND_HALF_WIDTH);
+			background.SetSizeDeltaY(BACKGROUND_HALF_HEIGHT);
 			flatAndBillboardToggle.gameObject.SetActive(false);
 			translationImage.gameObject.SetActive(false);
 			translationAndRotationToggle.gameObject.SetActive(false);
@@ -95,8 +95,8 @@ public class ObjectManipulationDialog : DefaultDialogController
 		}
 		else
 		{
-			background.SetSizeDeltaX(((currentObject.allowElevation || currentObject.allowRotation) ? 170.9f : 101f));
-			background.SetSizeDeltaY(101f);
+			background.SetSizeDeltaX(((currentObject.allowElevation || currentObject.allowRotation) ? BACKGROUND_FULL_WIDTH : BACKGROUND_HALF_WIDTH));
+			background.SetSizeDeltaY(BACKGROUND_HALF_HEIGHT);
 			flatAndBillboardToggle.gameObject.SetActive(false);
 			translationImage.gameObject.SetActive(flag && !currentObject.allowElevation && !currentObject.allowRotation);
 			translationAndRotationToggle.gameObject.SetActive(flag && currentObject.allowRotation);
@@ -119,7 +119,7 @@ public class ObjectManipulationDialog : DefaultDialogController
 		currentMovementToggle = (currentObject.allowElevation ? translationAndElevationToggle : translationAndRotationToggle);
 		if (threeManipulations)
 		{
-			background.SetSizeDeltaX(340f);
+			background.SetSizeDeltaX(BACKGROUND_FULL_WIDTH_3);
 			translationAndElevationToggle.gameObject.SetActive(false);
 			translationAndElevationToggle2.gameObject.SetActive(true);
 			translationAndElevationToggle2.SetState(false);
