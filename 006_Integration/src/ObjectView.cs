@@ -33,8 +33,8 @@ public abstract class ObjectView
     /// board Y runs downward from m_ColliderY. E.g. X=150, ColliderX=100, width 200 gives 0.25.
     /// </summary>
     public Vector2 NormPosition => new Vector2(
-        (m_PositionX - BoardManager.m_ColliderX) / (float)BoardManager.m_ColliderWidth,
-        Math.Abs((m_PositionY - BoardManager.m_ColliderY) / (float)BoardManager.m_ColliderHeight)
+        (m_PositionX - BoardManager.m_ColliderX) / BoardManager.m_ColliderWidth,
+        Math.Abs((m_PositionY - BoardManager.m_ColliderY) / BoardManager.m_ColliderHeight)
     );
 
     /// <summary>
