@@ -223,8 +223,7 @@ public abstract class ObjectView
             {
                 // Every non-player, non-text type must be an ItemView or this cast throws.
                 ItemView i = (ItemView)this;
-                Vector3 itemScale = l_OriginalScale * UserSettings.ItemScale * i.GetSizeMultiplier(true);
-                l_OriginalScale = itemScale;
+                l_OriginalScale = l_OriginalScale * UserSettings.ItemScale * i.GetSizeMultiplier(true);
                 // A custom scale with x of zero or below is treated as unset.
                 if (i.m_ObjectType == OBJECT_TYPE.CUSTOM_ITEM && i.customProp.scale.x > 0)
                 {
