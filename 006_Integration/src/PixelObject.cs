@@ -51,22 +51,22 @@ public class PixelObject : MonoBehaviour {
 
     public void LookAtCamera()
     {
-        Camera t = targetCamera;
-        if (t == null)
+        Camera viewCamera = targetCamera;
+        if (viewCamera == null)
         {
-            t = Board3DManager.instance.GetEightBitModeCamera();
+            viewCamera = Board3DManager.instance.GetEightBitModeCamera();
         }
         // Only an orthographic camera is followed; otherwise the sprite keeps its last rotation.
-        if (t != null && spriteRenderer != null && t.orthographic)
+        if (viewCamera != null && spriteRenderer != null && viewCamera.orthographic)
         {
-            transform.eulerAngles = t.transform.eulerAngles;
+            transform.eulerAngles = viewCamera.transform.eulerAngles;
             spriteRenderer.transform.localEulerAngles = Vector3.zero;
             if (gameObject.transform.parent != null)
             {
                 // Player yaw relative to camera, wrapped into 0..360 below; e.g. player 30, camera
                 // 45 gives -15, then 345.
-                angleWithCamera = gameObject.transform.parent.eulerAngles.y - t.transform.eulerAngles.y;
-                angle2 = Vector2.Angle(new Vector2(t.transform.forward.x, t.transform.forward.z), new Vector2(gameObject.transform.parent.transform.forward.x, gameObject.transform.parent.transform.forward.z));
+                angleWithCamera = gameObject.transform.parent.eulerAngles.y - viewCamera.transform.eulerAngles.y;
+                angle2 = Vector2.Angle(new Vector2(viewCamera.transform.forward.x, viewCamera.transform.forward.z), new Vector2(gameObject.transform.parent.transform.forward.x, gameObject.transform.parent.transform.forward.z));
 
                 if (angleWithCamera < 0)
                 {
