@@ -214,18 +214,18 @@ public class PlayerDetailsPopUp : MonoBehaviour
 
 			Vector3 position = background.rectTransform.position;
 
-			float width = background.rectTransform.sizeDelta.x/2f;
+			float halfPanelWidth = background.rectTransform.sizeDelta.x/2f;
 
 			// Pixel perfect clamping
 			Rect rect = background.canvas.pixelRect;
-			float hw = rect.width / 2f;
+			float halfCanvasWidth = rect.width / 2f;
 			if (UIUtils.IsiPadResolution())
-				hw = Mathf.Min(hw, 768f);
+				halfCanvasWidth = Mathf.Min(halfCanvasWidth, 768f);
 
 			// The panel's centre is kept at least half its width inside the canvas half width. On
 			// iPad resolutions the half width is capped at 768.
-			float min = width - hw;
-			float max = hw - width;
+			float min = halfPanelWidth - halfCanvasWidth;
+			float max = halfCanvasWidth - halfPanelWidth;
             bool clamped = position.x < min || position.x > max;
 			position.x = Mathf.Max(position.x, min);
 			position.x = Mathf.Min(position.x, max);
@@ -775,14 +775,14 @@ public class PlayerDetailsPopUp : MonoBehaviour
             Debug.Log("Not hit");
         }
         
-        int xx = (int)localPosition.x;
-        int yy = (int)localPosition.y;
+        int localX = (int)localPosition.x;
+        int localY = (int)localPosition.y;
 
-        Debug.Log("xxy: " + xx + " x " + yy);
+        Debug.Log("xxy: " + localX + " x " + localY);
 
         // A zero x (after truncation toward zero) leaves the angle unchanged. This also skips
         // points straight above or below the centre, where the angle would be plus or minus 90.
-        if(xx == 0)
+        if(localX == 0)
         {
             // No rotation
             return;
@@ -791,7 +791,7 @@ public class PlayerDetailsPopUp : MonoBehaviour
         // The y axis is negated before Atan2, so a point straight above the centre gives -90
         // degrees and one to the right gives 0. The camera z is subtracted next so the stored
         // angle does not depend on how the camera is turned.
-        float rot = Mathf.Atan2(-1.0f * yy, xx) * Mathf.Rad2Deg;
+        float rot = Mathf.Atan2(-1.0f * localY, localX) * Mathf.Rad2Deg;
 
         Debug.Log("Angle: " + (rot - BoardManager.lastGlobalCamera.GetPlayerRotation().z));
         ApplyAngleToStaticFrameOrBoard(rot - BoardManager.lastGlobalCamera.GetPlayerRotation().z);
