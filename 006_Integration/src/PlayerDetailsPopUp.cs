@@ -376,13 +376,11 @@ public class PlayerDetailsPopUp : MonoBehaviour
 			playerPreview.itemName.text = playerModel.m_Name.ToUpper();
 			if (TeamModel.IsPositionAppearance(playerModel.m_TeamModel.m_Appearance))
 			{
-				string abbreviation = PlayerModel.GetPositionAbbreviation(playerModel.m_Position);
-				playerPreview.itemNumber.text = abbreviation;
+				playerPreview.itemNumber.text = PlayerModel.GetPositionAbbreviation(playerModel.m_Position);
 			}
 			else if (TeamModel.IsXOAppearance(playerModel.m_TeamModel.m_Appearance))
 			{
-				string playerXO = TeamModel.IsX(playerModel.m_TeamModel.m_Appearance) ? "X" : "O";
-				playerPreview.itemNumber.text = playerXO;
+				playerPreview.itemNumber.text = TeamModel.IsX(playerModel.m_TeamModel.m_Appearance) ? "X" : "O";
 			}
 			else
 			{
@@ -766,11 +764,10 @@ public class PlayerDetailsPopUp : MonoBehaviour
 
     public void OnStaticBodyOrientationDrag(BaseEventData data)
     {
-        RectTransform r = staticBodyOrientationClickingPanel;        
         Vector2 localPosition;
 		// When the hit test fails, the code still goes on with the localPosition it gets back, so
 		// a drag is not rejected here.
-		if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(r, ((PointerEventData)data).position, UIUtils.uiCamera, out localPosition))
+		if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(staticBodyOrientationClickingPanel, ((PointerEventData)data).position, UIUtils.uiCamera, out localPosition))
         {
             Debug.Log("Not hit");
         }
