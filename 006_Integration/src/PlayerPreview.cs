@@ -54,11 +54,11 @@ public class PlayerPreview : MonoBehaviour
             AppearanceGroup nextAppearanceGroup = GameObjectManager.m_AppearanceToGroup[this.itemAppearance];
             // The style's enum value is used as an index into both sprite arrays. Each group needs
             // at least that many entries, or the lookup throws IndexOutOfRangeException.
-            int nextPart = (int)this.itemJerseyStyle;
+            int styleIndex = (int)this.itemJerseyStyle;
 
             this.plainLayer.sprite = nextAppearanceGroup.plainSprite;
-            this.firstLayer.sprite = nextAppearanceGroup.firstLayerSprites[nextPart];
-            this.secondLayer.sprite = nextAppearanceGroup.secondLayerSprites[nextPart];
+            this.firstLayer.sprite = nextAppearanceGroup.firstLayerSprites[styleIndex];
+            this.secondLayer.sprite = nextAppearanceGroup.secondLayerSprites[styleIndex];
 
             // These five styles are two-colour patterns that need both overlay layers. PLAIN shows
             // only the base, and every other style uses one overlay.
