@@ -53,9 +53,8 @@ public class PlayerPreviewScrollItem : MonoBehaviour, IBeginDragHandler, IEventS
 		if (isCountingLongPress)
 		{
 			timeCounter += Time.deltaTime;
-			// Matches LONG_PRESS_THRESHOLD. Fires once, and the flag set here stops the release
-			// from also counting as a tap.
-			if (timeCounter > 0.5f)
+			// Fires once, and the flag set here stops the release from also counting as a tap.
+			if (timeCounter > LONG_PRESS_THRESHOLD)
 			{
 				isCountingLongPress = false;
 				executedLongPress = true;
