@@ -120,37 +120,37 @@ public class PlayerStep : MonoBehaviour
 		if(estimatedLeftStepPosition.Count > 0)
 		{
 			Gizmos.color = Color.yellow;
-			foreach(var estimatedLeftSteps in estimatedLeftStepPosition)
+			foreach(var estimatedLeftStep in estimatedLeftStepPosition)
 			{
-				Gizmos.DrawSphere(estimatedLeftSteps, gizmoSize);
+				Gizmos.DrawSphere(estimatedLeftStep, gizmoSize);
 			}
 
 		}
 
 		if(actualLeftSteps.Count > 0)
 		{
-			foreach(var actualLeftSteps in actualLeftSteps)
+			foreach(var actualLeftStep in actualLeftSteps)
 			{
 				Gizmos.color = Color.green;
-				Gizmos.DrawSphere(actualLeftSteps, gizmoSize);
+				Gizmos.DrawSphere(actualLeftStep, gizmoSize);
 			}
 		}
 
 		if(estimatedRightStepPosition.Count > 0)
 		{
 			Gizmos.color = Color.blue;
-			foreach(var estimatedRightSteps in estimatedRightStepPosition)
+			foreach(var estimatedRightStep in estimatedRightStepPosition)
 			{
-				Gizmos.DrawSphere(estimatedRightSteps, gizmoSize);
+				Gizmos.DrawSphere(estimatedRightStep, gizmoSize);
 			}
 		}
 
 		if(actualRightSteps.Count > 0)
 		{
-			foreach(var actualRightSteps in actualRightSteps)
+			foreach(var actualRightStep in actualRightSteps)
 			{
 				Gizmos.color = Color.green;
-				Gizmos.DrawSphere(actualRightSteps, gizmoSize);
+				Gizmos.DrawSphere(actualRightStep, gizmoSize);
 			}
 		}
 	}
