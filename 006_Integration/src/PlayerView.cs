@@ -172,7 +172,7 @@ public class PlayerView : AnimatedObjectView
     /// </summary>
     public PlayerView(PlayerModel a_ObjectModel, bool a_Animated) : base(a_ObjectModel, a_Animated)
     {
-        if (((PlayerModel)a_ObjectModel).m_TeamModel == BoardManager.m_CurrentTeam1Model)
+        if (a_ObjectModel.m_TeamModel == BoardManager.m_CurrentTeam1Model)
         {
             m_Angle = 90;
         }
