@@ -277,10 +277,9 @@ public class PopUpController : MonoBehaviour
 
         // Only forceAppend turns on the toolbar branch; with ignoreMultiple set it is always
         // skipped.
-        var popupWillBeAppended = forceAppend;
         // A non-short-circuit "&", but both operands are plain bools, so the result is the same as
         // "&&".
-        if (!ignoreMultiple & popupWillBeAppended)
+        if (!ignoreMultiple & forceAppend)
         {
             var componentToToolbar = playerView.m_AssociatedGameObject.GetComponent<SelectableObjectBehaviour>();
             if (componentToToolbar == null)
