@@ -118,14 +118,14 @@ public class PopUpController : MonoBehaviour
         if (callback == null)
             callback = EmptyCallback;
 
-        StackStruct newStack;
-        newStack.popUp = popUp;
-        newStack.callback = callback;
-        newStack.previousState = currentBoardState;
+        StackStruct newEntry;
+        newEntry.popUp = popUp;
+        newEntry.callback = callback;
+        newEntry.previousState = currentBoardState;
 
-        popUpStack.Push(newStack);
+        popUpStack.Push(newEntry);
 
-        newStack.popUp.SetActive(true);
+        newEntry.popUp.SetActive(true);
     }
 
     /// <summary>
