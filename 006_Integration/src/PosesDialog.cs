@@ -46,11 +46,11 @@ public class PosesDialog : DefaultDialogController
 
 	public void Initialize()
 	{
-		PoseButton[] componentsInChildren = defaultPosesGrid.GetComponentsInChildren<PoseButton>(true);
-		PoseButton[] componentsInChildren2 = goalkeeperPosesGrid.GetComponentsInChildren<PoseButton>(true);
-		poseButtons = new PoseButton[componentsInChildren.Length + componentsInChildren2.Length];
-		componentsInChildren.CopyTo(poseButtons, 0);
-		componentsInChildren2.CopyTo(poseButtons, componentsInChildren.Length);
+		PoseButton[] defaultPoseButtons = defaultPosesGrid.GetComponentsInChildren<PoseButton>(true);
+		PoseButton[] goalkeeperPoseButtons = goalkeeperPosesGrid.GetComponentsInChildren<PoseButton>(true);
+		poseButtons = new PoseButton[defaultPoseButtons.Length + goalkeeperPoseButtons.Length];
+		defaultPoseButtons.CopyTo(poseButtons, 0);
+		goalkeeperPoseButtons.CopyTo(poseButtons, defaultPoseButtons.Length);
 		gkBlockButtons = goalkeeperBlockActionsGrid.GetComponentsInChildren<PoseButton>(true);
 		mirrorToggle = GetComponentInChildren<CustomToggle>(true);
 		mirrorToggle.SetClickCallback(OnMirrorToggled);
@@ -170,9 +170,9 @@ public class PosesDialog : DefaultDialogController
 
 	private void FilterAnimationPoses(List<AnimationAction> possibleActions, AnimationAction.ACTION_TYPE currentType)
 	{
-		bool flag = false;
-		bool flag2 = false;
-		List<PoseButton> list = new List<PoseButton>();
+		bool hasAutomaticAction = false;
+		bool hasCurrentAction = false;
+		List<PoseButton> noActionButtons = new List<PoseButton>();
 		PoseButton[] array = poseButtons;
 		foreach (PoseButton poseButton in array)
 		{
@@ -181,19 +181,19 @@ public class PosesDialog : DefaultDialogController
 			{
 				if (poseButton.animatedActionType == AnimationAction.ACTION_TYPE.NO_ACTION)
 				{
-					list.Add(poseButton);
+					noActionButtons.Add(poseButton);
 				}
 				if (possibleActions[j].type == poseButton.animatedActionType)
 				{
 					active = true;
 					if (possibleActions[j].canBeSetAutomatically)
 					{
-						flag = true;
+						hasAutomaticAction = true;
 					}
 					if (currentType != AnimationAction.ACTION_TYPE.UNSET && currentType == poseButton.animatedActionType)
 					{
 						poseButton.GetComponent<DualToggle>().ActivateToggle();
-						flag2 = true;
+						hasCurrentAction = true;
 						break;
 					}
 					poseButton.GetComponent<DualToggle>().DeactivateToggle();
@@ -202,18 +202,18 @@ public class PosesDialog : DefaultDialogController
 			}
 			poseButton.gameObject.SetActive(active);
 		}
-		foreach (PoseButton item in list)
+		foreach (PoseButton noActionButton in noActionButtons)
 		{
-			item.gameObject.SetActive(!flag && possibleActions.Count > 0);
-			if (item.gameObject.activeSelf)
+			noActionButton.gameObject.SetActive(!hasAutomaticAction && possibleActions.Count > 0);
+			if (noActionButton.gameObject.activeSelf)
 			{
-				if (!flag2)
+				if (!hasCurrentAction)
 				{
-					item.GetComponent<DualToggle>().ActivateToggle();
+					noActionButton.GetComponent<DualToggle>().ActivateToggle();
 				}
 				else
 				{
-					item.GetComponent<DualToggle>().DeactivateToggle();
+					noActionButton.GetComponent<DualToggle>().DeactivateToggle();
 				}
 			}
 		}
