@@ -80,8 +80,7 @@ public class PosesDialog : DefaultDialogController
 			{
 				mirrorToggle.gameObject.transform.parent.gameObject.SetActive(false);
 				defaultPosesGrid.SetActive(false);
-				bool active = FilterGKBlockAnimationPoses(playerPoseController.GetPossibleGKBlockAnimationActions(), playerPoseController.GetCurrentGKBlockType());
-				goalkeeperBlockActionsGrid.SetActive(active);
+				goalkeeperBlockActionsGrid.SetActive(FilterGKBlockAnimationPoses(playerPoseController.GetPossibleGKBlockAnimationActions(), playerPoseController.GetCurrentGKBlockType()));
 			}
 			else
 			{
@@ -100,8 +99,7 @@ public class PosesDialog : DefaultDialogController
 			goalkeeperBlockActionsGrid.SetActive(false);
 			SetPressedPoseIndex(currentPlayer.GetCurrentStaticPose());
 			SetMirrorToggleState(currentPlayer.GetMirroredState());
-			MovementType movementType = (movementTypeToggle.IsRight() ? MovementType.Rotation : MovementType.Translation);
-			currentPlayerManipulator.SetMovementType(movementType);
+			currentPlayerManipulator.SetMovementType(movementTypeToggle.IsRight() ? MovementType.Rotation : MovementType.Translation);
 		}
 	}
 
@@ -144,8 +142,7 @@ public class PosesDialog : DefaultDialogController
 	private bool FilterGKBlockAnimationPoses(List<AnimationAction> possibleActions, AnimationAction.ACTION_TYPE currentType)
 	{
 		bool result = false;
-		PoseButton[] array = gkBlockButtons;
-		foreach (PoseButton poseButton in array)
+		foreach (PoseButton poseButton in gkBlockButtons)
 		{
 			bool active = false;
 			for (int j = 0; j < possibleActions.Count; j++)
@@ -173,8 +170,7 @@ public class PosesDialog : DefaultDialogController
 		bool hasAutomaticAction = false;
 		bool hasCurrentAction = false;
 		List<PoseButton> noActionButtons = new List<PoseButton>();
-		PoseButton[] array = poseButtons;
-		foreach (PoseButton poseButton in array)
+		foreach (PoseButton poseButton in poseButtons)
 		{
 			bool active = false;
 			for (int j = 0; j < possibleActions.Count; j++)
@@ -221,8 +217,7 @@ public class PosesDialog : DefaultDialogController
 
 	private void RemoveFilterPoses()
 	{
-		PoseButton[] array = poseButtons;
-		foreach (PoseButton poseButton in array)
+		foreach (PoseButton poseButton in poseButtons)
 		{
 			poseButton.gameObject.SetActive(true);
 		}
@@ -256,8 +251,7 @@ public class PosesDialog : DefaultDialogController
 
 	private void OnMovementTypeToggleChanged(bool isRotation)
 	{
-		MovementType movementType = (isRotation ? MovementType.Rotation : MovementType.Translation);
-		currentPlayerManipulator.SetMovementType(movementType);
+		currentPlayerManipulator.SetMovementType(isRotation ? MovementType.Rotation : MovementType.Translation);
 	}
 
 	private void SetMirrorToggleState(bool activeState)
