@@ -158,20 +158,17 @@ public class QualityDefines
 
 	public static int GetAntiAlias()
 	{
-		int defaultAntiAlias = GetDefaultAntiAlias();
-		return PlayerPrefs.GetInt("export_antialiasing", defaultAntiAlias);
+		return PlayerPrefs.GetInt("export_antialiasing", GetDefaultAntiAlias());
 	}
 
 	public static int GetJPEGQuality()
 	{
-		int defaultJPEGQuality = GetDefaultJPEGQuality();
-		return PlayerPrefs.GetInt("export_jpegQuality", defaultJPEGQuality);
+		return PlayerPrefs.GetInt("export_jpegQuality", GetDefaultJPEGQuality());
 	}
 
 	public static int GetImg360Size()
 	{
-		int defaultImg360Size = GetDefaultImg360Size();
-		return PlayerPrefs.GetInt("export_img360", defaultImg360Size);
+		return PlayerPrefs.GetInt("export_img360", GetDefaultImg360Size());
 	}
 
 	public static void GetBestResForDocument(out int size)
