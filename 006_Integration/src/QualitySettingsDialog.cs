@@ -33,8 +33,7 @@ public class QualitySettingsDialog : DefaultDialogController
 
         // The ink-touch toggle is shown only while the remote flag is on, and the flag defaults to
         // true when no remote value is present.
-        var flag = UnityEngine.RemoteSettings.GetBool("INFLATE_INK_TOUCH", true);
-        disableInkTouchToggle.gameObject.SetActive(flag);
+        disableInkTouchToggle.gameObject.SetActive(UnityEngine.RemoteSettings.GetBool("INFLATE_INK_TOUCH", true));
     }
 
     public void CloseDialog()
