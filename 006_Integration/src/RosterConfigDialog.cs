@@ -632,21 +632,21 @@ public class RosterConfigDialog : DefaultDialogController
                     if (y.position < 0) return 1;
                     if (x.position < 0) return -1;
 
-                    int reverseXOrder = SportsPositions.SPORTS_POSITIONS_ORDER[(int)BoardManager.m_CurrentSport][y.position];
-                    int reverseYOrder = SportsPositions.SPORTS_POSITIONS_ORDER[(int)BoardManager.m_CurrentSport][x.position];
+                    int reverseYRank = SportsPositions.SPORTS_POSITIONS_ORDER[(int)BoardManager.m_CurrentSport][y.position];
+                    int reverseXRank = SportsPositions.SPORTS_POSITIONS_ORDER[(int)BoardManager.m_CurrentSport][x.position];
 
-                    return reverseXOrder >= reverseYOrder ? 1 : -1;
+                    return reverseYRank >= reverseXRank ? 1 : -1;
                 case TeamModel.SORTING.position:
                 default:
                     if (y.position < 0) return 1;
                     if (x.position < 0) return -1;
 
-                    // The names are crossed: XOrder holds y's rank. Returning 1 when x's rank is
-                    // at least y's places the lower rank first, so the table's order wins.
-                    int XOrder = SportsPositions.SPORTS_POSITIONS_ORDER[(int)BoardManager.m_CurrentSport][y.position];
-                    int YOrder = SportsPositions.SPORTS_POSITIONS_ORDER[(int)BoardManager.m_CurrentSport][x.position];
+                    // Returning 1 when x's rank is at least y's places the lower rank first, so the
+                    // table's order wins.
+                    int yRank = SportsPositions.SPORTS_POSITIONS_ORDER[(int)BoardManager.m_CurrentSport][y.position];
+                    int xRank = SportsPositions.SPORTS_POSITIONS_ORDER[(int)BoardManager.m_CurrentSport][x.position];
 
-                    return YOrder >= XOrder ? 1 : -1;
+                    return xRank >= yRank ? 1 : -1;
 
             }
         });
