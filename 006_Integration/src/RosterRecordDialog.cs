@@ -276,19 +276,19 @@ public class RosterRecordDialog : DefaultDialogController
 	{
         // The config dialog returns -1 when it refuses to add a player. Otherwise it returns the
         // new player's index.
-        int currentPage = configDialog.AddPlayerButtonClicked();
-        if (currentPage == -1) return;
+        int newPlayerIndex = configDialog.AddPlayerButtonClicked();
+        if (newPlayerIndex == -1) return;
 
 		if (removedItemsContainer.childCount > 0)
 		{
 			removedItemsContainer.GetChild(0).SetParent(playerContainer);
 			// The reused page is placed last, so the last child is the page to fill.
-			GetPlayerRecordItem(playerContainer.childCount - 1).SetItemValues(configDialog.playerList[currentPage]);
+			GetPlayerRecordItem(playerContainer.childCount - 1).SetItemValues(configDialog.playerList[newPlayerIndex]);
 		}
 		else
 		{
 			var item = InstantiateNewRosterItem();
-            item.SetItemValues(configDialog.playerList[currentPage]);
+            item.SetItemValues(configDialog.playerList[newPlayerIndex]);
 
 		}
 
