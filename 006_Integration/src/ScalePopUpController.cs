@@ -32,15 +32,13 @@ public class ScalePopUpController : MonoBehaviour
     {
         //1 + (scale * 2)  aqui estamos convertendo de um valor entre 0 e 1 para um valor entre 1 e 3, que é para onde a escala vai
                 //scale = (scale - 1) / 2                   aqui estamos voltando.
-        float sliderPoint = (currentScale - 1f) / 2f;
-        scaleSlider.value = sliderPoint;
+        scaleSlider.value = (currentScale - 1f) / 2f;
     }
 
     private void sliderChanged()
     {
         // The inverse mapping: a slider value of 0.25 gives a scale of 1.5.
-        float value = 1f + (scaleSlider.value * 2f);
-        ApplyScale(value);
+        ApplyScale(1f + (scaleSlider.value * 2f));
         RefreshButtons();
         return;
     }
