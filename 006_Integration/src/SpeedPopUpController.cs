@@ -94,8 +94,7 @@ public class SpeedPopUpController : MonoBehaviour
 
     private void RefreshSlider()
     {
-        float sliderPoint = ConvertFromSpeedFractionToSlider(realSpeedFactor);
-        slider.value = sliderPoint;
+        slider.value = ConvertFromSpeedFractionToSlider(realSpeedFactor);
     }
 
     private void sliderChanged()
