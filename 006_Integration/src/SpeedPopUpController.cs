@@ -61,13 +61,13 @@ public class SpeedPopUpController : MonoBehaviour
         }
         else if (aSlider < 0.50f)
         {
-            float x2 = (0.50f - aSlider) / 0.50f * 2;
-            multiplier = 1 / Mathf.Pow(2, x2);
+            float exponent = (0.50f - aSlider) / 0.50f * 2;
+            multiplier = 1 / Mathf.Pow(2, exponent);
         }
         else
         {
-            float x2 = (aSlider - 0.50f) / 0.50f * 2;
-            multiplier = Mathf.Pow(2, x2);
+            float exponent = (aSlider - 0.50f) / 0.50f * 2;
+            multiplier = Mathf.Pow(2, exponent);
         }
 
         return multiplier;
