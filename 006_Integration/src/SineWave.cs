@@ -62,8 +62,8 @@ public class SineWave
             }
             
 			var refPoint = new Point();
-			refPoint.X = (float)(refA.X + (refB.X - refA.X) * refPosition);
-			refPoint.Y = (float)(refA.Y + (refB.Y - refA.Y) * refPosition);
+			refPoint.X = refA.X + (refB.X - refA.X) * refPosition;
+			refPoint.Y = refA.Y + (refB.Y - refA.Y) * refPosition;
              
             // Phase covers one whole period across a_Length, so the offset is zero at both ends.
             float distToSin = (float)(Math.Sin((float)(2 * Math.PI * targetDistance / a_Length)) * a_Amp);
