@@ -62,8 +62,8 @@ public class SineWaveVector
             }
 
             var refPoint = new Vector3();
-            refPoint.x = (float)(refA.x + (refB.x - refA.x) * refPosition);
-            refPoint.y = (float)(refA.y + (refB.y - refA.y) * refPosition);
+            refPoint.x = refA.x + (refB.x - refA.x) * refPosition;
+            refPoint.y = refA.y + (refB.y - refA.y) * refPosition;
 
             // One full period over a_Length: amp 2, length 8, distance 2 gives sin(π/2)·2 = 2; the
             // last point lands back near the path.
