@@ -43,16 +43,16 @@ public class SelectionDisk : MonoBehaviour {
 
             Color color;
             if (target.GetComponent<Animated3DPlayer>() != null) {
-                Animated3DPlayer manipulator2 = target.GetComponent<Animated3DPlayer>();
-                switch (manipulator2.objectView.m_ObjectType) {
+                Animated3DPlayer animatedPlayer = target.GetComponent<Animated3DPlayer>();
+                switch (animatedPlayer.objectView.m_ObjectType) {
                     case OBJECT_TYPE.PLAYER:
                         // Assumes a player view always holds a PlayerModel; any other non-player
                         // type is treated as an ItemView.
-                        TeamModel teamModel = ((PlayerModel)manipulator2.objectView.m_ObjectModel).m_TeamModel;
+                        TeamModel teamModel = ((PlayerModel)animatedPlayer.objectView.m_ObjectModel).m_TeamModel;
                         color = teamModel.use2dColorsIn3d ? teamModel.m_Color3 : teamModel.m_3dColor3;
                         break;
                     default:
-                        ItemView itemView = (ItemView)manipulator2.objectView;
+                        ItemView itemView = (ItemView)animatedPlayer.objectView;
                         color = itemView.overrideColor ? itemView.customColor : itemView.defaultColor;
                         break;
                 }
