@@ -91,7 +91,6 @@ public class StoredTeamsManager
             CsvHelper.CsvReader csvReader = new CsvReader(sr);
             csvReader.Configuration.HasHeaderRecord = false;
 
-            // #3440
             if (useSemiColon)
             {
                 csvReader.Configuration.Delimiter = ";";
@@ -135,7 +134,6 @@ public class StoredTeamsManager
                     {
                         var parsed = System.Guid.Empty;
                         System.Guid.TryParse(data.internalId, out parsed);
-                        // #3531
                         if (parsed != System.Guid.Empty)
                         {
                             playerModel.m_InternalPlayerId = parsed;
