@@ -84,8 +84,7 @@ public class StoredTeamsManager
             newTeamModel = new TeamModel();
             newTeamModel.Initialize(teamName, color1, color2, color3, TeamModel.JERSEY_STYLE.VSTRIPED, TeamModel.APPEARANCE.Name_Number);
             newTeamModel.m_TeamLogoImage = Resources.Load("UI/Textures/temma_team_logo") as Texture2D;
-            byte[] b = newTeamModel.m_TeamLogoImage.EncodeToPNG();
-            newTeamModel.m_TeamLogoImageBin = b;            
+            newTeamModel.m_TeamLogoImageBin = newTeamModel.m_TeamLogoImage.EncodeToPNG();
 
             sr = new StreamReader(a_Path);
             CsvHelper.CsvReader csvReader = new CsvReader(sr);
