@@ -354,11 +354,11 @@ public class StoredTeamsManager
 		        {
                     if (reader.Name == "StoredTeams" && reader.IsStartElement())
                     {
-                        string sretVal = reader.GetAttribute("default");
-                        string sretValOpp = reader.GetAttribute("defaultOpp");
-                        if ( sretVal != null)
+                        string defaultIndexText = reader.GetAttribute("default");
+                        string oppDefaultIndexText = reader.GetAttribute("defaultOpp");
+                        if ( defaultIndexText != null)
                         {
-                            if ( !int.TryParse( sretVal, out m_DefaultTeam))
+                            if ( !int.TryParse( defaultIndexText, out m_DefaultTeam))
                             {
                                 m_DefaultTeam = -1;
                             }
@@ -367,9 +367,9 @@ public class StoredTeamsManager
                         {
                             m_DefaultTeam = -1;
                         }
-                        if (sretValOpp != null)
+                        if (oppDefaultIndexText != null)
                         {
-                            if (!int.TryParse(sretValOpp, out m_OppDefaultTeam))
+                            if (!int.TryParse(oppDefaultIndexText, out m_OppDefaultTeam))
                             {
                                 m_OppDefaultTeam = -1;
                             }
@@ -559,8 +559,8 @@ public class StoredTeamsManager
 
     public static string GetFileExportPath()
 	{
-		DateTime dt1 = DateTime.Today;
-		string dateString =  dt1.Year.ToString() + "-" + dt1.Month.ToString("00") + "-" + dt1.Day.ToString("00");
+		DateTime today = DateTime.Today;
+		string dateString =  today.Year.ToString() + "-" + today.Month.ToString("00") + "-" + today.Day.ToString("00");
         return FileManagerSettings.GetApplicationExportPath() + "Teams_" + dateString + m_FileExportExt;
 	}
 
