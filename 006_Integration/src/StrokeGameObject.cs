@@ -234,8 +234,8 @@ public class StrokeGameObject
             return;
         if (m_AssociatedStroke != null && m_AssociatedStroke.ExtendedProperties != null && (m_AssociatedStroke.ExtendedProperties.Contains(InkDefines.STROKE_SHADED_RECT) || m_AssociatedStroke.ExtendedProperties.Contains(InkDefines.STROKE_SHADED_CIRCLE)))
         {
-            float end = (float)Math.Abs(maxX - minX);
-            float val = (float)Math.Abs(maxY - minY);
+            float end = Math.Abs(maxX - minX);
+            float val = Math.Abs(maxY - minY);
 
             if (SHADED_OBJECT_RESOURCE == null)
             {
