@@ -234,24 +234,24 @@ public class StrokeGameObject
             return;
         if (m_AssociatedStroke != null && m_AssociatedStroke.ExtendedProperties != null && (m_AssociatedStroke.ExtendedProperties.Contains(InkDefines.STROKE_SHADED_RECT) || m_AssociatedStroke.ExtendedProperties.Contains(InkDefines.STROKE_SHADED_CIRCLE)))
         {
-            float end = Math.Abs(maxX - minX);
-            float val = Math.Abs(maxY - minY);
+            float width = Math.Abs(maxX - minX);
+            float height = Math.Abs(maxY - minY);
 
             if (SHADED_OBJECT_RESOURCE == null)
             {
                 SHADED_OBJECT_RESOURCE = Resources.Load("Models/ShadedPrefab");
             }
             m_ShadedGameObject = (GameObject) UnityEngine.Object.Instantiate(SHADED_OBJECT_RESOURCE, m_InkGameObject.transform);
-            m_ShadedGameObject.transform.localPosition = new Vector3(minX + end / 2, minY + val / 2, InkOverlay.DEFAULT_Z - 0.01f);
+            m_ShadedGameObject.transform.localPosition = new Vector3(minX + width / 2, minY + height / 2, InkOverlay.DEFAULT_Z - 0.01f);
             // Example: a 4 × 2 box gives scale (0.4, 1, 0.2) and texture tiling (2, 1).
-            m_ShadedGameObject.transform.localScale = new Vector3(end / 10, 1, val / 10);
+            m_ShadedGameObject.transform.localScale = new Vector3(width / 10, 1, height / 10);
 
             Renderer inkRenderer = m_InkGameObject.GetComponent<Renderer>();
             Renderer shadedRenderer = m_ShadedGameObject.GetComponent<Renderer>();
 
             shadedRenderer.materials[0].color = inkRenderer.materials[0].color;
             shadedRenderer.materials[0].SetColor("_ShadedColor", new Color(inkRenderer.materials[0].color.r, inkRenderer.materials[0].color.g, inkRenderer.materials[0].color.b, DEFAULT_ALPHA_SHADE));
-            shadedRenderer.materials[0].SetTextureScale("_MainTex", new Vector2(2 * end / 4, 2 * val / 4));
+            shadedRenderer.materials[0].SetTextureScale("_MainTex", new Vector2(2 * width / 4, 2 * height / 4));
 
             // Circle shading differs from rectangle only by this mask flag.
             if (m_AssociatedStroke.ExtendedProperties.Contains(InkDefines.STROKE_SHADED_CIRCLE))
