@@ -168,7 +168,7 @@ public class TPediaFTP
                 {
                     LogUtils.Log("Reading file content");
                     fread = new FileStream(path, FileMode.Open);
-                    fread.BeginRead(chunk, 0, (int)chunk.Length, (IAsyncResult ar) =>
+                    fread.BeginRead(chunk, 0, chunk.Length, (IAsyncResult ar) =>
                     {
                         
                         reading = false;
