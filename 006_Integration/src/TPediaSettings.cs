@@ -57,13 +57,13 @@ public class TPediaSettings {
         /// </summary>
         public static bool UpdateSignal(TPediaProfile profileDefault) {
             bool profileModified = false;
-            string key = RemoteSettings.GetString("tpedia_signal", null);
-            if (key != null) {
+            string remoteSignalUrl = RemoteSettings.GetString("tpedia_signal", null);
+            if (remoteSignalUrl != null) {
                 // Compared case-insensitively so a remote value differing only in case does not
                 // trigger a save.
-                if (!profileDefault.default_signal_server_url.Equals(key, StringComparison.OrdinalIgnoreCase)) {
+                if (!profileDefault.default_signal_server_url.Equals(remoteSignalUrl, StringComparison.OrdinalIgnoreCase)) {
                     profileModified = true;
-                    profileDefault.default_signal_server_url = key;
+                    profileDefault.default_signal_server_url = remoteSignalUrl;
                     profileDefault.signal_server_url = profileDefault.default_signal_server_url;
 
                     UnityEngine.Debug.Log("TPedia Signal Updated from Remote");
@@ -87,11 +87,11 @@ public class TPediaSettings {
         /// </summary>
         public static bool UpdateFTP(TPediaProfile profileDefault) {
             bool profileModified = false;
-            string key = RemoteSettings.GetString("tpedia_ftp", null);
-            if (key != null) {
-                if (!profileDefault.default_post_server_url.Equals(key, StringComparison.OrdinalIgnoreCase)) {
+            string remotePostUrl = RemoteSettings.GetString("tpedia_ftp", null);
+            if (remotePostUrl != null) {
+                if (!profileDefault.default_post_server_url.Equals(remotePostUrl, StringComparison.OrdinalIgnoreCase)) {
                     profileModified = true;
-                    profileDefault.default_post_server_url = key;
+                    profileDefault.default_post_server_url = remotePostUrl;
                     profileDefault.post_server_url = profileDefault.default_post_server_url;
                     UnityEngine.Debug.Log("TPedia FTP Updated from remote");
                 }
