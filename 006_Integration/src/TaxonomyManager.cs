@@ -105,8 +105,7 @@ public class TaxonomyManager
 		}
 		// Result is sorted ascending whatever the list order, so equal sets give equal arrays; an
 		// empty or null list gives null, not an empty array.
-		List<int> tmp = taxonomiesList.Select((Taxonomy t) => t.id).ToList<int>();
-		return tmp.OrderBy((int t) => t).ToArray<int>();
+		return taxonomiesList.Select((Taxonomy t) => t.id).ToList<int>().OrderBy((int t) => t).ToArray<int>();
 	}
 
 
@@ -273,13 +272,11 @@ public class TaxonomyManager
         {
             if (provider is TPediaSettings.TPediaProfile)
             {
-                TPediaSettings.TPediaProfile tpProfile = (TPediaSettings.TPediaProfile)provider;
-                Main.Instance.StartCoroutine(DownloadTaxonomiesForProfile(tpProfile, callback, silentMode));
+                Main.Instance.StartCoroutine(DownloadTaxonomiesForProfile((TPediaSettings.TPediaProfile)provider, callback, silentMode));
             }
             else if (provider is RepositoryInstance)
             {
-                RepositoryInstance rootMYM = (RepositoryInstance)provider;
-                Main.Instance.StartCoroutine(DownloadTaxonomiesFromRepository(rootMYM, callback, silentMode));
+                Main.Instance.StartCoroutine(DownloadTaxonomiesFromRepository((RepositoryInstance)provider, callback, silentMode));
             }
         }
     }
@@ -678,8 +675,7 @@ public class TaxonomyManager
             tempListTac.Add(tacticalFilter);
         }
         taxCache.filters = tempListTac;
-        string str = JsonConvert.SerializeObject(tempListTac);
-        CryptUtils.WriteJsonLocal(FileManagerSettings.GetApplicationSettingsPath() + "/tax_new.json", str, false);
+        CryptUtils.WriteJsonLocal(FileManagerSettings.GetApplicationSettingsPath() + "/tax_new.json", JsonConvert.SerializeObject(tempListTac), false);
     }
 
 	[System.Serializable]
