@@ -206,8 +206,7 @@ public class TeamModel
         }
         else if (a_OriginalTeamModel.m_TeamLogoImage != null)
         {
-            byte[] byteArray = a_OriginalTeamModel.m_TeamLogoImage.EncodeToPNG();
-            this.m_TeamLogoImageBin = byteArray;
+            this.m_TeamLogoImageBin = a_OriginalTeamModel.m_TeamLogoImage.EncodeToPNG();
         }
 
         if (a_OriginalTeamModel.m_TeamSort != null)
@@ -560,8 +559,7 @@ public class TeamModel
                 playerModel.m_Lineup = PlayerModel.LineupEnum.STARTER;
             }
 
-            int position = i % BoardManager.NUMBER_OF_PLAYERS_BY_SPORT[(int)BoardManager.m_CurrentSport];
-            playerModel.m_Position = position;
+            playerModel.m_Position = i % BoardManager.NUMBER_OF_PLAYERS_BY_SPORT[(int)BoardManager.m_CurrentSport];
 
             teamModel.AddPlayerModel(playerModel);
 
