@@ -11,8 +11,7 @@ public class TeamModelSort
     
     public static void ResetOrder(TeamModel a_TeamModel)
     {
-        int[] newOrder = GenerateOrder(a_TeamModel.m_PlayerModelList, a_TeamModel.m_TeamSorting);
-        a_TeamModel.m_TeamSort = newOrder;
+        a_TeamModel.m_TeamSort = GenerateOrder(a_TeamModel.m_PlayerModelList, a_TeamModel.m_TeamSorting);
         a_TeamModel.m_TeamSortString = GetStringOrder(a_TeamModel);
     }
     
@@ -239,8 +238,7 @@ public class TeamModelSort
 
         for (int k = 0; k < sortedPlayerModelList.Count; k++)
         {
-            int _tmpValue = (int)a[sortedPlayerModelList[k]];
-            ints[k] = _tmpValue;
+            ints[k] = (int)a[sortedPlayerModelList[k]];
 
         }
 
@@ -344,8 +342,7 @@ public class TeamModelSort
         
         for (int j = 0; j < sortedPlayerList.Count; j++)
         {
-            int _tmpValue = dictionary[sortedPlayerList[j]];
-            ints[j] = _tmpValue;
+            ints[j] = dictionary[sortedPlayerList[j]];
 
         }
 
