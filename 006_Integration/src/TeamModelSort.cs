@@ -170,12 +170,12 @@ public class TeamModelSort
         List<PlayerModel> _listLineup = new List<PlayerModel>();
         List<PlayerModel> sortedPlayerModelList = new List<PlayerModel>();
 
-        Hashtable a = new Hashtable();
+        Hashtable indexOfPlayer = new Hashtable();
         for (int j = 0; j < list.Count; j++)
         {
             PlayerModel key = list[j];
             // Hashtable.Add throws if the same player appears twice in the list.
-            a.Add(key, j);
+            indexOfPlayer.Add(key, j);
         }
         
         list.Sort((p1, p2) =>
@@ -238,7 +238,7 @@ public class TeamModelSort
 
         for (int k = 0; k < sortedPlayerModelList.Count; k++)
         {
-            ints[k] = (int)a[sortedPlayerModelList[k]];
+            ints[k] = (int)indexOfPlayer[sortedPlayerModelList[k]];
 
         }
 
@@ -274,18 +274,18 @@ public class TeamModelSort
                 return 0;
             else
             {
-                int num3;
+                int lineupOrder;
                 if (x.m_Lineup == y.m_Lineup)
                 {
-                    num3 = 0;
+                    lineupOrder = 0;
                 }
                 else
                 {
-                    num3 = x.m_Lineup < y.m_Lineup ? -1 : 1;
+                    lineupOrder = x.m_Lineup < y.m_Lineup ? -1 : 1;
                 }
 
-                if (num3 != 0)
-                    return num3;
+                if (lineupOrder != 0)
+                    return lineupOrder;
                 switch (sorting)
                 {
                     case TeamModel.SORTING.name:
@@ -315,11 +315,11 @@ public class TeamModelSort
                             return 1;
                         if (x.m_Position < 0)
                             return -1;
-                        int num4 = SportsPositions.SPORTS_POSITIONS_ORDER[(int) BoardManager.m_CurrentSport][
+                        int reverseYRank = SportsPositions.SPORTS_POSITIONS_ORDER[(int) BoardManager.m_CurrentSport][
                             y.m_Position];
-                        int num5 = SportsPositions.SPORTS_POSITIONS_ORDER[(int) BoardManager.m_CurrentSport][
+                        int reverseXRank = SportsPositions.SPORTS_POSITIONS_ORDER[(int) BoardManager.m_CurrentSport][
                             x.m_Position];
-                        if (num4 >= num5)
+                        if (reverseYRank >= reverseXRank)
                             return 1;
                         return -1;
                     // Plain position sorting and any other sorting value fall here.
@@ -328,10 +328,10 @@ public class TeamModelSort
                             return 1;
                         if (x.m_Position < 0)
                             return -1;
-                        int num6 = SportsPositions.SPORTS_POSITIONS_ORDER[(int) BoardManager.m_CurrentSport][
+                        int yRank = SportsPositions.SPORTS_POSITIONS_ORDER[(int) BoardManager.m_CurrentSport][
                             y.m_Position];
                         if (SportsPositions.SPORTS_POSITIONS_ORDER[(int) BoardManager.m_CurrentSport][x.m_Position] >=
-                            num6)
+                            yRank)
                             return 1;
                         return -1;
                 }
