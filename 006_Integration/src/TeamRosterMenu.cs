@@ -165,7 +165,7 @@ public class TeamRosterMenu : MonoBehaviour
         int c = 0;
         foreach (PlayerModel playerModel in playerModelList)
         {
-            GameObject tempObj = Instantiate(currentPrefab) as GameObject;
+            GameObject tempObj = Instantiate(currentPrefab);
             tempObj.transform.SetParent(currentGrid, false);
             tempObj.name = "Player " + c++;
             tempObj.GetComponent<PlayerPreviewItem>().SetPreviewItem(playerModel);
