@@ -162,12 +162,12 @@ public class TeamRosterMenu : MonoBehaviour
         TeamModelSort.ResetOrder(tempModel);
         PlayerModel[] playerModelList = tempModel.GetSortedPlayerModelList();
         // Cards are named "Player 0", "Player 1" and so on in sorted order.
-        int c = 0;
+        int cardIndex = 0;
         foreach (PlayerModel playerModel in playerModelList)
         {
             GameObject tempObj = Instantiate(currentPrefab);
             tempObj.transform.SetParent(currentGrid, false);
-            tempObj.name = "Player " + c++;
+            tempObj.name = "Player " + cardIndex++;
             tempObj.GetComponent<PlayerPreviewItem>().SetPreviewItem(playerModel);
         }
         if (homeTeam)
