@@ -811,8 +811,7 @@ public class TeamSettingsDialogController : DefaultDialogController
 			{
 				// The matched stored team is held here until the overwrite confirmation answers.
 				oldTeamModel = teamModel;
-				ConfirmationDialogCallback stCallback = isHome ? overwriteHomeCallback : overwriteAwayCallback;
-				DialogController.Instance.OpenConfirmationDialog(ConfirmationDialog.DialogType.yesNo, DravatiaText.Confirmation.OVERWRITE_TEAM_TEXT, stCallback);
+				DialogController.Instance.OpenConfirmationDialog(ConfirmationDialog.DialogType.yesNo, DravatiaText.Confirmation.OVERWRITE_TEAM_TEXT, isHome ? overwriteHomeCallback : overwriteAwayCallback);
 				return;
 			}
 		}
