@@ -714,23 +714,23 @@ public class TextToolbarController : MonoBehaviour
 
 	private void PositionInputField(Vector3 pos, TextView tv)
 	{
-		InputField Iinput = tv.associatedInputField.GetComponent<InputField>();
+		InputField inputField = tv.associatedInputField.GetComponent<InputField>();
 
 		// The rect keeps its current pixel size, with its top-left corner placed at the object's
 		// screen point.
-		Vector2 bottomLeft = new Vector2(pos.x, pos.y - Iinput.image.rectTransform.rect.height);
-		Vector2 upperRight = new Vector2(pos.x + Iinput.image.rectTransform.rect.width, pos.y);
+		Vector2 bottomLeft = new Vector2(pos.x, pos.y - inputField.image.rectTransform.rect.height);
+		Vector2 upperRight = new Vector2(pos.x + inputField.image.rectTransform.rect.width, pos.y);
 
-		Iinput.image.rectTransform.anchorMin = UIUtils.uiCamera.ScreenToViewportPoint(bottomLeft);
-		Iinput.image.rectTransform.anchorMax = UIUtils.uiCamera.ScreenToViewportPoint(upperRight);
+		inputField.image.rectTransform.anchorMin = UIUtils.uiCamera.ScreenToViewportPoint(bottomLeft);
+		inputField.image.rectTransform.anchorMax = UIUtils.uiCamera.ScreenToViewportPoint(upperRight);
 	}
 
 	private void UpdateInpuFieldPosition(Vector3 pos, TextView tv)
 	{
-		InputField Iinput = tv.associatedInputField.GetComponent<InputField>();
+		InputField inputField = tv.associatedInputField.GetComponent<InputField>();
 
-		Vector2 bottomLeft = UIUtils.uiCamera.ViewportToScreenPoint(Iinput.image.rectTransform.anchorMin);
-		Vector2 upperRight = UIUtils.uiCamera.ViewportToScreenPoint(Iinput.image.rectTransform.anchorMax);
+		Vector2 bottomLeft = UIUtils.uiCamera.ViewportToScreenPoint(inputField.image.rectTransform.anchorMin);
+		Vector2 upperRight = UIUtils.uiCamera.ViewportToScreenPoint(inputField.image.rectTransform.anchorMax);
 		// This screen-space offset is added to both corners, which moves the field without
 		// resizing it.
 		Vector2 dif = new Vector2(pos.x - tv.inputFieldPosition.x, pos.y - tv.inputFieldPosition.y);
@@ -738,8 +738,8 @@ public class TextToolbarController : MonoBehaviour
 		bottomLeft += dif;
 		upperRight += dif;
 
-		Iinput.image.rectTransform.anchorMin = UIUtils.uiCamera.ScreenToViewportPoint(bottomLeft);
-		Iinput.image.rectTransform.anchorMax = UIUtils.uiCamera.ScreenToViewportPoint(upperRight);
+		inputField.image.rectTransform.anchorMin = UIUtils.uiCamera.ScreenToViewportPoint(bottomLeft);
+		inputField.image.rectTransform.anchorMax = UIUtils.uiCamera.ScreenToViewportPoint(upperRight);
 	}
 
 	#endregion
