@@ -50,11 +50,11 @@ public class TextView : AnimatedObjectView
 
     private const float REFERENCE_FONT_SIZE = 20f;
 
-    public TextView(ObjectModel a_ObjectModel, bool a_Animated, bool m_Movable = false) :
+    public TextView(ObjectModel a_ObjectModel, bool a_Animated, bool a_Movable = false) :
         base(a_ObjectModel, a_Animated)
     {
         textObjectPrefab = (GameObject)Resources.Load("Models/textPrefab");
-        m_NotMovable = !m_Movable;
+        m_NotMovable = !a_Movable;
     }
 
     public void SetTextProperties(TextProperties props)
