@@ -93,9 +93,9 @@ public class ToolbarController : MonoBehaviour {
                 if (!appendToSelection && objectView is TextView) {               
                     this.OpenTextToolbar((objectView as TextView), false, selectableObjectBehaviour);
                 } else {
-                    SelectableObjectBehaviour temp = this.GetCurrentEditingTextAsSelectableObject();
-                    if (temp != null) {
-                        ToolbarController.Instance.OpenItemToolbar(new SelectableObjectBehaviour[] { selectableObjectBehaviour, temp }, appendToSelection);
+                    SelectableObjectBehaviour editingTextObject = this.GetCurrentEditingTextAsSelectableObject();
+                    if (editingTextObject != null) {
+                        ToolbarController.Instance.OpenItemToolbar(new SelectableObjectBehaviour[] { selectableObjectBehaviour, editingTextObject }, appendToSelection);
                     } else {                       
                         ToolbarController.Instance.OpenItemToolbar(new SelectableObjectBehaviour[] { selectableObjectBehaviour }, appendToSelection);
 					}
