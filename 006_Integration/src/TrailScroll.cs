@@ -100,7 +100,7 @@ public class TrailScroll : MonoBehaviour
 
     private TrailScrollItem InstantiateTrailItem()
     {
-        TrailScrollItem newItem = Instantiate(itemPrefab) as TrailScrollItem;
+        TrailScrollItem newItem = Instantiate(itemPrefab);
         newItem.Initialize();
         // worldPositionStays false so the row takes the container's layout instead of keeping
         // prefab world coordinates.
