@@ -64,11 +64,11 @@ public class TrainningItems
         {
             // Builds as many frames as the source has, all at the current frame's offset position
             // and angle.
-            int i = itemView.m_FrameList.Count;
+            int frameCount = itemView.m_FrameList.Count;
             AnimatedPlayerFrameModel lastFrameModel = itemView.m_FrameList[BoardManager.GetCurrentBoardAsAnimated().CurrentFrame];
             Vector3 frameCenter = lastFrameModel.Position + new Vector3(0.5f, -0.5f, 0f);
 
-            for (int j = 0; j < i; ++j)
+            for (int j = 0; j < frameCount; ++j)
             {
                 new_ItemViewCasted.AddFrameFromFile(frameCenter, lastFrameModel.m_Angle,
                     lastFrameModel.InField, null, BoardManager.GetCurrentBoardAsAnimated(), false,
