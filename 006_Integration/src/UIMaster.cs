@@ -61,8 +61,8 @@ public class UIMaster : MonoBehaviour {
         ToolbarController.Instance.Initialize();
 
         // Update strings on all text components
-        foreach (DravatiaTextComponent tmp in this.transform.GetComponentsInChildren<DravatiaTextComponent>(true)) {
-            tmp.SetString();
+        foreach (DravatiaTextComponent textComponent in this.transform.GetComponentsInChildren<DravatiaTextComponent>(true)) {
+            textComponent.SetString();
         }
 
         // Prompts for registration only when no user account is stored.
@@ -85,8 +85,8 @@ public class UIMaster : MonoBehaviour {
     }
 
     public void UpdateLanguage() {
-        foreach (DravatiaTextComponent tmp in this.transform.GetComponentsInChildren<DravatiaTextComponent>(true)) {
-            tmp.SetString();
+        foreach (DravatiaTextComponent textComponent in this.transform.GetComponentsInChildren<DravatiaTextComponent>(true)) {
+            textComponent.SetString();
         }
         DialogController.Instance.UpdateLanguage();
     }
