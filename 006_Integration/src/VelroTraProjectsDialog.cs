@@ -804,9 +804,9 @@ public class VelroTraProjectsDialog: DefaultDialogController{
                 {
                     foreach (PostCategoryDefinition cat in categories)
                     {
-                        Category tmpCat = Category.CreateCategoryFromRepository(cat);
-                        if (!mapToCategory.ContainsKey(tmpCat.id))
-                            mapToCategory.Add(tmpCat.id, tmpCat);
+                        Category repositoryCategory = Category.CreateCategoryFromRepository(cat);
+                        if (!mapToCategory.ContainsKey(repositoryCategory.id))
+                            mapToCategory.Add(repositoryCategory.id, repositoryCategory);
                     }
                 }
 
@@ -824,11 +824,11 @@ public class VelroTraProjectsDialog: DefaultDialogController{
                         {
                             foreach (string catId in post.CategoriesIds)
                             {
-                                Category tmp;
-                                mapToCategory.TryGetValue(catId, out tmp);
-                                if (tmp != null)
+                                Category category;
+                                mapToCategory.TryGetValue(catId, out category);
+                                if (category != null)
                                 {
-                                    tmp.projects.Add(newProject);
+                                    category.projects.Add(newProject);
                                 }
                             }
                         }
@@ -912,9 +912,9 @@ public class VelroTraProjectsDialog: DefaultDialogController{
                 {
                     foreach(PostCategoryDefinition cat in categories)
                     {
-                        Category tmpCat = Category.CreateCategoryFromRepository(cat);
-                        if (!mapToCategory.ContainsKey(tmpCat.id))
-                            mapToCategory.Add(tmpCat.id, tmpCat);
+                        Category repositoryCategory = Category.CreateCategoryFromRepository(cat);
+                        if (!mapToCategory.ContainsKey(repositoryCategory.id))
+                            mapToCategory.Add(repositoryCategory.id, repositoryCategory);
                     }
                 }
 
@@ -930,11 +930,11 @@ public class VelroTraProjectsDialog: DefaultDialogController{
                         if (post.CategoriesIds != null)
                         {
                             foreach (string cat in post.CategoriesIds) {
-                                Category tmp;
-                                mapToCategory.TryGetValue(cat, out tmp);
-                                if(tmp!= null)
+                                Category category;
+                                mapToCategory.TryGetValue(cat, out category);
+                                if(category!= null)
                                 {
-                                    tmp.projects.Add(newProject);
+                                    category.projects.Add(newProject);
                                 }
                             }
                         }
