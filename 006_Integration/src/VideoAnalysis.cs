@@ -17,7 +17,7 @@ public class VideoAnalysis
   {
     string fileName = FileManagerSettings.GetApplicationPath() + @"\videoAnalysis.exe";
 
-    string boardFile = Path.GetDirectoryName(BoardManager.m_CurrentBoardFile);
+    string boardFolder = Path.GetDirectoryName(BoardManager.m_CurrentBoardFile);
     string boardName = "";
     string videoProjectsPath = FileManagerSettings.GetWindowsRootPath() + @"/Data/Videos";
     int widthScreen = Screen.width;
@@ -61,7 +61,7 @@ public class VideoAnalysis
     // guid. The three paths are quoted so they can contain spaces.
     ProcessStartInfo info = new ProcessStartInfo(fileName)
     {
-      Arguments = "\"" + boardFile + "\" " + "\"" + boardName + "\" " + "\"" + videoProjectsPath + "\" " + widthScreen.ToString() + " "
+      Arguments = "\"" + boardFolder + "\" " + "\"" + boardName + "\" " + "\"" + videoProjectsPath + "\" " + widthScreen.ToString() + " "
       + heightScreen.ToString() + " " + languageID + " " + userGuid,
       CreateNoWindow = true,
       UseShellExecute = false,
