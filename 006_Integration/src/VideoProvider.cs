@@ -98,8 +98,7 @@ public class YoutubeVideoData {
 
         N = N["items"];
         // Takes the default thumbnail of the first item.
-        string thumb = N[0]["snippet"]["thumbnails"]["default"]["url"];
-        thumbURL = thumb;
+        thumbURL = N[0]["snippet"]["thumbnails"]["default"]["url"];
 
         break;
       }
@@ -109,8 +108,7 @@ public class YoutubeVideoData {
         {
           // Uses the first picture size. A missing field or an empty list leaves thumbURL
           // unchanged.
-          string thumb = JsonUtility.FromJson<VimeoVideo>(videoCall.text).pictures.sizes[0].link;
-          thumbURL = thumb;
+          thumbURL = JsonUtility.FromJson<VimeoVideo>(videoCall.text).pictures.sizes[0].link;
         }
         catch
         {
