@@ -387,12 +387,12 @@ public class VideoScrollController : MonoBehaviour {
 
     VideoScrollItem InstantiateItem()
     {
-        var itemGO = Instantiate(itemPrefab);
-        itemGO.Initialize();
-        itemGO.SetScrollParent(videoScroll.gameObject);
-        itemGO.transform.SetParent(videoScroll.content,false);
+        var newItem = Instantiate(itemPrefab);
+        newItem.Initialize();
+        newItem.SetScrollParent(videoScroll.gameObject);
+        newItem.transform.SetParent(videoScroll.content,false);
 
-        return itemGO;
+        return newItem;
     }
 
     public YoutubeVideoList GetVideoList()
