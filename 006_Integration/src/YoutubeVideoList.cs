@@ -40,8 +40,7 @@ public class YoutubeVideoList
         bf.Binder = new YoutubeVideoListSerializationBinder();
         MemoryStream ms = new MemoryStream(bytes);
         ms.Seek(0, SeekOrigin.Begin);
-        YoutubeVideoList va = (YoutubeVideoList) bf.Deserialize(ms);
-        return va;
+        return (YoutubeVideoList) bf.Deserialize(ms);
     }
 
     public YoutubeVideoIDName[] GetListInArray()
@@ -140,8 +139,7 @@ public class YoutubeVideoIDName : ISerializable
 
         MemoryStream ms = new MemoryStream(bytes);
         ms.Seek(0, SeekOrigin.Begin);
-        YoutubeVideoIDName va = (YoutubeVideoIDName) bf.Deserialize(ms);
-        return va;
+        return (YoutubeVideoIDName) bf.Deserialize(ms);
     }
 
     private sealed class YoutubeVideoIDNameSerializationBinder : SerializationBinder
