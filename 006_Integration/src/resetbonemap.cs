@@ -12,7 +12,7 @@ public class resetbonemap : MonoBehaviour {
 	/// Unmatched names stay null in the array.
 	/// </summary>
 	void Start () {
-		int i = 0;
+		int foundBoneCount = 0;
 		SkinnedMeshRenderer smr = this.GetComponent<SkinnedMeshRenderer>();
 
 		SkinnedMeshRenderer orSmr = original.GetComponent<SkinnedMeshRenderer>();
@@ -25,13 +25,13 @@ public class resetbonemap : MonoBehaviour {
 				{
 					bones[x] = orSmr.bones[y];
 					Debug.Log("Found bone: " + x + " x " + y);
-					i++;
+					foundBoneCount++;
 					break;
 				}
 			}
 		}
 
-		Debug.Log("Found bones: " + i);
+		Debug.Log("Found bones: " + foundBoneCount);
 		smr.sharedMesh = orSmr.sharedMesh;
 		smr.bones = bones;
 	}
