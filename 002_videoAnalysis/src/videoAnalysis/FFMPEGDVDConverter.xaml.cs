@@ -14,7 +14,6 @@ using System.Windows.Media.Imaging;
 using projectLibraryNS;
 using System.Windows.Media.Animation;
 using Microsoft.Win32;
-using System.Runtime.InteropServices;
 
 namespace videoAnalysis
 {
@@ -601,20 +600,6 @@ namespace videoAnalysis
             }
         }
 
-        [DllImport("ntdll.dll")]
-        private static extern int NtQueryInformationProcess(IntPtr processHandle, int processInformationClass, IntPtr[] processInformation, int processInformationLength, out int returnLength);
-
-        private static int GetParentProcessId(Process process)
-        {
-            IntPtr[] info = new IntPtr[6];
-            int returnLength;
-            if (NtQueryInformationProcess(process.Handle, 0, info, IntPtr.Size * 6, out returnLength) != 0)
-            {
-                return -1;
-            }
-            return info[5].ToInt32();
-        }
-
         private void btnCancelFFMPEGConversion_Click(object sender, RoutedEventArgs e)
         {
             userCanceled = true;
@@ -631,7 +616,7 @@ namespace videoAnalysis
                         // cannot be queried are skipped.
                         try
                         {
-                            if (processCMD.Id != ffmpegProcessHandler.Id && GetParentProcessId(processCMD) == ffmpegProcessHandler.Id && processCMD.StartTime.CompareTo(ffmpegProcessHandler.StartTime) > 0)
+                            if (processCMD.Id != ffmpegProcessHandler.Id && ExportVideo.getParentProcessId(processCMD) == ffmpegProcessHandler.Id && processCMD.StartTime.CompareTo(ffmpegProcessHandler.StartTime) > 0)
                             {
                                 processCMD.Kill();
                             }

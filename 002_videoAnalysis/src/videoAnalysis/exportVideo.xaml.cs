@@ -2060,7 +2060,7 @@ namespace videoAnalysis
         [DllImport("ntdll.dll")]
         private static extern int NtQueryInformationProcess(IntPtr processHandle, int processInformationClass, ref ProcessBasicInformation processInformation, int processInformationLength, out int returnLength);
 
-        private static int getParentProcessId(Process process)
+        internal static int getParentProcessId(Process process)
         {
             try
             {
