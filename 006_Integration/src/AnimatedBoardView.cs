@@ -1627,8 +1627,8 @@ public class AnimatedBoardView : BoardView {
                 linkedStroke.ExtendedProperties[InkDefines.STROKE_DASHED_LINKTOREFERENCE].Data = referenceStroke.Id; //ALL LINKED STROKES MUST REFER TO REFERENCE STROKE
             }
 
-            // The reference stroke must not already have these properties. The earlier copy gave
-            // it STROKE_DASHED_REFERENCE, so Add may throw here.
+            // The earlier copy gave the reference stroke STROKE_DASHED_REFERENCE; Add replaces a
+            // property the stroke already has.
             referenceStroke.ExtendedProperties.Add(InkDefines.STROKE_DASHED_REFERENCE, 1);
             referenceStroke.ExtendedProperties.Add(InkDefines.STROKE_DASHED_LINKTOREFERENCE, referenceStroke.Id);
             // Registers the rebuilt group so that dashed deletion can find it by the reference id.
