@@ -15,13 +15,12 @@ public class DropboxScrollItem : VerticalScrollItem
     public void SetDropboxItem(DropboxItem dropboxItem)
     {
         this.dropboxItem = dropboxItem;
+        // Rows may be reused, so old listeners are removed before the toggle is set and the new one is added.
         toggle.onValueChanged.RemoveAllListeners();
         toggle.isOn = dropboxItem.performAction;
         // Falls back to the remote path when there is no display path.
         filenameText.text = dropboxItem.displayPath != null ? dropboxItem.displayPath : dropboxItem.remotePath;
 
-        // Rows may be reused, so old listeners are removed before the new one is added.
-        toggle.onValueChanged.RemoveAllListeners();
         toggle.onValueChanged.AddListener(
             delegate (bool a)
             {

@@ -40,8 +40,6 @@ public class GDriveManager : SyncManagerProvider
     }
     public CancelFlag syncCancelFlag = new CancelFlag();
 
-    private bool mSyncLocked = false;
-
     public override bool IsLocked()
     {
         return syncLocked;
