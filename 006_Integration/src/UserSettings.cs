@@ -6,8 +6,9 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// The user's preferences. Every static field is written to one "name=value" line of the settings
-/// file in FileManagerSettings' settings folder; fields missing from the file keep their defaults.
+/// The user's preferences. Every static field but a [NonSerialized] one is written to one "name=value"
+/// line of the settings file in FileManagerSettings' settings folder; fields missing from the file keep
+/// their defaults.
 /// </summary>
 public static class UserSettings
 {
@@ -46,6 +47,8 @@ public static class UserSettings
     static float itemScale = 1f;
 
     public static string TPediaUserAccount;
+    // The login's token holds the password, so it is kept for this run only.
+    [NonSerialized]
     public static string TPediaUserAccountToken;
     public static bool TPediaUserAccountValidated = false;
     public static string TPediaServerAddress = "";
@@ -119,7 +122,7 @@ public static class UserSettings
 
     static FieldInfo[] SavedFields
     {
-        get { return typeof(UserSettings).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.Name.StartsWith("<")).ToArray(); }
+        get { return typeof(UserSettings).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.Name.StartsWith("<") && !f.IsNotSerialized).ToArray(); }
     }
 
     /// <summary>
