@@ -3,7 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Integration.API;
 using UnityEngine;
 using Xunit;
@@ -101,6 +106,20 @@ public class ServicesTests : IDisposable
         Assert.False(UserSettings.GuidIsNew);
         Assert.Equal(1.5f, UserSettings.PlayerScale3D);
         Assert.True(UserSettings.Tutorial3d);
+    }
+
+    // The login's token is the e-mail and password in base64, so the file must not hold it.
+    [Fact]
+    public void TheLoginTokenStaysOutOfTheSettingsFile()
+    {
+        UserSettings.TPediaUserAccount = "coach@example.com";
+        UserSettings.TPediaUserAccountToken = Convert.ToBase64String(Encoding.UTF8.GetBytes("coach@example.com:pa55word"));
+        UserSettings.SaveSettingsToFile();
+        string saved = File.ReadAllText(SettingsFile);
+        UserSettings.LogoutTpedia();
+
+        Assert.Contains("TPediaUserAccount=coach%40example.com", saved);
+        Assert.DoesNotContain("TPediaUserAccountToken=", saved);
     }
 
     [Fact]
@@ -217,6 +236,45 @@ public class ServicesTests : IDisposable
 
         Run(Repository("secret", SERVICES.DOWNLOAD_POST).BeginSharePost(new CreatePostBody { Name = "x" }, (s, id) => status = s));
         Assert.Equal(MethodResult.SERVICE_UNAVAILABLE, status.result);
+    }
+
+    // A server that answers each request 11 s late, longer than the 10 s the other requests may take.
+    [Fact]
+    public void HTTPImplFileTransfersMayTakeLongerThanTenSeconds()
+    {
+        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        string host = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+        free.Stop();
+        HttpListener slow = new HttpListener();
+        slow.Prefixes.Add(host);
+        slow.Start();
+        Task.Run(() =>
+        {
+            while (slow.IsListening)
+            {
+                HttpListenerContext context = slow.GetContext();
+                Task.Run(() =>
+                {
+                    Thread.Sleep(11000);
+                    context.Response.OutputStream.Write(Encoding.UTF8.GetBytes("board"), 0, 5);
+                    context.Response.Close();
+                });
+            }
+        });
+        HTTPImpl repository = new HTTPImpl(new RepositoryInstance { host = host, base_path = "/api/", authentication_method = RepositoryInstance.AUTHENTICATION.NONE, availableServices = SERVICES.ALL });
+        string project = Path.Combine(sRoot, "slow.pej2"), download = Path.Combine(sRoot, "slow-download.pej2");
+        File.WriteAllText(project, "board");
+        ResponseStatus? uploaded = null, downloaded = null;
+
+        m_Object.AddComponent<CoroutineHost>().StartCoroutine(repository.UploadPostProjectFile("upload", project, s => uploaded = s));
+        Run(repository.DownloadPostProjectFile("post", download, null, s => downloaded = s, new ProgressStatus()));
+        PluginTests.RunUntil(() => uploaded != null);
+        slow.Close();
+
+        Assert.Equal(MethodResult.OK, uploaded.Value.result);
+        Assert.Equal(MethodResult.OK, downloaded.Value.result);
+        Assert.Equal("board", File.ReadAllText(download));
     }
 
     [Fact]

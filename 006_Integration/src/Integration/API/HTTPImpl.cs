@@ -72,6 +72,8 @@ namespace Integration.API
                 request.uploadHandler = new UploadHandlerRaw(bytes);
                 request.uploadHandler.contentType = "application/octet-stream";
                 request.SetRequestHeader("Content-Type" , "application/octet-stream");
+                // A file may take longer to send than the 10 s limit of the other requests.
+                request.timeout = 0;
 
                 return true;
             }
@@ -177,6 +179,8 @@ namespace Integration.API
             string dest_path = destPath;
 
             request.downloadHandler = new DownloadHandlerFile(dest_path);
+            // A file may take longer to arrive than the 10 s limit of the other requests.
+            request.timeout = 0;
 
             progress.done = false;
             var operation = request.SendWebRequest();
