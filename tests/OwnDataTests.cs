@@ -148,6 +148,25 @@ public class OwnDataTests
         Assert.False(PlayerModel.IsStringPositionAbbreviation("Goalkeeper"));
     }
 
+    // A player without a position (-1) goes after the others, under both position sortings.
+    [Fact]
+    public void PlayersWithoutAPositionSortLast()
+    {
+        BoardManager.m_CurrentSport = BoardManager.SPORTID.SOCCER;
+        TeamModel team = NewPlayerOfATeam("1", "Keeper").m_TeamModel;
+        team.m_PlayerModelList[0].m_Position = 0;
+        foreach (int position in new[] { -1, 10 })
+        {
+            PlayerModel player = new PlayerModel();
+            player.Initialize("2", "Player", team);
+            player.m_Position = position;
+            team.AddPlayerModel(player);
+        }
+
+        Assert.Equal(new[] { 0, 2, 1 }, TeamModelSort.GenerateOrder(team.m_PlayerModelList, TeamModel.SORTING.position));
+        Assert.Equal(new[] { 2, 0, 1 }, TeamModelSort.GenerateOrder(team.m_PlayerModelList, TeamModel.SORTING.position_reverse));
+    }
+
     [Fact]
     public void ShortNamesOfAPlayer()
     {

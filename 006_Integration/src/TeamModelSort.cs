@@ -311,9 +311,9 @@ public class TeamModelSort
                     case TeamModel.SORTING.position_reverse:
                         // Players without a position (negative) go last; both other position cases
                         // use the sport's position rank table, not the raw position value.
-                        if (y.m_Position < 0)
-                            return 1;
                         if (x.m_Position < 0)
+                            return 1;
+                        if (y.m_Position < 0)
                             return -1;
                         int reverseYRank = SportsPositions.SPORTS_POSITIONS_ORDER[(int) BoardManager.m_CurrentSport][
                             y.m_Position];
@@ -324,9 +324,9 @@ public class TeamModelSort
                         return -1;
                     // Plain position sorting and any other sorting value fall here.
                     default:
-                        if (y.m_Position < 0)
-                            return 1;
                         if (x.m_Position < 0)
+                            return 1;
+                        if (y.m_Position < 0)
                             return -1;
                         int yRank = SportsPositions.SPORTS_POSITIONS_ORDER[(int) BoardManager.m_CurrentSport][
                             y.m_Position];
