@@ -269,15 +269,15 @@ public class DialogController : MonoBehaviour
     /// one dialog is opened over another, the second records DIALOG as its previous mode. For
     /// example, opening a file dialog from mode A and then a confirmation stores A and then DIALOG.
     /// Closing the confirmation keeps the board in DIALOG, and closing the file dialog returns it
-    /// to A.
+    /// to A. Reopening the top dialog keeps the mode it recorded first.
     /// </summary>
     private void SaveBoardState(DefaultDialogController dialog)
     {
-        dialog.previousState = BoardManager.m_BoardManagerState;
         // Pushes only if this dialog is not already on top, so reopening the top dialog does not
         // stack it twice. A dialog lower in the stack is pushed again.
         if (dialogStack.Count == 0 || dialogStack.Peek() != dialog)
         {
+            dialog.previousState = BoardManager.m_BoardManagerState;
             dialogStack.Push(dialog);
 
         }
