@@ -21,7 +21,7 @@ public class BoardFileTests
     }
 
     // The scene objects the field model and the opener look up, and the collider bounds BoardManager's constructor takes from the field.
-    static GameObject NewScene()
+    internal static GameObject NewScene()
     {
         GameObject view = new GameObject("2dView"), field = new GameObject("Campo");
         field.transform.parent = view.transform;

@@ -11,6 +11,20 @@ using Xunit;
 // stays in the 2D view: in 3D the export asks Board3DManager, whose 3D view prefab is editor content.
 public class PanoExportTests
 {
+    // The busy overlay under a_UI, with UIMaster; gives the objects it made outside a_UI.
+    internal static GameObject[] NewBusyOverlay(GameObject a_UI)
+    {
+        ActivityIndicator indicator = new GameObject("ActivityIndicator").AddComponent<ActivityIndicator>();
+        indicator.transform.parent = a_UI.transform;
+        indicator.uiBlocker = new GameObject("Blocker");
+        indicator.background = new GameObject("Background");
+        indicator.spinner = new GameObject("Spinner").transform;
+        indicator.text = new GameObject("Text").AddComponent<Text>();
+        UIMaster master = a_UI.AddComponent<UIMaster>();
+        master.activityBlocker = new GameObject("ActivityBlocker");
+        return new[] { indicator.uiBlocker, indicator.background, indicator.spinner.gameObject, indicator.text.gameObject, master.activityBlocker };
+    }
+
     [Fact]
     public void Image360IsAJpegWhoseSecondSegmentMarksItAsAPanorama()
     {
@@ -19,14 +33,7 @@ public class PanoExportTests
         GameObject cameras = new GameObject("Cameras"), ui = new GameObject("UIMaster"), dialog = new GameObject("ExportDialog");
         new GameObject("Camera").AddComponent<Camera>().transform.parent = cameras.transform;
         Board3DManager.camerasParent = cameras.transform;
-        ActivityIndicator indicator = new GameObject("ActivityIndicator").AddComponent<ActivityIndicator>();
-        indicator.transform.parent = ui.transform;
-        indicator.uiBlocker = new GameObject("Blocker");
-        indicator.background = new GameObject("Background");
-        indicator.spinner = new GameObject("Spinner").transform;
-        indicator.text = new GameObject("Text").AddComponent<Text>();
-        UIMaster master = ui.AddComponent<UIMaster>();
-        master.activityBlocker = new GameObject("ActivityBlocker");
+        GameObject[] overlay = NewBusyOverlay(ui);
         Main main = new GameObject("Main").AddComponent<Main>();
         // Its Start is the program's start, not this job; its coroutines still run.
         main.enabled = false;
@@ -44,7 +51,7 @@ public class PanoExportTests
         }
         File.Delete(path);
         Board3DManager.camerasParent = null;
-        foreach (GameObject o in new[] { cameras, ui, dialog, main.gameObject, indicator.uiBlocker, indicator.background, indicator.spinner.gameObject, indicator.text.gameObject, master.activityBlocker })
+        foreach (GameObject o in new[] { cameras, ui, dialog, main.gameObject }.Concat(overlay))
             UnityEngine.Object.DestroyImmediate(o);
 
         Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF, 0xE1 }, file.Take(4));

@@ -222,7 +222,7 @@ public class Main: MonoBehaviour{
 		yield return true;
 	}
 
-	IEnumerator ForceQuit()
+	public IEnumerator ForceQuit()
 	{
 		yield return 0;
 		Application.Quit();

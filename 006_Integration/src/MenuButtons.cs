@@ -289,6 +289,8 @@ public class MenuButtons : MonoBehaviour
         if (result == ConfirmationDialog.DialogResult.yes)
         {
             SaveButtonClicked();
+            // The save ends a frame later, before this quit; Main.OnApplicationQuit asks again if it failed.
+            Main.Instance.StartCoroutine(Main.Instance.ForceQuit());
         }
         if (result == ConfirmationDialog.DialogResult.no)
         {
