@@ -107,7 +107,8 @@ namespace TaldeLin.Prancheta.TPInk
             }
             catch
             {
-                return null;
+                // A failed save is passed on, as null already means an ink without strokes.
+                throw;
             }
         }
 
