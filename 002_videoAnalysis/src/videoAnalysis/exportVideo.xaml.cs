@@ -1839,12 +1839,14 @@ namespace videoAnalysis
 
         #region EventHandlers
         /// <summary>
-        /// Kills any running FFmpeg and the cmd processes started by it. Then it deletes the
-        /// partial output and the newest Export_NN folder, and closes the window. The 3 s pauses
-        /// let the killed processes release their file handles.
+        /// Sets userCanceled, so the join is skipped and ShowDialog returns false. Kills any running
+        /// FFmpeg and the cmd processes started by it. Then it deletes the partial output and the
+        /// newest Export_NN folder, and closes the window. The 3 s pauses let the killed processes
+        /// release their file handles.
         /// </summary>
         void cancelAction(string message)
         {            
+            userCanceled = true;
             if (ffmpegProcessHandler != null)
             {
                 if (!ffmpegProcessHandler.HasExited)
