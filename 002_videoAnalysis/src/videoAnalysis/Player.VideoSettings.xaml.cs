@@ -412,10 +412,10 @@ namespace videoAnalysis
               }
                 catch (Exception e)
                 {
-                    // Any read error returns at once, so the default lists, the save and
-                    // applySettings below do not run for this call.
+                    // After a read error the file is treated as outdated: what it lacks gets the
+                    // defaults below, and it is saved again.
                     MainWindow.Log("Could not access settings folder: " + e.Message);
-                    return;
+                    loadDefaultValue = true;
                 }
 
                 if (reader != null)
